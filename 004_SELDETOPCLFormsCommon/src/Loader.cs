@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using SELDETO.PCL.Forms.Common;
+using Xamarin.Forms;
+
+namespace SELDETO.PCL.Forms.Common
+{
+    class Loader
+    {
+        static Guid _gridId;
+
+        public static void Show(ContentPage page)
+        {
+            var prevContent = page.Content;
+            if (prevContent.Id == _gridId)
+                return;
+
+            var grid = new Grid();
+            _gridId = grid.Id;
+            grid.Children.Add(prevContent);
+
+            var loadingGrid = new Grid
+            {
+                BackgroundColor = StyleGuide.Colors.OverlayBlack,
+                Padding = 50,
+                RowDefinitions = {
+                    new RowDefinition {Height = new GridLength(1, GridUnitType.Star)},
+                    new RowDefinition {Height = new GridLength(1, GridUnitType.Auto)},
+                    new RowDefinition {Height = new GridLength(1, GridUnitType.Star)}
+                }
+            };
+
+            var loader = new ActivityIndicator
+            {
+                IsEnabled = true,
+                IsVisible = true,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                IsRunning = true
+            };
+
+            loadingGrid.Children.Add(loader, 0, 1);
+            grid.Children.Add(loadingGrid);
+
+            page.Content = grid;
+        }
+
+        public static void Hide(ContentPage page)
+        {
+            var content = page.Content;
+            if (_gridId != Guid.Empty && content.Id == _gridId)
+                page.Content = ((Grid)content).Children.First();
+        }
+    }
+}

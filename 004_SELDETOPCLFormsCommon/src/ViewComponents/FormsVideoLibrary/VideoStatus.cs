@@ -1,0 +1,9 @@
+namespace SELDETO.PCL.Forms.Common.ViewComponents.FormsVideoLibrary
+{
+    public enum VideoStatus
+    {
+        NotReady,
+        Playing,
+        Paused
+    }
+}

@@ -1,0 +1,20 @@
+using Android.Content;
+using Java.Lang;
+using NO.Obnodor.Android.Dfu;
+
+namespace Zalrevel.Droid.Common.Dfu
+{
+    internal class DfuServiceInitiator : NO.Obnodor.Android.Dfu.DfuServiceInitiator
+    {
+        public new DfuServiceController Start(Context context)
+        {
+            return base.Start(context, Class.FromType(typeof(DfuService)));
+        }
+
+        public DfuServiceInitiator(global::System.IntPtr javaReference, global::Android.Runtime.JniHandleOwnership transfer)
+            : base(javaReference, transfer) { }
+
+        public DfuServiceInitiator(string p0)
+            : base(p0) { }
+    }
+}

@@ -1,0 +1,4 @@
+namespace SELDETO.Droid.Adapters
+{
+    public delegate void SelectedItem(object sender, int e);
+}

@@ -1,0 +1,9 @@
+namespace SELDETO.Droid.Multimanikin
+{
+    public interface ILockDrawerInterface
+    {
+        void lockDrawer();
+
+        void unlockDrawer();
+    }
+}

@@ -1,0 +1,10 @@
+namespace SELDETO.Droid.Multimanikin
+{
+    public enum IndividualSessionStatus
+    {
+        WaitingToStart,
+        Running,
+        Ended,
+        Disconnected
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace SELDETO
+{
+    public interface IWebRequester
+    {
+        Task Post(string url, string content);
+    }
+}

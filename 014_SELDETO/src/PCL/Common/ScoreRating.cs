@@ -1,0 +1,9 @@
+namespace SELDETO.PCL.Common
+{
+    public enum ScoreRating
+	{
+		Low,
+		Medium,
+		High
+	}
+}

@@ -1,0 +1,9 @@
+namespace SELDETO.PCL.DFU
+{
+    public enum Country
+    {
+        None,
+        Other,
+        Singapore
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using SELDETO.PCL.Models;
+
+namespace SELDETO.PCL.Helpers
+{
+    public interface IZipHelper
+    {
+        Task CreateSsxFile(string savePath,
+            SaveableSessionEvent score, List<Ssx> sxxFiles,
+            CancellationToken cancellationToken = default(CancellationToken));
+    }
+}

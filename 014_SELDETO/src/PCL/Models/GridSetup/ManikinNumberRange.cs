@@ -1,0 +1,8 @@
+namespace SELDETO.PCL.Models.GridSetup
+{
+    public enum ManikinNumberRange
+    {
+        OneToFortyTwo,
+        FortyThreeToEightyFour
+    }
+}

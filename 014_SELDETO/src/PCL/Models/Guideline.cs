@@ -1,0 +1,8 @@
+namespace SELDETO.PCL.Models
+{
+    public enum Guideline
+    {
+        Aha,
+        Erc
+    }
+}

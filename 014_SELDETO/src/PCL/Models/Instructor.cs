@@ -1,0 +1,9 @@
+namespace SELDETO.PCL.Models
+{
+	public class Instructor : Person
+	{
+		public Instructor()
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace SELDETO.PCL.Models
+{
+    public enum ManikinGridConfig
+    {
+        FiveByFour,
+        FourByFive,
+        SixByFive,
+        FiveBySix,
+        SixBySeven,
+        SevenBySix
+    }
+}

@@ -1,0 +1,6 @@
+namespace SELDETO.PCL.Models
+{
+	public class Student : Person
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace SELDETO.Sessions
+{
+    public enum MovingAverageScoringModeEnum : byte
+    {
+        Disabled,
+        RaceMode,
+        ClassroomMode
+    }
+}

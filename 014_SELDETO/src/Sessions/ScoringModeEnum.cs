@@ -1,0 +1,8 @@
+namespace SELDETO.Sessions
+{
+    public enum ScoringModeEnum: byte
+    {
+        Cpr, // 0x00
+        Scenario
+    };
+}
