@@ -76,7 +76,7 @@ namespace SELDETO.Bluetooth
         {
             switch (connectionState)
             {
-                case ConnectionState.Connected:
+                case ConnectionState.CONNECTED:
                     return Localization.ConnectedManikins;
                 default:
                     return Localization.AvailableManikins;
@@ -90,13 +90,13 @@ namespace SELDETO.Bluetooth
             {
                 var readEventArgs = await characteristic.StartReadAsync();
                 var batteryLevelValue = ByteParserHelper.GetU8(readEventArgs.Characteristic.Value, 0);
-                if (Device.ManufacturerData.DeviceType == BleConstants.DeviceType.ResusciAdultPlus)
+                if (Device.ManufacturerData.DeviceType == BleConstants.DeviceType.KWcpr)
                 {
                     if (batteryLevelValue <= 15)
                     {
                         return BleConstants.BatteryLevel.Low;
                     }
-                    return BleConstants.BatteryLevel.Good;
+                    return BleConstants.BatteryLevel.High;
                 }
                 else
                 {
@@ -104,10 +104,10 @@ namespace SELDETO.Bluetooth
                     {
                         return BleConstants.BatteryLevel.Low;
                     }
-                    return BleConstants.BatteryLevel.Good;
+                    return BleConstants.BatteryLevel.High;
                 }
             }
-            return BleConstants.BatteryLevel.Good;
+            return BleConstants.BatteryLevel.High;
         }
 
         public string SubHeading => GetSectionHeaderFromConnectionState(ConnectionState);
@@ -157,10 +157,10 @@ namespace SELDETO.Bluetooth
         {
             IsAuthenticated = false;
 
-            var authenticateCharacteristic = Device.Characteristics.First(x => x.ID.Equals(AuthenticationConstants.AuthenticateCharacteristicGuid));
-            var _authenticateStatus = Device.Characteristics.First(x => x.ID.Equals(AuthenticationConstants.AuthenticationStatusCharacteristicGuid));
+            var authenticateCharacteristic = Device.Characteristics.First(x => x.ID.Equals(Constants.Characteristic.AuthenticationService.Authenticate));
+            var _authenticateStatus = Device.Characteristics.First(x => x.ID.Equals(Constants.Characteristic.AuthenticationService.Status));
 
-            var authWriteArgs = await authenticateCharacteristic.WriteAsync(AuthenticationConstants.AuthenticationKey);
+            var authWriteArgs = await authenticateCharacteristic.WriteAsync(Constants.Connection.AuthenticationKey);
 
             if (!string.IsNullOrWhiteSpace(authWriteArgs.Error))
             {
@@ -177,7 +177,7 @@ namespace SELDETO.Bluetooth
 
             while (readRetries < maxRetries)
             {
-                var authStatus = AuthenticationParser.GetAuthenticationStatus((await _authenticateStatus.StartReadAsync()).Characteristic.Value);
+                var authStatus = ByteParser.AuthenticationService.GetAuthenticationStatus((await _authenticateStatus.StartReadAsync()).Characteristic.Value);
 
                 if ((authStatus.Equals(AuthenticationStatus.Ok)) || (authStatus.Equals(AuthenticationStatus.Recovered)))
                 {

@@ -71,10 +71,10 @@ namespace SELDETO.Bluetooth
                 _firmwareUpdateChecker.SetDevice(manikin.Device);
                 manikin.NewFirmwareUpgradeAvailable = await _firmwareUpdateChecker.IsUpdateAvailable();
 
-                await IsManikinRequiredForceFirmwareUpdate(manikin, BleConstants.DeviceType.LittleSigmund);
+                await IsManikinRequiredForceFirmwareUpdate(manikin, BleConstants.DeviceType.LittleBaby);
             }
 
-            manikin.LowBattery = await manikin.GetBatteryLevelAsync() == BleConstants.BatteryLevel.Lowbattery;
+            manikin.LowBattery = await manikin.GetBatteryLevelAsync() == BleConstants.BatteryLevel.Low;
 
             AddOrUpdateManikin(manikin, true);
         }
@@ -102,7 +102,7 @@ namespace SELDETO.Bluetooth
 			var device = ManikinFromId(e.Device.ID);
 			if (device != null)
 			{
-				device.ConnectionState = ConnectionState.Disconnected;
+				device.ConnectionState = ConnectionState.NOT_CONNECTED;
 			}
 			OnManikinConnectTimeout?.Invoke(this, null);
 		}
@@ -126,12 +126,12 @@ namespace SELDETO.Bluetooth
 			existingManikin.Device = e.Device;
             Log.Info("existingManikin_name", new Dictionary<string, string> {{"Device_Name",existingManikin.DeviceName } } );
 
-		    if (existingManikin.ConnectionState == ConnectionState.Connecting ||
-		        existingManikin.ConnectionState == ConnectionState.Disconnected)
+		    if (existingManikin.ConnectionState == ConnectionState.CONNECTING ||
+		        existingManikin.ConnectionState == ConnectionState.NOT_CONNECTED)
 		    {
 		        try
 		        {
-		            var maxConnections = Manikins.Where(x => x.ConnectionState == ConnectionState.Connected).Count();
+		            var maxConnections = Manikins.Where(x => x.ConnectionState == ConnectionState.CONNECTED).Count();
 		            if (maxConnections >= 6)
 		            {
 		                DisconnectDevice(e.Device);
@@ -173,7 +173,7 @@ namespace SELDETO.Bluetooth
 
 		    try
 		    {
-                existingManikin.ConnectionState = ConnectionState.Connected;
+                existingManikin.ConnectionState = ConnectionState.CONNECTED;
 
 			    Log.Debug("Training : Find and add services. " + e.Device.DisplayName);
 			    if (existingManikin.Characteristics == null)
@@ -209,11 +209,11 @@ namespace SELDETO.Bluetooth
 			        else
 			        {
 			            existingManikin.NewFirmwareUpgradeAvailable = upgrade.UpgradeDefaultFirmware;
-			            await IsManikinRequiredForceFirmwareUpdate(existingManikin, BleConstants.DeviceType.LittleSigmund);
+			            await IsManikinRequiredForceFirmwareUpdate(existingManikin, BleConstants.DeviceType.LittleBaby);
 			        }
 			    }
 
-			    existingManikin.LowBattery = await existingManikin.GetBatteryLevelAsync() == BleConstants.BatteryLevel.Lowbattery;
+			    existingManikin.LowBattery = await existingManikin.GetBatteryLevelAsync() == BleConstants.BatteryLevel.Low;
 
                 var device = new SeldetoDevice(e.Device);
                 
@@ -271,7 +271,7 @@ namespace SELDETO.Bluetooth
 
 		public void DisconnectAllDevices()
 		{
-			foreach (var device in Manikins.Where(x=> x.ConnectionState==ConnectionState.Connected))
+			foreach (var device in Manikins.Where(x=> x.ConnectionState==ConnectionState.CONNECTED))
 			{
 				_adapter.DisconnectDevice(device.Device);
 			}
@@ -339,7 +339,7 @@ namespace SELDETO.Bluetooth
 			var manikin = ManikinFromId(id);
 			if (manikin != null)
 			{
-				manikin.ConnectionState = ConnectionState.Connecting;
+				manikin.ConnectionState = ConnectionState.CONNECTING;
 				manikin.StartConnectingTime = DateTime.Now;
 			}
 		}
@@ -401,7 +401,7 @@ namespace SELDETO.Bluetooth
 	            var dfuDevice = ManikinFromId(e.Device.ID);
 	            if (dfuDevice == null)
 	            {
-	                dfuDevice = new Manikin(e.Device) { ConnectionState = ConnectionState.Disconnected };
+	                dfuDevice = new Manikin(e.Device) { ConnectionState = ConnectionState.NOT_CONNECTED };
 	            }
 
 	            if (!Manikins.Exists(dev => dev.ID == dfuDevice.ID))
@@ -418,7 +418,7 @@ namespace SELDETO.Bluetooth
                     if (e.Device.Rssi >= -80 &&
                         e.Device.Rssi < 0)
                     {
-                        device = new Manikin(e.Device) {ConnectionState = ConnectionState.Disconnected};
+                        device = new Manikin(e.Device) {ConnectionState = ConnectionState.NOT_CONNECTED};
                         lock (Manikins)
                         {
                             AddOrUpdateManikin(device);

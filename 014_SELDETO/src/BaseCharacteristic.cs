@@ -1,7 +1,6 @@
 using System;
 using Zalrevel.PCL.Bluetooth.BLE;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Models.Firmware;
 
 namespace SELDETO
 {
@@ -9,7 +8,7 @@ namespace SELDETO
     {
         public abstract Guid CharacteristicGuid { get; }
         public abstract BaseCharacteristic Deserialize(byte[] bytes);
-        public abstract byte[] Serialize();
+        public virtual byte[] Serialize() => throw new NotSupportedException();
     }
 
 }

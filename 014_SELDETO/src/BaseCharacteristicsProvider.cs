@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.Helpers;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Models.Firmware;
 
 namespace SELDETO
 {
@@ -28,7 +27,7 @@ namespace SELDETO
                 }
 
                 var response = await characteristic.StartReadAsync();
-                if (response is null || response.Status != BleConstants.GattCallbackStatus.SUCCESS)
+                if (response is null || response.Status != BleConstants.GattCallbackStatus.Success)
                 {
                     Log.Info("Characteristic_Read_Error", new Dictionary<string, string> {
                         { "Type", typeof(T).ToString() },{ "Error", $"could not be read, returning null..." }

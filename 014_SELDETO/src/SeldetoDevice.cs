@@ -6,9 +6,7 @@ using Zalrevel.PCL.BLE.Authentication;
 using Zalrevel.PCL.Common.Helpers;
 using SELDETO.DFU.Firmware.BleCharacteristics;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Common.Exceptions;
 using SELDETO.PCL.Helpers;
-using SELDETO.PCL.Helpers.Device;
 using SELDETO.PCL.Models;
 using SELDETO.Services;
 

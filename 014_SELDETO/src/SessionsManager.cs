@@ -66,7 +66,7 @@ namespace SELDETO
                 Log.Debug("WriteChangeMovingAverageScoringMode Error: {0}", writeEvents.Error);
             }
 
-            return writeEvents?.Status ?? BleConstants.GattCallbackStatus.FAILURE;
+            return writeEvents?.Status ?? BleConstants.GattCallbackStatus.Failure;
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Zalrevel.PCL.Bluetooth.BLE;
-using Zalrevel.PCL.Bluetooth.BLE.Extensions;
 using Zalrevel.PCL.Common.Helpers;
 using SELDETO.Guidelines;
 using SELDETO.Guidelines.Compression;
@@ -62,7 +61,7 @@ namespace SELDETO
                     return await tcs.Task;
                 }
 
-                if (device.ManufacturerData.DeviceType == BleConstants.DeviceType.LittleBabySeldeto)
+                if (device.ManufacturerData.DeviceType == BleConstants.DeviceType.LittleBaby)
                 {
                     var guidelinesProvider = new GuidelinesProvider();
                     var babyGuidelines = await guidelinesProvider.LoadCharacteristics(device);

@@ -21,7 +21,7 @@ namespace SELDETO.DFU
             if (MAIN_CPU_NULLED.Equals(device.Name?.ToLower()))
                 return DfuOperationMode.NordicLimbo;
 
-            if ((int)BleConstants.GattConnectionState.STATE_CONNECTED != (int?)(device.Adapter.ConnectedDevices.FirstOrDefault(x => device.ID.Equals(x.Key))
+            if ((int)DeviceState.Connected != (int?)(device.Adapter.ConnectedDevices.FirstOrDefault(x => device.ID.Equals(x.Key))
                     .Value?.State))
                 return DfuOperationMode.Unknown;
             try {

@@ -120,7 +120,7 @@ var DeviceEqualsCriteria =
                     dfuProgressStaleChecker?.Dispose();
                 }
                 ((IProgress<Tuple<DfuState, DfuProgress>>)totalProgress).Report(
-                    Tuple.Create<DfuState, DfuProgress>(DfuState.DfuStateCompleted,
+                    Tuple.Create<DfuState, DfuProgress>(DfuState.DfuCompleted,
                         new DfuProgress(0, 0, 100, 0.0, 0.0, "Completed")));
 
                 Log.Debug("Discovering services and characteristics anew", nameof(StartDFUAsync));
@@ -312,7 +312,7 @@ return await tcs.Task;
                 { "device_Id", $"{_device.ID}" }
             }, "StartBleAsync");
 
-            await _nordicDfuOperation.NordicDfu.StartAsync(DfuOperationMode.Bootloader, reporter);
+            await _nordicDfuOperation.NordicDfu.StartAsync(DfuOperationMode.DfuTarget, reporter);
 
             Log.Info("dfu_upgrade.end", new Dictionary<string, string>
             {
@@ -320,7 +320,7 @@ return await tcs.Task;
                 { "device_Id", $"{_device.ID}" }
             });
             await ReconnectDeviceAsync(2000, scanningAdapter, deviceEqualsCriteria);
-            return DfuState.DfuStateCompleted;
+            return DfuState.DfuCompleted;
         }
 
         private void SetupCanListeners()
@@ -368,7 +368,7 @@ return await tcs.Task;
             }
             else
             {
-                reporter.Report(Tuple.Create<DfuState, DfuProgress>(DfuState.DfuStateUploading,
+                reporter.Report(Tuple.Create<DfuState, DfuProgress>(DfuState.ProcessStarted,
                     new DfuProgress(0, 0, 0, 0.0, 0.0, "Initiating file transfer")));
                 Log.Debug("Waiting for device to close all traffic", nameof(StartCANDFUAsync));
                 //to be reasonably sure that the device doesn't have pending comms when we start dfu.
@@ -434,7 +434,7 @@ return await tcs.Task;
                             { "source", "can_app" }
                         }, "StartCANDFUAsync");
                         
-                        tcs.TrySetResult(DfuState.DfuStateCompleted);
+                        tcs.TrySetResult(DfuState.DfuCompleted);
                     }
                     else
                     {
@@ -451,7 +451,7 @@ return await tcs.Task;
             Log.Debug("Waiting for {0}", millisecondDelay, nameof(ReconnectDeviceAsync));
             await Task.Delay(millisecondDelay);
 
-            bool isInBleDfuMode = DfuOperationMode.Bootloader == await DfuStateAsserter.DfuModeActive(_device)
+            bool isInBleDfuMode = DfuOperationMode.DfuTarget == await DfuStateAsserter.DfuModeActive(_device)
                                   ||
                                   (requestNewAdapter == false && (true == _device?.ManufacturerData?.IsLittleManikin));
 
@@ -720,13 +720,13 @@ return await tcs.Task;
                     { "device_Id", $"{_device.ID}" }
                 }, "StartDFU");
 
-                _nordicDfuOperation.NordicDfu.Start(DfuOperationMode.Bootloader);
+                _nordicDfuOperation.NordicDfu.Start(DfuOperationMode.DfuTarget);
             }
             catch (Exception e)
             {
                 Log.Error("Dfu_upgrade.failed", e, "dfuUpgradeFailed01");
 
-                OnDfuFailed?.Invoke(null, new DfuErrorEvent("Unable to updatefirmware: " + e.Message, _device, true == _nordicDfuOperation?.SeldetoFirmware?.IsCanModule ? DfuOperationMode.Application : DfuOperationMode.Bootloader));
+                OnDfuFailed?.Invoke(null, new DfuErrorEvent("Unable to updatefirmware: " + e.Message, _device, true == _nordicDfuOperation?.SeldetoFirmware?.IsCanModule ? DfuOperationMode.Application : DfuOperationMode.DfuTarget));
             }
         }
 
@@ -766,8 +766,8 @@ return await tcs.Task;
             Log.Debug("dfuStatus: {0}", e, nameof(NordicDfuOnDfuStateChange));
             switch (e)
             {
-                case DfuState.DfuStateCompleted:
-                case DfuState.DfuStateTerminated:
+                case DfuState.DfuCompleted:
+                case DfuState.DfuAborted:
                     _nordicDfuOperation.NordicDfu.DfuError -= NordicDfuOnDfuError;
                     _nordicDfuOperation.NordicDfu.DfuStateChange -= NordicDfuOnDfuStateChange;
                     _nordicDfuOperation.NordicDfu.DfuProgress -= OnDfuProgressChanged;
@@ -863,7 +863,7 @@ return await tcs.Task;
                             {
                                 { "source", "can_app" }
                             });
-                            OnDfuStateChanged.Invoke(null, DfuState.DfuStateCompleted);
+                            OnDfuStateChanged.Invoke(null, DfuState.DfuCompleted);
                         }
                     };
 

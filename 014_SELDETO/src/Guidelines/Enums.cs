@@ -25,4 +25,21 @@ namespace SELDETO.Guidelines
         Infant = 0x02,
         Newborn = 0x03
     }
+
+    /// <summary>
+    /// Bit indexes into the Guidelines Status value (byte 1 bits 0-4 are the GuidelinesStatus flags).
+    /// </summary>
+    public enum Bit
+    {
+        HasPushCommandBeenCompleted = 13,
+        HasGuidelinesChanged = 14
+    }
+
+    /// <summary>
+    /// Byte indexes into the Guidelines Available value.
+    /// </summary>
+    public enum GuidelineAvailable
+    {
+        NumberOfAvailableGuidelines = 0
+    }
 }

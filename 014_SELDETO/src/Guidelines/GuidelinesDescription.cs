@@ -28,7 +28,7 @@ namespace SELDETO.Guidelines
             GeographicRegion = (GeographicRegion)ByteParserHelper.GetU8(bytes, 5);
             PatientAgeType = (PatientAgeType)ByteParserHelper.GetU8(bytes, 6);
             if (bytes[7] > 0)
-                Modified = new DateTime(ByteParserHelper.GetU8(bytes, 9), ByteParserHelper.GetU8(bytes, 8), ByteParserHelper.GetU8(bytes, 7));
+                Modified = new DateTime(ByteParserHelper.GetU16(bytes, 9), ByteParserHelper.GetU8(bytes, 8), ByteParserHelper.GetU8(bytes, 7));
             else
             {
                 Modified = DateTime.MinValue;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Zalrevel.PCL.Bluetooth.BLE;
-using Zalrevel.PCL.Bluetooth.BLE.Mobile;
 using Zalrevel.PCL.Common.EventHub.Events;
 using Zalrevel.PCL.Common.Helpers;
 using SELDETO.GenericSensor;

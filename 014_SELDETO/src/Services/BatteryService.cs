@@ -57,7 +57,7 @@ namespace SELDETO.Services
                 {
                     seldetoCallbackHelper.BatteryLevelUpdated -= batteryLevelReadEventHandler;
 
-                    if (batteryLevelReadEventArgs.Status == BleConstants.ErrorStatus.INSUF_AUTHENTICATION)
+                    if (batteryLevelReadEventArgs.Status == BleConstants.GattCallbackStatus.InsufficientAuth)
                     {
                         Log.Info("ConnectDetailActivity - Pairing error, need to re-pair again", null, nameof(this.ReadBatteryLevelAsync));
                         await Task.Delay(100);

@@ -157,23 +157,23 @@ namespace SELDETO.DFU.Firmware
             if (stringValues[2].Equals("family"))
                 return new List<BleConstants.DeviceType>()
                 {
-                    BleConstants.DeviceType.SeldetoAnne,
-                    BleConstants.DeviceType.LittleAnne
+                    BleConstants.DeviceType.LittleAnne,
+                    BleConstants.DeviceType.LittleJunior
                 };
             if (stringValues[2].Equals("junior"))
                 return new List<BleConstants.DeviceType>()
                 {
-                    BleConstants.DeviceType.LittleAnne
+                    BleConstants.DeviceType.LittleJunior
                 };
             if (stringValues[2].Equals("anne"))
                 return new List<BleConstants.DeviceType>()
                 {
-                    BleConstants.DeviceType.SeldetoAnne
+                    BleConstants.DeviceType.LittleAnne
                 };
             if (stringValues[2].Equals("baby"))
                 return new List<BleConstants.DeviceType>()
                 {
-                    BleConstants.DeviceType.ResusciBaby
+                    BleConstants.DeviceType.LittleBaby
                 };
             return new List<BleConstants.DeviceType>();
         }

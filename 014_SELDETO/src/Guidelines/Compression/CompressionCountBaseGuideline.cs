@@ -51,9 +51,10 @@ namespace SELDETO.Guidelines.Compression
 
         public override byte[] Serialize()
         {
-            return new byte[3] {  Convert.ToByte(NumberOfCompressionsPerCycleForSingleRescuerCPR),
+            return new byte[4] {  Convert.ToByte(NumberOfCompressionsPerCycleForSingleRescuerCPR),
                         Convert.ToByte(NumberOfCompressionsPerCycleForTwoRescuerCPR),
-                        Convert.ToByte(MinimumNumberOfCompressionsPerCycleForCompressionsOnly) };
+                        BitConverter.GetBytes(MinimumNumberOfCompressionsPerCycleForCompressionsOnly)[0],
+                        BitConverter.GetBytes(MinimumNumberOfCompressionsPerCycleForCompressionsOnly)[1] };
         }
 
         /// <summary>

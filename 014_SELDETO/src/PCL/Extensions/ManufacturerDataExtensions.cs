@@ -14,7 +14,7 @@ namespace SELDETO.PCL.Extensions
             var fullName = manufacturerData.DeviceName.Trim();
             switch (manufacturerData.DeviceType)
             {
-                case BleConstants.DeviceType.Anne:
+                case BleConstants.DeviceType.LittleAnne:
                     if (fullName.Contains(SeldetoConstants.Manikin.Little.Name.AnneBaseName))
                     {
                         fullName = fullName.Replace(SeldetoConstants.Manikin.Little.Name.AnneBaseName, SeldetoConstants.Manikin.Little.Name.AnneAbbreviation);
@@ -24,7 +24,7 @@ namespace SELDETO.PCL.Extensions
                         fullName = SeldetoConstants.Manikin.Little.Name.AnneAbbreviation + " " + fullName;
                     }
                     break;
-                case BleConstants.DeviceType.AnneJunior:
+                case BleConstants.DeviceType.LittleJunior:
                     if (fullName.Contains(SeldetoConstants.Manikin.Little.Name.JuniorBaseName))
                     {
                         fullName = fullName.Replace(SeldetoConstants.Manikin.Little.Name.JuniorBaseName, SeldetoConstants.Manikin.Little.Name.JuniorAbbreviation);
@@ -34,7 +34,7 @@ namespace SELDETO.PCL.Extensions
                         fullName = SeldetoConstants.Manikin.Little.Name.JuniorAbbreviation + " " + fullName;
                     }
                     break;
-                case BleConstants.DeviceType.AnneOne:
+                case BleConstants.DeviceType.AdultManikin:
                     fullName = fullName.Replace(SeldetoConstants.Manikin.Resusci.Name.AnneBaseName, SeldetoConstants.Manikin.Resusci.Name.AnneAbbreviation);
                     if (!fullName.Contains(SeldetoConstants.Manikin.Resusci.Name.AnneAbbreviation)
                         && int.TryParse(fullName, out int id))
@@ -43,7 +43,7 @@ namespace SELDETO.PCL.Extensions
                     }
                     break;
 
-                case BleConstants.DeviceType.AnneJunior8:
+                case BleConstants.DeviceType.JuniorManikin:
                     fullName = fullName.Replace(SeldetoConstants.Manikin.Resusci.Name.JuniorBaseName, SeldetoConstants.Manikin.Resusci.Name.JuniorAbbreviation);
                     if (!fullName.Contains(SeldetoConstants.Manikin.Resusci.Name.JuniorAbbreviation)
                         && int.TryParse(fullName, out int id2))

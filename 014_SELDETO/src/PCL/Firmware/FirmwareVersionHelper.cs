@@ -40,8 +40,8 @@ namespace SELDETO.PCL.Firmware
 
             switch (deviceType)
             {
-                case BleConstants.DeviceType.Anne:
-                case BleConstants.DeviceType.AnneJunior:
+                case BleConstants.DeviceType.LittleAnne:
+                case BleConstants.DeviceType.LittleJunior:
                     if (currentFirmware <= _lastNotUpdatableVersion)
                     {
                         return false;

@@ -131,7 +131,7 @@ namespace SELDETO.PCL.Helpers
                 GenerateSerialNumberCallback(sender, e);
             }
 
-            else if (guid == BleConstants.Characteristic.DfuService.DfuPoint)
+            else if (guid == Constants.Characteristic.DfuService.DfuPoint)
             {
                 DfuPointCompleted?.Invoke(sender, e);
             }
@@ -149,7 +149,7 @@ namespace SELDETO.PCL.Helpers
                             {
                                 Characteristic = e.Characteristic,
                                 Status = e.Status,
-                                AuthenticationStatus = AuthenticationParser.GetAuthenticationStatus(e.Characteristic.Value),
+                                AuthenticationStatus = ByteParser.AuthenticationService.GetAuthenticationStatus(e.Characteristic.Value),
                                 Device = _device
                             });
                     }
@@ -200,7 +200,7 @@ namespace SELDETO.PCL.Helpers
             }
 
             // Authentication Updated
-            if (guid == AuthenticationConstants.AuthenticateCharacteristicGuid)
+            if (guid == Constants.Characteristic.AuthenticationService.Authenticate)
             {
                 AuthenticationWriteCompleted?.Invoke(sender, e);
             }

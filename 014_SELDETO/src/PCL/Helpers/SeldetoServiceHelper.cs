@@ -22,12 +22,12 @@ namespace SELDETO.PCL.Helpers
         public async Task<List<ICharacteristic>> FindAndAddServicesAndCharacteristicsAsync(IDevice device)
         {
             Log.Info(
-                eventName: "seldeto_device.discover_services_and_characteristics.initiated",
-                eventProperties: new Dictionary<string, string>
+                "seldeto_device.discover_services_and_characteristics.initiated",
+                new Dictionary<string, string>
                     {
                         {"device_id", device.ID.ToString()},
                     },
-                callee: "FindAndAddServicesAndCharacteristicsAsync");
+                "FindAndAddServicesAndCharacteristicsAsync");
 
             var serviceHelper = new ServiceHelper();
 
@@ -150,12 +150,12 @@ namespace SELDETO.PCL.Helpers
                 //Authentication service
                 try
                 {
-                    var authService = await device.GetServiceAsync(AuthenticationConstants.AuthenticationServiceGuid);
+                    var authService = await device.GetServiceAsync(Constants.Service.Authentication);
                     characteristics.AddRange(await serviceHelper.FindAndAddCharacteristics(authService,
                             new List<Guid>
                             {
-                                AuthenticationConstants.AuthenticateCharacteristicGuid,
-                                AuthenticationConstants.AuthenticationStatusCharacteristicGuid
+                                Constants.Characteristic.AuthenticationService.Authenticate,
+                                Constants.Characteristic.AuthenticationService.Status
                             }));
                 }
                 catch (Exception ex)
@@ -325,12 +325,12 @@ namespace SELDETO.PCL.Helpers
                 //DFU service
                 try
                 {
-                    var dfu = await device.GetServiceAsync(BleConstants.Service.Dfu);
+                    var dfu = await device.GetServiceAsync(Constants.Service.Dfu);
                     characteristics.AddRange(await serviceHelper.FindAndAddCharacteristics(
                             dfu,
                             new List<Guid>
                             {
-                                BleConstants.Characteristic.DfuService.DfuPoint
+                                Constants.Characteristic.DfuService.DfuPoint
                             }));
                 }
                 catch (Exception ex)
@@ -351,13 +351,13 @@ namespace SELDETO.PCL.Helpers
                 }
                 device.Characteristics = characteristics;
                 Log.Info(
-                eventName: "seldeto_device.discover_services_and_characteristics.finished",
-                eventProperties: new Dictionary<string, string>
+                "seldeto_device.discover_services_and_characteristics.finished",
+                new Dictionary<string, string>
                     {
                         {"device_id", device.ID.ToString()},
                         {"characteristic_count", device.Characteristics?.Count().ToString()},
                     },
-                callee: "FindAndAddServicesAndCharacteristicsAsync");
+                "FindAndAddServicesAndCharacteristicsAsync");
 
                 return characteristics;
             }

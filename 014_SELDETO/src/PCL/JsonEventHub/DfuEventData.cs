@@ -8,7 +8,7 @@ namespace SELDETO.PCL.JsonEventHub
     {
         public static Event GetDfuEventData(string oldFirmwareVersion, string newFirmwareVersion, string moduleName, string manikinConnectID, string dfuId, bool isDFUSuccessfull)
         { 
-            return new Event(EventHubHandler.EventCommonProperties, EventType.ManikinDfuUpdate)
+            return new Event(EventHubHandler.EventCommonProperties, EventType.DfuEvent)
             {
                 Data =
                 {

@@ -11,11 +11,11 @@ namespace SELDETO.PCL.JsonEventHub
         {
             return sessionType switch
             {
-                SessionType.FifteenTwo => TrainingProtocol.ACLS30To2.ToString(),
-                SessionType.ThirtyTwo => TrainingProtocol.ACLS30To2.ToString(),
-                SessionType.CompressionsOnly => TrainingProtocol.CompressionOnly.ToString(),
-                SessionType.Choking => TrainingProtocol.Choking.ToString(),
-                SessionType.VentilationsOnly => TrainingProtocol.VentilationRescueBreathing.ToString(),
+                SessionType.FifteenTwo => TrainingProtocol.SingleRescuerCpr.ToString(),
+                SessionType.ThirtyTwo => TrainingProtocol.SingleRescuerCpr.ToString(),
+                SessionType.CompressionsOnly => TrainingProtocol.CompressionsOnly.ToString(),
+                SessionType.Choking => TrainingProtocol.ForeignObjectTraining.ToString(),
+                SessionType.VentilationsOnly => TrainingProtocol.VentilationsOnly.ToString(),
                 _ => null
             };
         }
@@ -25,19 +25,19 @@ namespace SELDETO.PCL.JsonEventHub
         {
             return hintOfImprovement switch
             {
-                HintOfImprovement.IncompleteRelease => ImprovementHint.CompleteRelease.ToString(),
-                HintOfImprovement.CompressionTooDeep => ImprovementHint.CompressTooDeep.ToString(),
+                HintOfImprovement.IncompleteRelease => ImprovementHint.IncompleteRelease.ToString(),
+                HintOfImprovement.CompressionTooDeep => ImprovementHint.CompressionTooDeep.ToString(),
                 HintOfImprovement.CompressDeeper => ImprovementHint.CompressDeeper.ToString(),
                 HintOfImprovement.CompressionCycles => ImprovementHint.CompressionCycles.ToString(),
                 HintOfImprovement.FlowFraction => ImprovementHint.FlowFraction.ToString(),
-                HintOfImprovement.TooLowRate => ImprovementHint.CompressionRateTooSlow.ToString(),
-                HintOfImprovement.TooHighRate => ImprovementHint.CompressionRateTooFast.ToString(),
+                HintOfImprovement.TooLowRate => ImprovementHint.LowCompressionRate.ToString(),
+                HintOfImprovement.TooHighRate => ImprovementHint.CompressionRateHigh.ToString(),
                 HintOfImprovement.VentilationVolume => null, //Not in the improvement hint list
                 HintOfImprovement.VentilationCycles => ImprovementHint.VentilationCycles.ToString(),
-                HintOfImprovement.PreVentsTooFewScoreReduction => ImprovementHint.PreventsTooFew.ToString(),
-                HintOfImprovement.PreVentsTooManyScoreReduction => ImprovementHint.PreventsTooManyy.ToString(),
-                HintOfImprovement.UnKnown => ImprovementHint.Unknown.ToString(),
-                HintOfImprovement.WrongHandPosition => ImprovementHint.HandPosition.ToString(),
+                HintOfImprovement.PreVentsTooFewScoreReduction => ImprovementHint.PreVentsTooFewScoreReduction.ToString(),
+                HintOfImprovement.PreVentsTooManyScoreReduction => ImprovementHint.PreVentsTooManyScoreReduction.ToString(),
+                HintOfImprovement.UnKnown => ImprovementHint.UnKnown.ToString(),
+                HintOfImprovement.WrongHandPosition => ImprovementHint.WrongHandPosition.ToString(),
                 HintOfImprovement.Good => null, //Not in the improvement hint list
                 _ => null // Not in the improvement hint list
             };

@@ -93,7 +93,7 @@ namespace SELDETO.PCL.JsonEventHub
 				{
 					TrainingSessionExpectedDurationMs = sessionEvent.SessionTimeMS,
 					TrainingProtocol = EventLogHelper.GetTrainingProtocol(sessionEvent.SessionType),
-					MovingAverageScoreMode = Zalrevel.PCL.Common.JsonEventHub.Enums.MovingAverageScoreMode.UseMovingAverageScore.ToString()
+					MovingAverageScoreMode = Zalrevel.PCL.Common.JsonEventHub.Enums.MovingAverageScoreMode.Disabled.ToString()
 				},
 				TrainingSessionInfo = new JsonEvents.CPREvents.DataModel.TrainingSessionInfo()
 				{
@@ -200,7 +200,7 @@ namespace SELDETO.PCL.JsonEventHub
 				{
 					TrainingSessionExpectedDurationMs = sessionEvent.SessionTimeMS,
 					TrainingProtocol = EventLogHelper.GetTrainingProtocol(sessionEvent.SessionType),
-					MovingAverageScoreMode = Zalrevel.PCL.Common.JsonEventHub.Enums.MovingAverageScoreMode.LastSessionWasMasterySession.ToString()
+					MovingAverageScoreMode = Zalrevel.PCL.Common.JsonEventHub.Enums.MovingAverageScoreMode.SeldetoRaceMode.ToString()
 				},
 				TrainingSessionInfo = new JsonEvents.CPREvents.DataModel.TrainingSessionInfo()
 				{
@@ -227,7 +227,7 @@ namespace SELDETO.PCL.JsonEventHub
 				{
 					TrainingSessionExpectedDurationMs = null,
 					TrainingProtocol = EventLogHelper.GetTrainingProtocol(SessionType.Choking),
-					MovingAverageScoreMode = Zalrevel.PCL.Common.JsonEventHub.Enums.MovingAverageScoreMode.UseMovingAverageScore.ToString()
+					MovingAverageScoreMode = Zalrevel.PCL.Common.JsonEventHub.Enums.MovingAverageScoreMode.Disabled.ToString()
 				},
 				TrainingSessionInfo = new JsonEvents.CPREvents.DataModel.TrainingSessionInfo()
 				{

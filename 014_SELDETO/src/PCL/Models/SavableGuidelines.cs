@@ -8,7 +8,7 @@ namespace SELDETO.PCL.Models
 		{
 		}
 
-		public SavableGuidelines(Guidelines.Guidelines guidelines)
+		public SavableGuidelines(global::SELDETO.Guidelines.Guidelines guidelines)
 		{
             Guideline = guidelines.Description.Organization;
             GuideLineYear = guidelines.Description.Year.ToString();

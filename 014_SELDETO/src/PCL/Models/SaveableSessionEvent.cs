@@ -63,7 +63,7 @@ namespace SELDETO.PCL.Models
 		{
 		}
 
-		public SaveableSessionEvent(Guidelines.Guidelines guidelines) : base()
+		public SaveableSessionEvent(global::SELDETO.Guidelines.Guidelines guidelines) : base()
 		{
 			_savableGuidelines = new SavableGuidelines(guidelines);
 		}

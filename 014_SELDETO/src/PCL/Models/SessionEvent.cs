@@ -29,7 +29,7 @@ namespace SELDETO.PCL.Models
 
 		public bool Saved { get; set; }
 
-        public Guidelines.Guidelines Guidelines { get; set; }
+        public global::SELDETO.Guidelines.Guidelines Guidelines { get; set; }
 
         public bool Use5PreVents { get; set; }
 

@@ -8,7 +8,7 @@ namespace SELDETO.PCL.Services
         public static string GetCountryCodeByCoordinates(double latitude, double longitude)
         {
             var svc = new CountryReverseGeocodeService();
-            var findCountryCodeEntry = new GeoLocation {Latitude = latitude, Longitude = longitude};
+            var findCountryCodeEntry = new Wibci.CountryReverseGeocode.Models.GeoLocation {Latitude = latitude, Longitude = longitude};
             var foundCountryCode = svc.FindCountry(findCountryCodeEntry);
 			if (foundCountryCode == null)
             {

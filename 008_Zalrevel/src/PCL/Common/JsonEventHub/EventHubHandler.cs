@@ -42,7 +42,7 @@ namespace Zalrevel.PCL.Common.JsonEventHub
             return LogEvents(eventData.ToJson());
         }
 
-        public static Task LogEvents(Data eventData, EventType eventType)
+        public static Task LogEvents(Data eventData, EventType eventType = EventType.ElementInteraction)
         {
             if (eventData is null)
                 return Task.CompletedTask;
@@ -57,7 +57,7 @@ namespace Zalrevel.PCL.Common.JsonEventHub
         public static Task LogAppStartup(string country, string city)
         {
             var appStartupData = JsonEventDataFactory.GetAppStartupData(country,city);
-            return LogEvents(appStartupData, EventType.AppStartup);
+            return LogEvents(appStartupData, EventType.ApplicationOpen);
         }
 
         public static async Task LogErrorEventToEventHubAsync(string text, Exception ex, string errorId, bool handled)

@@ -6,7 +6,7 @@ namespace Zalrevel.PCL.Common.JsonEventHub
 {
     public static class JsonEventDataFactory
     {
-        public static Data GetUserInteractionData(string pageName, string buttonName, string interactionType, string value)
+        public static Data GetUserInteractionData(string pageName, string buttonName, string interactionType, string value = null)
         {
             var data = new Data()
             {

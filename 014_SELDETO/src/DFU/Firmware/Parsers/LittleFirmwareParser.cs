@@ -24,7 +24,7 @@ namespace SELDETO.DFU.Firmware.Parsers {
             var newestVersion = availableFirmwares.FirstOrDefault(x => x.DeviceTypes.Any(supportedDeviceType => supportedDeviceType.Equals(device.ManufacturerData.DeviceType)));
             // In DFU mode no version checks run, and the candidate is returned directly, even when
             // it is null.
-            if (await DfuStateAsserter.DfuModeActive(device) == DfuOperationMode.DFU) {
+            if (await DfuStateAsserter.DfuModeActive(device) == DfuOperationMode.DfuTarget) {
                 return newestVersion;
             }
 

@@ -30,7 +30,7 @@ namespace SELDETO.DFU.Firmware.Parsers {
                 return null;
             }
 
-            if (await DfuStateAsserter.DfuModeActive(device) == Zalrevel.PCL.BLE.DFU.DfuOperationMode.DFU) {
+            if (await DfuStateAsserter.DfuModeActive(device) == Zalrevel.PCL.BLE.DFU.DfuOperationMode.DfuTarget) {
                 // In DFU mode only the BLE package is considered.
                 return resusciFirmwares.FirstOrDefault(f => f.ModuleName.Equals("ble"));
             }
