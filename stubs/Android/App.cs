@@ -14,7 +14,7 @@ using Android.Widget;
 
 namespace Android.App
 {
-    public enum Result { Canceled = 0, FirstUser = 1, Ok = -1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
@@ -44,8 +44,9 @@ namespace Android.App
         public Application() { context = context ?? this; }
         protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { context = context ?? this; }
 
-        /// <summary>The application's context: the first Application the host made.</summary>
+        /// <summary>The application's context: the first Application made since the host started the process.</summary>
         public static Context Context => context;
+        internal static void Forget() => context = null;
         public virtual void OnCreate() { }
 
         internal static readonly List<IActivityLifecycleCallbacks> LifecycleCallbacks = new List<IActivityLifecycleCallbacks>();
@@ -81,30 +82,26 @@ namespace Android.App
         public IWindowManager WindowManager { get; } = new WindowManagerImpl();
         public string LocalClassName => GetType().FullName;
         public virtual MenuInflater MenuInflater => new MenuInflater();
-        /// <summary>The options menu, made by OnCreateOptionsMenu when the activity resumes.</summary>
-        public IMenu OptionsMenu => menu;
+        /// <summary>The options menu: its fragments' items, made when the activity resumes.</summary>
+        internal IMenu OptionsMenu => menu;
 
-        protected virtual void OnCreate(Bundle savedInstanceState) { }
-        protected virtual void OnStart() { }
-        protected virtual void OnResume() { }
-        protected virtual void OnPause() { }
-        protected virtual void OnStop() { }
-        protected virtual void OnDestroy() { }
+        // As on Android, the base methods tell the application's lifecycle callbacks.
+        protected virtual void OnCreate(Bundle savedInstanceState) => Each(c => c.OnActivityCreated(this, savedInstanceState));
+        protected virtual void OnStart() => Each(c => c.OnActivityStarted(this));
+        protected virtual void OnResume() => Each(c => c.OnActivityResumed(this));
+        protected virtual void OnPause() => Each(c => c.OnActivityPaused(this));
+        protected virtual void OnStop() => Each(c => c.OnActivityStopped(this));
+        protected virtual void OnDestroy() => Each(c => c.OnActivityDestroyed(this));
+        static void Each(Action<Application.IActivityLifecycleCallbacks> call) { foreach (var c in Application.LifecycleCallbacks.ToList()) call(c); }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
         public virtual void OnConfigurationChanged(Configuration newConfig) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
-        public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnBackPressed() => Finish();
 
         internal void PerformCreate() => OnCreate(null);
         internal void PerformStart() => OnStart();
-        internal void PerformResume()
-        {
-            OnResume();
-            InvalidateOptionsMenu();
-        }
+        internal void PerformResume() => OnResume();
         internal void PerformPause() => OnPause();
         internal void PerformStop() => OnStop();
         internal void PerformDestroy() => OnDestroy();
@@ -114,7 +111,8 @@ namespace Android.App
         public void InvalidateOptionsMenu()
         {
             var m = new Menu();
-            if (OnCreateOptionsMenu(m)) { DispatchCreateOptionsMenu(m); OnPrepareOptionsMenu(m); menu = m; } else menu = null;
+            DispatchCreateOptionsMenu(m);
+            menu = m;
         }
 
         internal virtual void DispatchCreateOptionsMenu(IMenu menu) { }
@@ -135,10 +133,10 @@ namespace Android.App
         }
 
         /// <summary>What the activity shows: the view its SetContentView gave.</summary>
-        public View ContentView => Decor.GetChildAt(0);
+        internal View ContentView => Decor.GetChildAt(0);
 
         public T FindViewById<T>(int id) where T : View => Decor.FindViewById<T>(id);
-        public View FindViewById(int id) => Decor.FindViewById(id);
+        internal View FindViewById(int id) => Decor.FindViewById(id);
 
         public void RunOnUiThread(Action action)
         {
@@ -174,16 +172,15 @@ namespace Android.App
 
         internal Context Context { get; }
         public Window Window { get; } = new Window();
-        public bool IsShowing { get; private set; }
+        internal bool IsShowing { get; private set; }
         internal bool Cancelable { get; private set; } = true;
         /// <summary>What the dialog shows.</summary>
-        public View ContentView => content.GetChildAt(0);
-        internal Activity Owner => Context as Activity ?? HostScreen.CurrentActivity;
+        internal View ContentView => content.GetChildAt(0);
+        internal Activity Owner { get; private set; }
 
         public event EventHandler DismissEvent;
 
         public void SetContentView(View view) { content.RemoveAllViews(); content.AddView(view); }
-        public void SetContentView(int layoutResID) { content.RemoveAllViews(); LayoutInflater.From(Context).Inflate(layoutResID, content, true); }
         public void SetCancelable(bool flag) => Cancelable = flag;
         public void SetCanceledOnTouchOutside(bool cancel) { }
 
@@ -191,6 +188,7 @@ namespace Android.App
         {
             if (IsShowing) return;
             IsShowing = true;
+            Owner = Context as Activity ?? HostScreen.CurrentActivity;
             HostScreen.DialogList.Add(this);
         }
 

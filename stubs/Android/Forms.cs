@@ -114,9 +114,12 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Platform.Android
 {
-    // Shows a Forms Application: its MainPage is the activity's screen; Back goes to the page first.
+    // Shows a Forms Application: its MainPage is the activity's screen; Back goes to the page first. As the
+    // platform does, the page shown (or pushed) appears and the one it replaces (or pops) disappears.
     public class FormsApplicationActivity : global::Android.App.Activity
     {
+        Page shown;
+
         public FormsApplicationActivity() { }
         protected FormsApplicationActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
@@ -126,7 +129,26 @@ namespace Xamarin.Forms.Platform.Android
         {
             FormsApplication = application ?? throw new ArgumentNullException(nameof(application));
             global::Xamarin.Forms.Application.Current = application;
-            application.MainPage?.SendAppearing();
+            application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(application.MainPage)) Show(application.MainPage); };
+            Show(application.MainPage);
+        }
+
+        void Show(Page page)
+        {
+            if (page == shown) return;
+            shown?.SendDisappearing();
+            shown = page;
+            page?.SendAppearing();
+            if (page is NavigationPage nav)
+            {
+                nav.Pushed += (s, e) => { nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
+                nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
+            }
+        }
+
+        internal override void DispatchState(int state)
+        {
+            if (state == 0) shown?.SendDisappearing();
         }
 
         public override void OnBackPressed()

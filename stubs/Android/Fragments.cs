@@ -1,5 +1,5 @@
 // Stand-in for the Android host: AndroidX.Fragment.App. A committed transaction runs on the UI thread
-// (at once for CommitNow and the Immediate pops), adds, replaces or removes fragments in their container,
+// (before a FindFragmentById or an Immediate pop), adds, replaces or removes fragments in their container,
 // and steps each fragment's lifecycle with its activity's; a dialog fragment shows its dialog while started.
 using System;
 using System.Collections.Generic;
@@ -32,7 +32,12 @@ namespace AndroidX.Fragment.App
         public FragmentManager FragmentManager => Manager;
         public FragmentManager ChildFragmentManager => Children ?? (Children = new FragmentManager(HostActivity, this));
         public bool IsVisible => Manager != null && !Removing && View != null && View.Visibility == ViewStates.Visible && State >= Started;
-        public bool HasOptionsMenu { get; set; }
+        bool hasOptionsMenu;
+        public bool HasOptionsMenu
+        {
+            get => hasOptionsMenu;
+            set { hasOptionsMenu = value; if (State >= Created) HostActivity?.InvalidateOptionsMenu(); }
+        }
         public Resources Resources => HostActivity.Resources;
         public void StartActivity(Intent intent) => HostActivity.StartActivity(intent);
 
@@ -123,6 +128,7 @@ namespace AndroidX.Fragment.App
         static int ActivityState(int activityState) => activityState == 3 ? Fragment.Resumed : activityState == 2 ? Fragment.Started : activityState == 1 ? Fragment.ViewCreated : Fragment.Initial;
 
         public int BackStackEntryCount => backStack.Count;
+        internal IEnumerable<Fragment> Added => added.SelectMany(f => new[] { f }.Concat(f.Children?.Added ?? Enumerable.Empty<Fragment>()));
         public event EventHandler BackStackChanged;
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);

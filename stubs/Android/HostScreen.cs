@@ -52,6 +52,9 @@ namespace Android.App
 
         public static IReadOnlyList<Activity> Activities => stack.ToList();
         public static Activity CurrentActivity => stack.LastOrDefault(a => !a.IsFinishing) ?? stack.LastOrDefault();
+        /// <summary>The fragments the current activity holds, their children after each, the dialog ones too.</summary>
+        public static IReadOnlyList<AndroidX.Fragment.App.Fragment> Fragments
+            => (CurrentActivity as AndroidX.Fragment.App.FragmentActivity)?.SupportFragmentManager.Added.ToList() ?? new List<AndroidX.Fragment.App.Fragment>();
         /// <summary>Intents for other apps or system screens (web pages, Bluetooth settings...): the host only records them.</summary>
         public static List<Intent> SystemIntents { get; } = new List<Intent>();
         /// <summary>The dialogs shown over the current activity, the top one last.</summary>
@@ -64,10 +67,17 @@ namespace Android.App
         /// <summary>Lets the given time pass on the UI thread, running what falls due.</summary>
         public static void Wait(int milliseconds) => Looper.MainLooper.Run(milliseconds);
 
-        /// <summary>Creates the [Application] class through its (IntPtr, JniHandleOwnership) constructor and runs OnCreate.</summary>
+        /// <summary>Starts the app's process anew on the calling thread (its UI thread): creates the [Application] class
+        /// through its (IntPtr, JniHandleOwnership) constructor and runs OnCreate.</summary>
         public static Application CreateApplication(System.Type applicationType)
         {
-            Looper.PrepareMainLooper();
+            Looper.PrepareMainLooper().Clear();
+            stack.Clear();
+            DialogList.Clear();
+            Receivers.Clear();
+            SystemIntents.Clear();
+            Application.LifecycleCallbacks.Clear();
+            Application.Forget();
             appAssembly = appAssembly ?? applicationType.Assembly;
             var app = (Application)Activator.CreateInstance(applicationType, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }, null);
             app.OnCreate();
@@ -94,7 +104,7 @@ namespace Android.App
                 ?? Activator.CreateInstance(type, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }, null));
             activity.Intent = intent;
             if (requestCode >= 0) { activity.ResultTo = from; activity.RequestCode = requestCode; }
-            var previous = stack.Where(a => a.State >= Started).ToList();
+            var previous = stack.ToList();
             foreach (var p in previous.Where(p => p.State == Resumed)) Move(p, Paused);
             stack.Add(activity);
             Move(activity, Resumed);
@@ -106,6 +116,7 @@ namespace Android.App
                     p.IsFinishing = true;
                     Move(p, Destroyed);
                     stack.Remove(p);
+                    DialogList.RemoveAll(d => d.Owner == p);
                 }
                 else Move(p, Stopped);
             }
@@ -140,26 +151,22 @@ namespace Android.App
             {
                 switch (a.State)
                 {
-                    case Destroyed: a.State = Created; a.PerformCreate(); Each(c => c.OnActivityCreated(a, null)); break;
-                    case Created: a.State = Started; a.PerformStart(); Each(c => c.OnActivityStarted(a)); break;
-                    case Started: a.State = Resumed; a.PerformResume(); Each(c => c.OnActivityResumed(a)); break;
+                    case Destroyed: a.State = Created; a.PerformCreate(); break;
+                    case Created: a.State = Started; a.PerformStart(); break;
+                    case Started: a.State = Resumed; a.PerformResume(); break;
                 }
                 a.DispatchState(a.State);
+                if (a.State == Resumed) a.InvalidateOptionsMenu();
             }
             while (a.State > target)
             {
                 switch (a.State)
                 {
-                    case Resumed: a.State = Paused; a.DispatchState(a.State); a.PerformPause(); Each(c => c.OnActivityPaused(a)); break;
-                    case Started: a.State = Stopped; a.DispatchState(a.State); a.PerformStop(); Each(c => c.OnActivityStopped(a)); break;
-                    case Created: a.State = Destroyed; a.DispatchState(a.State); a.PerformDestroy(); Each(c => c.OnActivityDestroyed(a)); break;
+                    case Resumed: a.State = Paused; a.DispatchState(a.State); a.PerformPause(); break;
+                    case Started: a.State = Stopped; a.DispatchState(a.State); a.PerformStop(); break;
+                    case Created: a.State = Destroyed; a.DispatchState(a.State); a.PerformDestroy(); break;
                 }
             }
-        }
-
-        static void Each(Action<Application.IActivityLifecycleCallbacks> call)
-        {
-            foreach (var c in Application.LifecycleCallbacks.ToList()) call(c);
         }
 
         internal static void SendBroadcast(Intent intent)
@@ -221,6 +228,7 @@ namespace Android.App
         {
             var parts = new List<string>();
             if (view is TextView t && t.Text.Length > 0) parts.Add("\"" + t.Text + "\"");
+            else if (!(view is TextView) && view.ContentDescription != null) parts.Add("\"" + view.ContentDescription + "\"");
             else if (view is TextView h && !string.IsNullOrEmpty(h.Hint)) parts.Add("hint \"" + h.Hint + "\"");
             if (view is CompoundButton c) parts.Add(c.Checked ? "on" : "off");
             if (view is ProgressBar p) parts.Add(p.Indeterminate ? "busy" : p.Progress + "/" + p.Max);

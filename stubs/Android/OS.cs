@@ -35,6 +35,11 @@ namespace Android.OS
             return main;
         }
 
+        internal void Clear()
+        {
+            lock (gate) queue.Clear();
+        }
+
         internal void Enqueue(Action action, long delayMillis)
         {
             lock (gate)

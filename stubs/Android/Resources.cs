@@ -23,9 +23,7 @@ namespace Android.Content.Res
         static readonly Dictionary<string, string> KindOfClass = new Dictionary<string, string>
         {
             ["Layout"] = "layout", ["Id"] = "id", ["String"] = "string", ["Array"] = "array", ["Color"] = "color",
-            ["Drawable"] = "drawable", ["Mipmap"] = "mipmap", ["Raw"] = "raw", ["Animation"] = "anim", ["Animator"] = "animator",
-            ["Style"] = "style", ["Menu"] = "menu", ["Dimension"] = "dimen", ["Boolean"] = "bool", ["Integer"] = "integer",
-            ["Attribute"] = "attr", ["Font"] = "font", ["Xml"] = "xml"
+            ["Drawable"] = "drawable", ["Raw"] = "raw", ["Animation"] = "anim", ["Animator"] = "animator", ["Style"] = "style", ["Menu"] = "menu"
         };
 
         Dictionary<int, (string kind, string name)> names;
@@ -62,8 +60,8 @@ namespace Android.Content.Res
                 }
             }
             var v = new Dictionary<(string, string), XElement>();
-            var folder = Path.Combine(HostScreen.ResourcesFolder ?? "", "values");
-            if (Directory.Exists(folder))
+            var folder = HostScreen.ResourcesFolder == null ? null : Path.Combine(HostScreen.ResourcesFolder, "values");
+            if (folder != null && Directory.Exists(folder))
                 foreach (var file in Directory.GetFiles(folder, "*.xml").OrderBy(f => f))
                     foreach (var e in XDocument.Load(file).Root.Elements())
                     {
@@ -99,7 +97,7 @@ namespace Android.Content.Res
         internal string LayoutFile(int id)
         {
             var (kind, name) = NameOf(id);
-            var file = Path.Combine(HostScreen.ResourcesFolder ?? "", kind, name + ".xml");
+            var file = Path.Combine(HostScreen.ResourcesFolder ?? "/nonexistent", kind, name + ".xml");
             if (!File.Exists(file))
                 throw new NotFoundException("Resource " + kind + "/" + name + " has no file " + file);
             return file;
@@ -130,27 +128,13 @@ namespace Android.Content.Res
         static string Unescape(string s) => s.Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\n", "\n").Replace("\\@", "@").Replace("\\?", "?");
 
         public string GetString(int id) => Resolve(Value(id, "string").Value);
-        public string GetString(int id, params Java.Lang.Object[] formatArgs) => JavaFormat(GetString(id), formatArgs);
         public string GetText(int id) => GetString(id);
         public string[] GetStringArray(int id) => Value(id, "array").Elements("item").Select(e => Resolve(e.Value)).ToArray();
         public Color GetColor(int id) => Color.ParseColor(Resolve(Value(id, "color").Value));
         public Color GetColor(int id, Theme theme) => GetColor(id);
         public Drawable GetDrawable(int id) => new ResourceDrawable(NameOf(id).name);
-        public Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
         public string GetResourcePackageName(int id) { NameOf(id); return HostScreen.PackageName; }
         public string GetResourceName(int id) { var (kind, name) = NameOf(id); return HostScreen.PackageName + ":" + kind + "/" + name; }
-
-        // java.lang.String.format for the placeholders strings.xml uses: %s, %d, %1$s, %2$d, %%.
-        internal static string JavaFormat(string format, object[] args)
-        {
-            int next = 0;
-            return Regex.Replace(format, @"%(?:(\d+)\$)?([sdf%])", m =>
-            {
-                if (m.Groups[2].Value == "%") return "%";
-                var index = m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : next++;
-                return index < args.Length ? args[index]?.ToString() : m.Value;
-            });
-        }
 
         public class NotFoundException : AndroidException
         {
@@ -167,9 +151,8 @@ namespace Android.Content.Res
 
     public class ColorStateList : Java.Lang.Object
     {
-        ColorStateList(Color color) { DefaultColor = color.ToArgb(); }
-        public int DefaultColor { get; }
-        public static ColorStateList ValueOf(Color color) => new ColorStateList(color);
+        ColorStateList() { }
+        public static ColorStateList ValueOf(Color color) => new ColorStateList();
     }
 }
 

@@ -234,7 +234,7 @@ namespace Java.Lang
     {
         Class(Type type) { Type = type; }
         internal Type Type { get; }
-        internal string Name => Type.FullName;
+        public string Name => Type.FullName;
         public static Class FromType(Type type) => new Class(type);
         // Java reflection on the peer's own class: finds a method of that name without parameters, as getMethod does.
         public Reflect.Method GetMethod(string name, params Class[] parameterTypes)

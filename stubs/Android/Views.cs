@@ -172,13 +172,12 @@ namespace Android.Views
 
     public enum WindowFeatures { NoTitle = 1 }
 
-    // An activity's or dialog's window: it keeps the background and animations it is given.
+    // An activity's or dialog's window: nothing is drawn, so its background and features change nothing.
     public class Window : Java.Lang.Object
     {
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
-        Drawable background;
         public bool RequestFeature(WindowFeatures featureId) => true;
-        public void SetBackgroundDrawable(Drawable drawable) => background = drawable;
+        public void SetBackgroundDrawable(Drawable drawable) { }
     }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams

@@ -35,15 +35,15 @@ namespace Android.Widget
         }
         public ISpanned TextFormatted { get => new SpannableString(Text); set => Text = value?.ToString(); }
         public string Hint { get; set; }
-        Color textColor = Color.Black;
         public Typeface Typeface { get; set; }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
         public void SetText(string value, BufferType type) => Text = value;
-        public void SetTextColor(Color color) => textColor = color;
-        public void SetTextColor(Android.Content.Res.ColorStateList colors) => textColor = new Color(colors.DefaultColor);
+        // Text is shown without its colour.
+        public void SetTextColor(Color color) { }
+        public void SetTextColor(Android.Content.Res.ColorStateList colors) { }
         public float TextSize { get; set; } = 14;
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
