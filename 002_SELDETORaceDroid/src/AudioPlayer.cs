@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Media;
 using SELDETO.Race.Droid;
+using Resource = SELDETO.Droid.Resource;
 
 [assembly: Xamarin.Forms.Dependency(typeof(AudioPlayer))]
 

@@ -64,7 +64,7 @@ namespace SELDETO.Droid.Common
                 }
                 catch (GeolocationException ex)
                 {
-                    Log.Info(ex.Message, methodName: nameof(GetLocationAsync));
+                    Log.Info(ex.Message, null, nameof(GetLocationAsync));
                 }
                 catch (System.Exception e)
                 {
@@ -80,7 +80,7 @@ namespace SELDETO.Droid.Common
             {
                 using (var tel = Application.Context.GetSystemService(Application.TelephonyService) as TelephonyManager)
                 {
-                    Log.Debug($"Manager {tel}, country code: {tel?.SimCountryIso}", methodName:nameof(CellularCountryCode));
+                    Log.Debug($"Manager {tel}, country code: {tel?.SimCountryIso}", nameof(CellularCountryCode));
                     return tel?.SimCountryIso?.ToUpper();
                 }
             }

@@ -30,7 +30,7 @@ namespace SELDETO.Droid.Common
 
                 if (!storagePermission || !locationPermission)
                 {
-                    Log.Info("Permissions was NOT granted", new Dictionary<string, string>() { { "Storage", storagePermission.ToString() }, { "Location", locationPermission.ToString() } }, methodName: nameof(CheckPermissionsAndAskIfMissing));
+                    Log.Info("Permissions was NOT granted", new Dictionary<string, string>() { { "Storage", storagePermission.ToString() }, { "Location", locationPermission.ToString() } }, nameof(CheckPermissionsAndAskIfMissing));
                     return false;
                 }
             }

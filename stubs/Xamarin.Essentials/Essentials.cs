@@ -1,6 +1,6 @@
 // Stand-in for the Android side of Xamarin.Essentials (the served build throws for every platform call):
 // answers from the machine the app runs on, which plays the Android phone. It has no location provider, so
-// no location is known. Only the members the code calls.
+// no location is known; an address to open is handed to the host. Only the members the code calls.
 using System;
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -77,5 +77,15 @@ namespace Xamarin.Essentials
         public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult<Location>(null);
 
         public static Task<Location> GetLocationAsync(GeolocationRequest request) => Task.FromResult<Location>(null);
+    }
+
+    public static class Launcher
+    {
+        // Hands the address to the host as a view intent, which it opens in another app.
+        public static Task OpenAsync(Uri uri)
+        {
+            Android.App.Application.Context.StartActivity(new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(uri.ToString())));
+            return Task.CompletedTask;
+        }
     }
 }

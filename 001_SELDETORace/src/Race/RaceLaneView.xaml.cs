@@ -153,7 +153,7 @@ namespace SELDETO.Race.Race
         {
             _running = false;
             _starTimer.Stop();
-            AbortAnimation(AmbulanceAnimationName);
+            this.AbortAnimation(AmbulanceAnimationName);
         }
 
         public void Disconnected()
@@ -204,7 +204,7 @@ namespace SELDETO.Race.Race
 
         public void SetSpeed()
         {
-            AbortAnimation(AmbulanceAnimationName);
+            this.AbortAnimation(AmbulanceAnimationName);
 
             if (!_running)
                 return;

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SELDETO.PCL.Forms.Common.Choking
 {
-  [XamlFilePath("Choking/ChokingPage.xaml")]
   public partial class ChokingPage : ContentPage
   {
     #region fields

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SELDETO.PCL.Forms.Common.Migration
 {
-  [XamlFilePath("Migration/MigrationPage.xaml")]
 	public partial class MigrationPage : ContentPage
   {
     public MigrationPage()

@@ -7,7 +7,7 @@ using System;
 using System.Collections.ObjectModel;
 using SELDETO.PCL.Forms.Common.Carousel;
 using SELDETO.PCL.Forms.Common.Tutorial;
-using SELDETOTranslation;
+using AppResources = SELDETOTranslation.AppResources;
 using Xamarin.Forms;
 
 namespace SELDETO.PCL.Forms.Common.WhatsNew {

@@ -18,7 +18,7 @@ namespace SELDETO.Droid.Common.DFU
                     return Country.Singapore;
                 }
 
-                return Country.Us;
+                return Country.Other;
             }
         }
 

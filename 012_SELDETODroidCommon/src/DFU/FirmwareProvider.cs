@@ -6,6 +6,7 @@ using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.Helpers;
 using SELDETO.DFU.Firmware;
 using SELDETO.PCL.DFU;
+using BleCharacteristics = SELDETO.DFU.Firmware.BleCharacteristics;
 
 namespace SELDETO.Droid.Common.DFU
 {
@@ -17,7 +18,7 @@ namespace SELDETO.Droid.Common.DFU
 
         public FirmwareProvider(IDevice device)
         {
-            _country = Country.Global;
+            _country = Country.Other;
             _firmwares = new Dictionary<string, Tuple<int, DroidSeldetoFirmware>>();
             _device = device;
             AddFirmwares();
@@ -111,7 +112,7 @@ namespace SELDETO.Droid.Common.DFU
                 firmware.ModuleName.Equals(ManikinFirmwareFileModuleName.MAIN) &&
                 firmware.DeviceTypes.Any(
                     supportedDeviceType =>
-                        supportedDeviceType.Equals(BleConstants.DeviceType.ResusciAnneSkillReporting)));
+                        supportedDeviceType.Equals(BleConstants.DeviceType.AdultManikin)));
             return firmware;
         }
         
@@ -230,7 +231,7 @@ namespace SELDETO.Droid.Common.DFU
                 // Main cpu firmware has different appId for each device type, so it is matched by node id and supported device type.
 
                 if (resusciModule.ModuleNodeId == ManikinModuleServiceNodeId.MAIN && seldetoFirmware.ModuleName == ManikinFirmwareFileModuleName.MAIN)
-                    if (seldetoFirmware.DeviceTypes.Any(supportedDeviceType => supportedDeviceType.Equals(BleConstants.DeviceType.ResusciAnneSkillReporting)) && seldetoFirmware.Version > currentVersion)
+                    if (seldetoFirmware.DeviceTypes.Any(supportedDeviceType => supportedDeviceType.Equals(BleConstants.DeviceType.AdultManikin)) && seldetoFirmware.Version > currentVersion)
                         return firmware;
 
                 if (resusciModule.ModuleApplicationId == seldetoFirmware.ModuleName)

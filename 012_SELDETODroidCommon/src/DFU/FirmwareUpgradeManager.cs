@@ -16,7 +16,7 @@ using System.Threading.Tasks;
 
 namespace SELDETO.Droid.Common.DFU
 {
-    public class FirmwareUpgradeManager : IDisposable
+    public class FirmwareUpgradeManager : IDisposable, SELDETO.Bluetooth.Firmware.IFirmwareUpgradeManager
     {
         private IDevice _device;
         private FirmwareProvider _firmwareProvider;
@@ -33,12 +33,12 @@ namespace SELDETO.Droid.Common.DFU
             {
                 if (_country != Country.None)
                     return _country;
-                return Country.International;
+                return Country.Other;
             }
         }
         public void SetDevice(IDevice device)
         {
-            SetDevice(device, Country.International);
+            SetDevice(device, Country.Other);
         }
         public void SetDevice(IDevice device, Country country)
         {
@@ -294,7 +294,7 @@ namespace SELDETO.Droid.Common.DFU
             }
             switch(_device.ManufacturerData.DeviceType)
             {
-                case BleConstants.DeviceType.BABY:
+                case BleConstants.DeviceType.LittleBaby:
                     var version = await _device.GetFirmwareRevisionStringAsync();
                     var currentversion = new Version(version);
                     var minForceUpdateFirmware = _firmwareProvider.GetLittleBabyMinForceUpdateFirmwareVersion();
@@ -337,7 +337,7 @@ namespace SELDETO.Droid.Common.DFU
 
             var latestFirmwareVersion = _firmwareProvider.GetLittleAnneFirmware().Version;
 
-            var isSgSpecificFirmware = DroidSeldetoFirmware.IsSingaporeSpecificFirmware(currentversion, Zalrevel.PCL.Bluetooth.BLE.BleConstants.DeviceType.ADULT);
+            var isSgSpecificFirmware = DroidSeldetoFirmware.IsSingaporeSpecificFirmware(currentversion, Zalrevel.PCL.Bluetooth.BLE.BleConstants.DeviceType.AdultManikin);
             {
                 status.CountrySpecificFirmware = isSgSpecificFirmware;
                 Log.Debug($"IS Update available:Version|Singapore Firmware: {currentversion}{isSgSpecificFirmware}" , nameof(IsLittleAnneUpdateAvailable));
@@ -360,7 +360,7 @@ namespace SELDETO.Droid.Common.DFU
                         status.UpgradeMessage = AppResources.Localization.UprgradeFirmwareToSingapore;
                     }
                     break;
-                case Country.International:
+                case Country.Other:
                     if (isSgSpecificFirmware)
                     {
                         status.UpgradeAvailable = true;
@@ -422,7 +422,7 @@ namespace SELDETO.Droid.Common.DFU
                     {
                         if (firmware.ModuleName == "main")
                         {
-                            if (firmware.DeviceTypes.Any(supportedDeviceType => supportedDeviceType.Equals(BleConstants.DeviceType.ADVANCED_ADULT)))
+                            if (firmware.DeviceTypes.Any(supportedDeviceType => supportedDeviceType.Equals(BleConstants.DeviceType.AdultManikin)))
                             {
                                 if (firmware.Version > currentversion)
                                     return true;

@@ -7,7 +7,7 @@ namespace SELDETO.Droid.Common.DFU
         public IDevice Device { get; }
         public bool IsUpdateCanceledByUser { get; }
 
-        public ProcessFirmwareUpdateStatus(IDevice device, bool isUpdateCanceled)
+        public ProcessFirmwareUpdateStatus(IDevice device, bool isUpdateCanceled = false)
         {
             Device = device;
             IsUpdateCanceledByUser = isUpdateCanceled;

@@ -12,9 +12,8 @@ using Java.Util;
 using Zalrevel.PCL.Common.Helpers;
 using SELDETO.Common;
 using SELDETO.Guidelines;
-using SELDETO.Translation.Droid;
 using View = Android.Views.View;
-using Resource = SELDETO.Droid.Common.Resource;
+using Resource = SELDETO.Droid.Resource;
 using Math = System.Math;
 
 namespace SELDETO.Droid.Common.Views

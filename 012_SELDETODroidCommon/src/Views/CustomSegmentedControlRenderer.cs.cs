@@ -8,6 +8,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ToggleButton = Android.Widget.ToggleButton;
 
+[assembly: ExportRenderer(typeof(CustomSegmentedControl), typeof(SELDETO.Droid.Common.Views.CustomSegmentedControlRenderer))]
+
 namespace SELDETO.Droid.Common.Views
 {
     public class CustomSegmentedControlRenderer : ViewRenderer<CustomSegmentedControl, LinearLayout>

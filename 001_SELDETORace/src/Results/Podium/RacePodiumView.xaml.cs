@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using SELDETO.Race.Helpers;
-using SELDETO.Race.VideoGame;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -10,7 +10,6 @@ using Zalrevel.PCL.Common.Helpers;
 using SELDETO.Droid.Helpers;
 using SELDETO.Guidelines;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Common.Interfaces;
 using SELDETO.PCL.Forms.Common.Settings;
 using SELDETO.PCL.Helpers;
 using Log = Zalrevel.PCL.Common.Helpers.Log;
@@ -272,27 +271,27 @@ namespace SELDETO.Droid.Common.Views.CompressionStatus
         {
             var type = FeedbackHelper.GetFeedbackType(value);
             var level = FeedbackHelper.GetFeedbackLevel(value);
-            var newState = level == SeldetoConstants.FeedbackLevel.None ? ViewStates.Invisible : ViewStates.Visible;
+            var newState = level == SeldetoConstants.FeedbackLevel.Ok ? ViewStates.Invisible : ViewStates.Visible;
 
             switch (type)
             {
-                case SeldetoConstants.FeedbackType.Top:
-                    if (level != SeldetoConstants.FeedbackLevel.None)
+                case SeldetoConstants.FeedbackType.IncompleteRelease:
+                    if (level != SeldetoConstants.FeedbackLevel.Ok)
                     {
                         _tooShallow.Visibility = ViewStates.Invisible;
                     }
                     _incompleteRelease.Visibility = newState;
                     SetIncompleteRelease();
                     break;
-                case SeldetoConstants.FeedbackType.Bottom:
-                    if (level != SeldetoConstants.FeedbackLevel.None)
+                case SeldetoConstants.FeedbackType.CompressionDepthTooShallow:
+                    if (level != SeldetoConstants.FeedbackLevel.Ok)
                     {
                         _incompleteRelease.Visibility = ViewStates.Invisible;
                     }
                     _tooShallow.Visibility = newState;
                     SetNoPreviousHitBottom();
                     break;
-                case SeldetoConstants.FeedbackType.MaxDepth:
+                case SeldetoConstants.FeedbackType.CompressionDepthTooDeep:
                     _stackArrowTooDeep.Visibility = newState;
                     break;
             }

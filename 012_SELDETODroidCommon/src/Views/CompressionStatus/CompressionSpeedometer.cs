@@ -11,7 +11,6 @@ using Android.Widget;
 using Bumptech.Glide;
 using Zalrevel.Droid.Common;
 using Zalrevel.PCL.Common.Helpers;
-using SELDETO.Droid.Handlers;
 using SELDETO.Droid.Helpers;
 using Log = Zalrevel.PCL.Common.Helpers.Log;
 

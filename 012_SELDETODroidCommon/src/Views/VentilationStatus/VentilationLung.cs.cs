@@ -13,8 +13,7 @@ using SELDETO.Guidelines;
 using SELDETO.PCL.Common;
 using Zalrevel.PCL.Bluetooth.BLE;
 using SELDETO.PCL.Forms.Common.Settings;
-using SELDETO.Translation.Droid;
-using Resource = SELDETO.Droid.Common.Resource;
+using Resource = SELDETO.Droid.Resource;
 
 namespace SELDETO.Droid.Common.Views.VentilationStatus
 {

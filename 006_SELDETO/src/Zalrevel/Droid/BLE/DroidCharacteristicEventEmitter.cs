@@ -22,6 +22,15 @@ namespace Zalrevel.Droid.BLE
         /// </summary>
         private IDevice _device;
 
+        public DroidCharacteristicEventEmitter(IDevice device, IAdapter adapter)
+        {
+            _device = device;
+            adapter.CharacteristicChanged += AdapterOnCharacteristicChanged;
+            adapter.CharacteristicReadCompleted += AdapterOnCharacteristicReadCompleted;
+            adapter.CharacteristicWriteCompleted += AdapterOnCharacteristicWriteCompleted;
+            adapter.DescriptorWriteCompleted += AdapterOnDescriptorWriteCompleted;
+        }
+
         private void AdapterOnDescriptorWriteCompleted(object sender, WriteEventArgs writeEventArgs)
         {
             // A mismatched DeviceId returns before the forwarding check, so only events for

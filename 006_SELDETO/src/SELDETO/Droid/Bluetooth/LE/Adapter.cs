@@ -410,8 +410,8 @@ namespace SELDETO.Droid.Bluetooth.LE
                 // transitional ones, counts as turned off.
                 switch (NativeAdapter.State)
                 {
-                    case State.Connected:
-                    case State.On:
+                    case Android.Bluetooth.State.Connected:
+                    case Android.Bluetooth.State.On:
                         return AdapterState.TurnedOn;
 
                     default:

@@ -336,9 +336,9 @@ namespace SELDETO.Droid.Bluetooth.LE
             // result comes back only through the completion source.
             RunOnUiThread(async () =>
             {
-                // Created inside the UI-thread callback using the current activity, rather than
+                // Created inside the UI-thread callback with the configured scan mode, rather than
                 // reusing this device's own adapter.
-                var adapter = new Adapter(CrossCurrentActivity.Current.Activity);
+                var adapter = new Adapter(AdapterConfig.ScanMode);
                 var device = await adapter.FindDeviceAsync(ID);
 
                 taskCompletionSource.TrySetResult(device);

@@ -72,21 +72,20 @@ namespace SELDETO.Droid.Bluetooth.LE
             {
                 // Matching is by address only. The first match wins, and the result is the newly
                 // scanned device, not this instance.
-                if (e.Data.Address == Address)
+                if (e.Device.Address == Address)
                 {
                     try
                     {
-                        if (ManufacturerData == null && e.Data.ManufacturerData != null)
+                        if (ManufacturerData == null && e.Device.ManufacturerData != null)
                         {
                             //if it didn't have manufacturerdata attatched we're going to attatch it now
-                            ManufacturerData = e.Data.ManufacturerData;
+                            ManufacturerData = e.Device.ManufacturerData;
                         }
 
                         adapter.StopScanningForDevices();
                         // TrySetResult lets a later match from a scan still running return without
                         // throwing; only the first result is kept.
-                        taskCompletionSource.TrySetResult(e.Data);
-                        e.StopScanning = true;
+                        taskCompletionSource.TrySetResult(e.Device);
                     }
                     catch (Exception ex)
                     {
@@ -100,7 +99,7 @@ namespace SELDETO.Droid.Bluetooth.LE
             };
 
             //note that we need to start this on a mainthread in order for OnLeScan to be called on a main thread as well
-            Adapter.AdapterInstance.RunOnUiThread(() =>
+            RunOnUiThread(() =>
             {
                 adapter.StartScanningForDevices();
             });

@@ -93,11 +93,11 @@ namespace SELDETO.Droid.Bluetooth.LE
             switch (newState)
             {
                 case Android.Bluetooth.ProfileState.Connected:
-                    Log.Info("Connected", methodName: nameof(OnConnectionStateChange));
+                    Log.Info("Connected", null, nameof(OnConnectionStateChange));
                     DeviceConnected(this, new DeviceConnectionEventArgs {Device = device, GattStatus = (int) status});
                     break;
                 case Android.Bluetooth.ProfileState.Disconnected:
-                    Log.Info("Disconnected", methodName: nameof(OnConnectionStateChange));
+                    Log.Info("Disconnected", null, nameof(OnConnectionStateChange));
 
                     // Worked cases: status 0x85 raises only GattErrorOccured; 0x16 raises
                     // GattConnTimeoutOccured and then DeviceDisconnected; any other status, such
@@ -126,7 +126,7 @@ namespace SELDETO.Droid.Bluetooth.LE
                     }
                     catch (Exception e)
                     {
-                        Log.Error("Failed to refresh device cache", e, errorCode: "RFRSH01");
+                        Log.Error("Failed to refresh device cache", e, "RFRSH01");
                     }
 
                     // Close runs on every disconnect, whatever the status, and only after the
@@ -137,10 +137,10 @@ namespace SELDETO.Droid.Bluetooth.LE
                     break;
                 // Transitional states are only logged; no event is raised for them.
                 case Android.Bluetooth.ProfileState.Connecting:
-                    Log.Info("Connecting", methodName: nameof(OnConnectionStateChange));
+                    Log.Info("Connecting", null, nameof(OnConnectionStateChange));
                     break;
                 case Android.Bluetooth.ProfileState.Disconnecting:
-                    Log.Info("Disconnecting", methodName: nameof(OnConnectionStateChange));
+                    Log.Info("Disconnecting", null, nameof(OnConnectionStateChange));
                     break;
             }
         }

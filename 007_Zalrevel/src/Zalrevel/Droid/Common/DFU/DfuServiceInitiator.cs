@@ -1,10 +1,10 @@
 using Android.Content;
 using Java.Lang;
-using NO.Obnodor.Android.Dfu;
+using Zalrevel.Xamarin.Dfu.Android;
 
 namespace Zalrevel.Droid.Common.Dfu
 {
-    internal class DfuServiceInitiator : NO.Obnodor.Android.Dfu.DfuServiceInitiator
+    internal class DfuServiceInitiator : Zalrevel.Xamarin.Dfu.Android.DfuServiceInitiator
     {
         public new DfuServiceController Start(Context context)
         {

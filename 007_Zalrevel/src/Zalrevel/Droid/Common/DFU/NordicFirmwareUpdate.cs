@@ -10,12 +10,13 @@ namespace Zalrevel.Droid.Common.DFU
     using PCL.BLE.DFU;
     using PCL.Bluetooth.BLE;
     using PCL.Common.Helpers;
-    using PCL.Common.Helpers.Logger.Extensions;
     using Xamarin.Dfu.Android;
     using Dfu;
     using Java.Lang;
     using SELDETO.Droid.Bluetooth.LE;
     using DfuState = PCL.BLE.DFU.DfuState;
+    using DfuServiceListenerHelper = Dfu.DfuServiceListenerHelper;
+    using DfuServiceInitiator = Dfu.DfuServiceInitiator;
 
     public class NordicFirmwareUpdate : IDisposable
     {

@@ -1,0 +1,151 @@
+// Stand-in for the Java DFU library (package no.obnodor.android.dfu) that 003 and 009 bind: the classes the
+// app calls, under the C# names of its bindings (003 maps the package to Zalrevel.Xamarin.Dfu.Android, 009 to
+// NO.Obnodor.Android.Dfu). The initiator keeps its settings and the listener helper its listeners; no firmware
+// is sent yet: Start only hands back the controller.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Runtime;
+
+namespace Zalrevel.Xamarin.Dfu.Android
+{
+    public interface IDfuLogListener : IJavaObject
+    {
+        void OnLogEvent(string deviceAddress, int level, string message);
+    }
+
+    // The library's empty progress listener, for subclasses to override the callbacks they need.
+    public abstract class DfuProgressListenerAdapter : Java.Lang.Object, NO.Obnodor.Android.Dfu.IDfuProgressListener
+    {
+        public virtual void OnDeviceConnecting(string deviceAddress) { }
+        public virtual void OnDeviceConnected(string deviceAddress) { }
+        public virtual void OnDfuProcessStarting(string deviceAddress) { }
+        public virtual void OnDfuProcessStarted(string deviceAddress) { }
+        public virtual void OnEnablingDfuMode(string deviceAddress) { }
+        public virtual void OnProgressChanged(string deviceAddress, int percent, float speed, float avgSpeed, int currentPart, int partsTotal) { }
+        public virtual void OnFirmwareValidating(string deviceAddress) { }
+        public virtual void OnDeviceDisconnecting(string deviceAddress) { }
+        public virtual void OnDeviceDisconnected(string deviceAddress) { }
+        public virtual void OnDfuCompleted(string deviceAddress) { }
+        public virtual void OnDfuAborted(string deviceAddress) { }
+        public virtual void OnError(string deviceAddress, int error, int errorType, string message) { }
+    }
+
+    public static class DfuServiceListenerHelper
+    {
+        internal static readonly List<NO.Obnodor.Android.Dfu.IDfuProgressListener> ProgressListeners = new List<NO.Obnodor.Android.Dfu.IDfuProgressListener>();
+        internal static readonly List<IDfuLogListener> LogListeners = new List<IDfuLogListener>();
+
+        public static void RegisterProgressListener(Context context, NO.Obnodor.Android.Dfu.IDfuProgressListener listener) => ProgressListeners.Add(listener);
+        public static void UnregisterProgressListener(Context context, NO.Obnodor.Android.Dfu.IDfuProgressListener listener) => ProgressListeners.Remove(listener);
+        public static void RegisterLogListener(Context context, IDfuLogListener listener) => LogListeners.Add(listener);
+        public static void UnregisterLogListener(Context context, IDfuLogListener listener) => LogListeners.Remove(listener);
+    }
+
+    public class DfuServiceController : Java.Lang.Object
+    {
+        public bool IsPaused { get; private set; }
+        public void Pause() => IsPaused = true;
+        public void Resume() => IsPaused = false;
+    }
+
+    public class DfuServiceInitiator : Java.Lang.Object
+    {
+        public DfuServiceInitiator(string deviceAddress) { DeviceAddress = deviceAddress; }
+        protected DfuServiceInitiator(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public string DeviceAddress { get; }
+        public int ZipResourceId { get; private set; }
+        public string ZipPath { get; private set; }
+        public bool PacketsReceiptNotificationsEnabled { get; private set; }
+        public int PacketsReceiptNotificationsValue { get; private set; }
+        public bool UnsafeExperimentalButtonlessServiceInSecureDfuEnabled { get; private set; }
+
+        public DfuServiceInitiator SetZip(int rawResId) { ZipResourceId = rawResId; ZipPath = null; return this; }
+        public DfuServiceInitiator SetZip(string path) { ZipPath = path; ZipResourceId = 0; return this; }
+        public DfuServiceInitiator SetPacketsReceiptNotificationsEnabled(bool enabled) { PacketsReceiptNotificationsEnabled = enabled; return this; }
+        public DfuServiceInitiator SetPacketsReceiptNotificationsValue(int number) { PacketsReceiptNotificationsValue = number; return this; }
+        public DfuServiceInitiator SetUnsafeExperimentalButtonlessServiceInSecureDfuEnabled(bool enable) { UnsafeExperimentalButtonlessServiceInSecureDfuEnabled = enable; return this; }
+
+        // Android 8 wants a notification channel for the service's progress notification; the host shows none.
+        public static void CreateDfuNotificationChannel(Context context) { }
+
+        public DfuServiceController Start(Context context, Java.Lang.Class service) => new DfuServiceController();
+    }
+}
+
+namespace NO.Obnodor.Android.Dfu
+{
+    public interface IDfuProgressListener : IJavaObject
+    {
+        void OnDeviceConnecting(string deviceAddress);
+        void OnDeviceConnected(string deviceAddress);
+        void OnDfuProcessStarting(string deviceAddress);
+        void OnDfuProcessStarted(string deviceAddress);
+        void OnEnablingDfuMode(string deviceAddress);
+        void OnProgressChanged(string deviceAddress, int percent, float speed, float avgSpeed, int currentPart, int partsTotal);
+        void OnFirmwareValidating(string deviceAddress);
+        void OnDeviceDisconnecting(string deviceAddress);
+        void OnDeviceDisconnected(string deviceAddress);
+        void OnDfuCompleted(string deviceAddress);
+        void OnDfuAborted(string deviceAddress);
+        void OnError(string deviceAddress, int error, int errorType, string message);
+    }
+
+    // The event arguments of the listener's callbacks, as the binding generates them.
+    public class DfuAddressEventArgs : EventArgs
+    {
+        public DfuAddressEventArgs(string deviceAddress) { DeviceAddress = deviceAddress; }
+        public string DeviceAddress { get; }
+    }
+
+    public class DeviceConnectedEventArgs : DfuAddressEventArgs { public DeviceConnectedEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class DeviceConnectingEventArgs : DfuAddressEventArgs { public DeviceConnectingEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class DeviceDisconnectedEventArgs : DfuAddressEventArgs { public DeviceDisconnectedEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class DeviceDisconnectingEventArgs : DfuAddressEventArgs { public DeviceDisconnectingEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class DfuAbortedEventArgs : DfuAddressEventArgs { public DfuAbortedEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class DfuCompletedEventArgs : DfuAddressEventArgs { public DfuCompletedEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class DfuProcessStartedEventArgs : DfuAddressEventArgs { public DfuProcessStartedEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class DfuProcessStartingEventArgs : DfuAddressEventArgs { public DfuProcessStartingEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class EnablingDfuModeEventArgs : DfuAddressEventArgs { public EnablingDfuModeEventArgs(string deviceAddress) : base(deviceAddress) { } }
+    public class FirmwareValidatingEventArgs : DfuAddressEventArgs { public FirmwareValidatingEventArgs(string deviceAddress) : base(deviceAddress) { } }
+
+    public class ErrorEventArgs : DfuAddressEventArgs
+    {
+        public ErrorEventArgs(string deviceAddress, int error, int errorType, string message) : base(deviceAddress) { Error = error; ErrorType = errorType; Message = message; }
+        public int Error { get; }
+        public int ErrorType { get; }
+        public string Message { get; }
+    }
+
+    public class ProgressChangedEventArgs : DfuAddressEventArgs
+    {
+        public ProgressChangedEventArgs(string deviceAddress, int percent, float speed, float avgSpeed, int currentPart, int partsTotal) : base(deviceAddress)
+        {
+            Percent = percent; Speed = speed; AvgSpeed = avgSpeed; CurrentPart = currentPart; PartsTotal = partsTotal;
+        }
+        public int Percent { get; }
+        public float Speed { get; }
+        public float AvgSpeed { get; }
+        public int CurrentPart { get; }
+        public int PartsTotal { get; }
+    }
+}
+
+namespace NO.Obnodor.Android.Dfu.Internal.Scanner
+{
+    public interface IBootloaderScanner : IJavaObject
+    {
+        // The address the device advertises in bootloader mode, or null when it is not found.
+        string SearchFor(string deviceAddress);
+    }
+}
+
+namespace NO.Obnodor.Android.Dfu.Internal.Manifest
+{
+    // One firmware part of a DFU zip's manifest.
+    public class FileInfo : Java.Lang.Object
+    {
+        protected FileInfo(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+}
