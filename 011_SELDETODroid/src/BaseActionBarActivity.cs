@@ -6,17 +6,17 @@ using Android.Bluetooth;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
-using Android.Support.V4.Widget;
-using Android.Support.V7.App;
-using Android.Support.V7.Widget;
+using AndroidX.DrawerLayout.Widget;
+using AndroidX.AppCompat.App;
+using AndroidX.AppCompat.Widget;
 using Android.Views;
 using Android.Widget;
 using SELDETO.PCL.Helpers;
 using Zalrevel.Common.PCL;
 using SELDETO.PCL.Models;
-using SELDETO.Droid.Actions;
+using SELDETO.Droid.Multimanikin.Resources.Actions;
 using SELDETO.Droid.Common;
-using SELDETO.Droid.Adapters;
+using SELDETO.Droid.Multimanikin.Resources.Adapters;
 using SELDETO.Droid.Common.Fragments;
 using SELDETO.Droid.Helpers;
 using Android.Views.InputMethods;
@@ -30,6 +30,10 @@ using Zalrevel.PCL.Common.Helpers;
 using Object = System.Object;
 using Console = System.Console;
 using View = Android.Views.View;
+using Android.Locations;
+using Android.Runtime;
+using SELDETO.Droid.Multimanikin;
+using SELDETO.Droid.Multimanikin.Fragments;
 
 namespace SELDETO.Droid
 {
@@ -42,7 +46,7 @@ namespace SELDETO.Droid
         public IMenu ActionBarMenu { get; set; }
         public AndroidApplication AndroidApplication;
 
-        protected Android.Support.V7.Widget.Toolbar Toolbar;
+        protected Toolbar Toolbar;
         protected FragmentHelper FragmentHelper;
         public Guidelines.Guidelines Guidelines;
 
@@ -67,11 +71,25 @@ namespace SELDETO.Droid
         private ImageView _toolbarConnectButton;
         private bool _ssxFailed;
         private bool _startNavigation;
+        private Action<bool> _locationCallback;
+        private const int LocationRequestCode = 1;
         #endregion
         static BaseActionBarActivity()
         {
             AppCompatDelegate.CompatVectorFromResourcesEnabled = true;
         }
+
+        public BaseActionBarActivity()
+        {
+        }
+
+        protected BaseActionBarActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public event EventHandler DrawerOpened;
+
+        public bool IsSavedResultCurrentFragment => SupportFragmentManager.FindFragmentById(Resource.Id.content) is SavedResultsFragment or ScoreBaseFragment;
 
         public readonly ObservableCollection<SaveableSessionEvent> Results = new ObservableCollection<SaveableSessionEvent>();
 
@@ -101,11 +119,11 @@ namespace SELDETO.Droid
             _toolbarConnectButton = FindViewById<ImageView>(Resource.Id.connectDevice);
             _toolbarConnectButton.Click += OnConnectedButtonClick;
             MenuLayout = FindViewById<DrawerLayout>(Resource.Id.mainContent);
+
+            Toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
+
+            DrawerToggle = new MyActionBarDrawerToggle(this, MenuLayout, Toolbar, Resource.String.openDrawer, Resource.String.closeDrawer, () => DrawerOpened?.Invoke(this, EventArgs.Empty));
             MenuLayout?.SetDrawerListener(DrawerToggle);
-
-            Toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar);
-
-            DrawerToggle = new MyActionBarDrawerToggle(this, MenuLayout, Toolbar, Resource.String.openDrawer, Resource.String.closeDrawer);
 
             SetSupportActionBar(Toolbar);
             EnableToolbarNavigation();
@@ -132,7 +150,7 @@ namespace SELDETO.Droid
             }
         }
 
-        public void LostConnection(bool canContinue)
+        public void LostConnection(bool canContinue, bool stayOnPage = false)
         {
             if (AndroidApplication.UpdatingDevices.Any())
             {
@@ -167,7 +185,8 @@ namespace SELDETO.Droid
                         RightButtonText = Resources.GetString(Resource.String.continue_text),
                         ShowRightButton = true
                     };
-                    dialog.RightButtonClick += OnCancelSession;
+                    if (!stayOnPage)
+                        dialog.RightButtonClick += OnCancelSession;
                 }
 
                 dialog.IsStatement = true;
@@ -201,6 +220,37 @@ namespace SELDETO.Droid
         {
             var turnOn = new Intent(BluetoothAdapter.ActionRequestEnable);
             StartActivityForResult(turnOn, 0);
+        }
+
+        public bool BluetoothEnabled()
+        {
+            return BluetoothAdapter != null && BluetoothAdapter.IsEnabled;
+        }
+
+        public bool IsLocationServiceActivated()
+        {
+            var locationManager = (LocationManager)GetSystemService(LocationService);
+            return locationManager.IsProviderEnabled(LocationManager.GpsProvider) || locationManager.IsProviderEnabled(LocationManager.NetworkProvider);
+        }
+
+        public void ShowLocationOptionDialog(Action<bool> callback)
+        {
+            var locationDialog = new DialogContinueCancel(new[] { SELDETOTranslation.AppResources.Localization.AccessDeviceLocation })
+            {
+                ShowLeftButton = true,
+                LeftButtonText = SELDETOTranslation.AppResources.Localization.Deny,
+                ShowRightButton = true,
+                RightButtonText = SELDETOTranslation.AppResources.Localization.Allow,
+                IsStatement = true
+            };
+            locationDialog.RightButtonClick += (o, b) => ActivateLocation(callback);
+            ShowNotification(locationDialog);
+        }
+
+        public void ActivateLocation(Action<bool> callback = null)
+        {
+            _locationCallback = callback;
+            StartActivityForResult(new Intent(Android.Provider.Settings.ActionLocationSourceSettings), LocationRequestCode);
         }
 
         private Task<Result> ActivateBluetoothAsync()
@@ -304,11 +354,13 @@ namespace SELDETO.Droid
             }
         }
 
-        public void NavigateToActivity(Type type)
+        public void NavigateToActivity(Type type, IDictionary<string, string> extras = null)
         {
             try
             {
                 Intent intent = new Intent(this, type);
+                foreach (var extra in extras ?? new Dictionary<string, string>())
+                    intent.PutExtra(extra.Key, extra.Value);
                 intent.SetFlags(ActivityFlags.NewTask);
 
                 StartActivity(intent);
@@ -394,6 +446,16 @@ namespace SELDETO.Droid
             return false;
         }
 
+        public async Task<bool> DeleteAllResult(ObservableCollection<SaveableSessionEvent> results)
+        {
+            foreach (var score in results.ToList())
+            {
+                if (!await DeleteResult(score))
+                    return false;
+            }
+            return true;
+        }
+
         public async Task SaveResult(Button saveButton, SaveableSessionEvent score)
         {
             if (GetExternalFolder() != null)
@@ -454,6 +516,16 @@ namespace SELDETO.Droid
             return folder;
         }
 
+        public void ReplaceFragment(object fragment, int fragmentToBeReplaced)
+        {
+            ReplaceFragment(fragment, fragmentToBeReplaced, false);
+        }
+
+        public void AddFragment(object fragment, int fragmentToBeAdded, bool addToBackStack)
+        {
+            FragmentHelper.AddFragment(fragment, fragmentToBeAdded, addToBackStack);
+        }
+
         public void ReplaceFragment(object fragment, int fragmentToBeReplaced, bool addToBackStack)
         {
             try
@@ -486,6 +558,11 @@ namespace SELDETO.Droid
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode == LocationRequestCode)
+            {
+                _locationCallback?.Invoke(IsLocationServiceActivated());
+                return;
+            }
             AndroidApplication.BluetoothHandled = true;
             
             _bluetoothConfirmationTcs?.TrySetResult(resultCode);
@@ -503,7 +580,7 @@ namespace SELDETO.Droid
 
         public void CheckBatteryLevel(BleConstants.BatteryLevel batteryLevel)
         {
-            AndroidApplication.BatteryLevelLow = batteryLevel == BleConstants.BatteryLevel.Battery10;
+            AndroidApplication.BatteryLevelLow = batteryLevel == BleConstants.BatteryLevel.Low;
         }
         
         private ObservableCollection<Zalrevel.PCL.Common.Models.MenuItem> InitializeMenuItems()
@@ -556,7 +633,7 @@ namespace SELDETO.Droid
                 {
                     if (AndroidApplication.Adapter.ConnectedDevices.Count > 0)
                     {
-                        NavigateToActivity(typeof(ConnectedInfoActivity));
+                        NavigateToActivity(typeof(ConnectDetailActivity));
                     }
                     else
                     {

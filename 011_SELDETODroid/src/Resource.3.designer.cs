@@ -1,7 +1,7 @@
 namespace SELDETO.Droid {
     public partial class Resource {
         
-        public class String {
+        public partial class String {
             
             static String() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();

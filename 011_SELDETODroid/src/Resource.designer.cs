@@ -6,7 +6,7 @@ namespace SELDETO.Droid {
         public Resource() {
         }
         
-        public class Animation {
+        public partial class Animation {
             
             public const int abc_fade_in = 2130968576;
             
@@ -64,7 +64,7 @@ namespace SELDETO.Droid {
             }
         }
         
-        public class Animator {
+        public partial class Animator {
             
             public const int animate_invisible = 2131034112;
             
@@ -96,7 +96,7 @@ namespace SELDETO.Droid {
             }
         }
         
-        public class Array {
+        public partial class Array {
             
             public const int battery_low = 2131755031;
             

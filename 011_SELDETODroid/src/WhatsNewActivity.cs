@@ -2,7 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using SELDETO.Droid.FormsActivities;
+using SELDETO.Droid.Multimanikin.FormsActivities;
 using SELDETO.PCL.Forms.Common.WhatsNew;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

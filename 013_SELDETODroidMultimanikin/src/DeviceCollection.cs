@@ -75,7 +75,7 @@ namespace SELDETO.Droid.Multimanikin
 
         public static string GetSectionHeaderFromConnectionState(Theme.ConnectionState connectionState)
         {
-            return (connectionState == Theme.ConnectionState.Connected)
+            return (connectionState == Theme.ConnectionState.CONNECTED)
                 ? Localization.ConnectedManikins
                 : Localization.AvailableManikins;
         }

@@ -17,7 +17,6 @@ using SELDETO.Droid.Multimanikin.Fragments;
 using SELDETO.Droid.Multimanikin.FormsActivities;
 using SELDETO.PCL.Forms.Common.Help;
 using SELDETO.PCL.Forms.Common.Tutorial.PageView;
-using SELDETO.PCL.Models.DeviceInfo;
 using System.Linq;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using Fragment = AndroidX.Fragment.App.Fragment;
@@ -47,16 +46,13 @@ using PCLStorage;
 using JsonEvents.CPREvents.Enums;
 using Android.Runtime;
 using Java.Util;
-using Zalrevel.PCL.Common.Logging;
 using SELDETO.Race;
 using SELDETO.Race.Droid;
 using Microsoft.AppCenter.Crashes;
-using SELDETO.Droid.Common.ActivittyLifecycle;
 using Xamarin.Essentials;
 using Zalrevel.Droid.Common;
 using SELDETO.PCL.JsonEventHub;
 using SELDETO.PCL.Models;
-using Microsoft.AppCenter.Analytics.Channel;
 
 namespace SELDETO.Droid.Multimanikin
 {

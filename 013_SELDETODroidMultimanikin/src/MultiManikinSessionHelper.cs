@@ -1,18 +1,16 @@
 using Zalrevel.Common.PCL;
 using PCLStorage;
 using SELDETO.Droid.Common;
-using SELDETO.Droid.Common.Models;
 using SELDETO.Droid.Multimanikin.Fragments;
 using SELDETO.PCL;
-using SELDETO.PCL.Common.ByteParser;
-using SELDETO.PCL.Common.Commands;
-using SELDETO.PCL.Common.SeldetoConstants;
-using SELDETO.PCL.Common.SeldetoConstants.Characteristic;
+using static SELDETO.PCL.Common.ByteParser;
+using static SELDETO.PCL.Common.Commands;
+using static SELDETO.PCL.Common.SeldetoConstants;
+using static SELDETO.PCL.Common.SeldetoConstants.Characteristic;
 using SELDETO.PCL.Helpers;
 using SELDETO.PCL.Models;
 using System;
 using System.Collections.Generic;
-using Zalrevel.Common.Events;
 using Zalrevel.Common.PCL;
 using Zalrevel.PCL;
 using Zalrevel.PCL.Bluetooth.BLE;
@@ -20,16 +18,15 @@ using Zalrevel.PCL.Common;
 using Zalrevel.PCL.Common.Helpers;
 using Zalrevel.Droid.BLE;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Common.SeldetoConstants.Commands;
-using SELDETO.PCL.Common.SeldetoConstants.PopUpConstants;
 using SELDETO.Droid.Common.Fragments;
 using System.Threading;
 using System.Timers;
 using System.Threading.Tasks;
 using SELDETO.Droid.Multimanikin.Helpers;
-using SELDETOTranslation;
+using AppResources = SELDETOTranslation.AppResources;
 using SELDETO.Droid.Bluetooth.LE;
 using Android.Views;
+using Statistics = SELDETO.PCL.Models.Statistics;
 
 namespace SELDETO.Droid.Multimanikin
 {
@@ -137,7 +134,7 @@ namespace SELDETO.Droid.Multimanikin
 
         public void WriteDescriptors()
         {
-            WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Enable;
+            WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Notification;
             _mainActivity.RunOnUiThread(() =>
             {
                 _sessionHelper.CompressionWave.StartUpdates(WhichDescriptorWasWritten, Adapter.Current);
@@ -275,7 +272,7 @@ namespace SELDETO.Droid.Multimanikin
 
         internal void SetToConfigState()
         {
-            if (_deviceCollection.ConnectionState == BleConstants.ConnectionState.Disconnected)
+            if (_deviceCollection.ConnectionState == Theme.ConnectionState.NOT_CONNECTED)
             {
                 _sessionHelper.Config();
             }
@@ -329,7 +326,7 @@ namespace SELDETO.Droid.Multimanikin
             {
                 _timer = new System.Timers.Timer { Interval = 1000 };
             }
-            _secondsRemainingOfSession = _mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.UNLIMITED ? 0 : _secondsRemainingOfSession;
+            _secondsRemainingOfSession = _mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.Infinity ? 0 : _secondsRemainingOfSession;
             _timer.Elapsed += TimerElapsed;
             _timer.Start();
         }
@@ -340,7 +337,7 @@ namespace SELDETO.Droid.Multimanikin
             {
                 _dv._secondsRemainingOfSessionTextView.Text = Formatter.FormatSecondsToMinutesAndSeconds(_secondsRemainingOfSession);
             });
-            if (_mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.UNLIMITED)
+            if (_mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.Infinity)
             {
                 _secondsRemainingOfSession += 1;
             }
@@ -449,7 +446,7 @@ namespace SELDETO.Droid.Multimanikin
                 {
                     switch (WhichDescriptorWasWritten)
                     {
-                        case BleConstants.CharacteristicNotification.Enable:
+                        case BleConstants.CharacteristicNotification.Notification:
                                     if (e.Characteristic.ID == SeldetoConstants.Characteristic.CompressionService.CompressionWave)
                                     {
                                         _mainActivity.RunOnUiThread(() =>
@@ -488,7 +485,7 @@ namespace SELDETO.Droid.Multimanikin
                                     {
                                         if (_mainActivity.AndroidApplication.SessionEvent.SessionType == SessionType.Test)
                                         {
-                                            WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Disable;
+                                            WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Indication;
                                         _mainActivity.RunOnUiThread(() =>
                                         {
 
@@ -506,14 +503,14 @@ namespace SELDETO.Droid.Multimanikin
                                     }
                                     else if (SeldetoConstants.Characteristic.VentilationService.IsVentilationCompleteEvent(e.Characteristic.ID))
                                     {
-                                        WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Disable;
+                                        WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Indication;
                                         _mainActivity.RunOnUiThread(() =>
                                         {
                                             _sessionHelper.SessionControl.StartUpdates(WhichDescriptorWasWritten, Adapter.Current);
                                         }); 
                                 }
                             break;
-                        case BleConstants.CharacteristicNotification.Disable:
+                        case BleConstants.CharacteristicNotification.Indication:
                             WhichSessionCommandIsWritten = SessionControl.Autostart;
                             _sessionHelper.Config();
                             try
@@ -693,7 +690,7 @@ namespace SELDETO.Droid.Multimanikin
             });
 
             var handPosition = (CompressionService.HandPosition)CompressionCompletedEvent.GetHandPosition(e.Characteristic.Value);
-            var handPositionCorrect = handPosition != CompressionService.HandPosition.Correct;
+            var handPositionCorrect = handPosition != CompressionService.HandPosition.OK;
             _multiManikinViewHelper.SetHandPosition(handPositionCorrect);
 
 

@@ -66,7 +66,7 @@ namespace SELDETO.Droid.Multimanikin
                 try
                 {
                     _secondsRemainingOfSession = (int)_mainActivity.AndroidApplication.SessionEvent.SessionLength * 60;
-                    _secondsRemainingOfSession = (_mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.SessionLengthComplete2020) //custom session
+                    _secondsRemainingOfSession = (_mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.Infinity) //custom session
                         ? 0
                         : _secondsRemainingOfSession;
                     _dv._secondsRemainingOfSessionTextView.Text = Formatter.FormatSecondsToMinutesAndSeconds(_secondsRemainingOfSession);
@@ -95,7 +95,7 @@ namespace SELDETO.Droid.Multimanikin
                 _dv._compressionDepthSlider.SetInactivity();
                 _dv._compressionSpeedometer.SetInactivity(0);
                 _dv._ventilationLung.SetInactivity();
-                if (_mainActivity.AndroidApplication.SessionEvent.SessionType == SessionType.Compressions) //if only compression than ventilation is invisibie
+                if (_mainActivity.AndroidApplication.SessionEvent.SessionType == SessionType.CompressionsOnly) //if only compression than ventilation is invisibie
                 {
                     _dv._ventilationLung.Visibility = ViewStates.Gone;
                 }

@@ -3,13 +3,8 @@ using System.Linq;
 using Android.OS;
 using Android.Widget;
 using Zalrevel.PCL.Bluetooth.BLE;
-using Zalrevel.PCL.Common.ExtensionMethods;
 using Zalrevel.PCL.Common.Helpers;
 using JsonEvents.CPREvents.Enums;
-using SELDETO.PCL.Device.SimplifiedDevice.Enums;
-using SELDETO.PCL.Device.SimplifiedDevice.Events;
-using SELDETO.PCL.Device;
-using SELDETO.PCL.Device.Common;
 using SELDETO.Droid.Bluetooth.LE;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Multimanikin.Fragments;
@@ -19,19 +14,14 @@ using System;
 using AndroidView = Android.Views.View;
 using Android.Media;
 using AndroidX.Fragment.App;
-using SELDETO.Droid.Common.ActivittyLifecycle;
 using Zalrevel.Droid.Common;
 using Android.Views;
-using SELDETO.PCL.Device.MultiManikin;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using SELDETO.Droid.Common.Fragments;
 using Android.Content;
 using System.Collections.Generic;
 using SELDETO.PCL.JsonEventHub;
 using Zalrevel.PCL.Common.JsonEventHub;
-using SELDETO.PCL.Scoring;
-using SELDETO.PCL.Models.DeviceInfo;
-using SELDETO.PCL.Models.DeviceInfo.MetaData;
 
 namespace SELDETO.Droid.Multimanikin
 {
@@ -149,7 +139,7 @@ namespace SELDETO.Droid.Multimanikin
             try
             {
                 var session = TrainingSessionEventData.TrainingSessionEndData(sessionEvent, device);
-                EventHubHandler.LogEvents(session, EventType.SessionEnd);
+                EventHubHandler.LogEvents(session, EventType.TrainingSessionEnd);
             }
             catch (Exception e)
             {

@@ -20,6 +20,7 @@ namespace SELDETO.Droid.Multimanikin
                 {
                     ++retryCounter;
                     await retryCode();
+                    return;
                 }
 
                 catch

@@ -22,7 +22,7 @@ using Log = Zalrevel.PCL.Common.Helpers.Log;
 using System.Linq;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 
 namespace SELDETO.Droid.Multimanikin
 {
@@ -103,17 +103,17 @@ namespace SELDETO.Droid.Multimanikin
             _overallScore.Text = Formatter.ConvertValueToPercentString(sessionEvent.Scoring.TotalScore);
             switch (sessionEvent.Scoring.ScoreRating)
             {
-                case ScoreRating.VeryGood:
+                case ScoreRating.Low:
                     overallScore.SetCompoundDrawablesWithIntrinsicBounds(_mainActivity.Resources.GetDrawable(Resource.Drawable._5_smiley_red), null, null, null);
                     _view._scoreLayout.SetBackgroundResource(Resource.Drawable.BackgroundRed);
                     _view._scoreViewFront.SetBackgroundResource(Resource.Drawable.BackgroundRed);
                     break;
-                case ScoreRating.NeedsImprovement:
+                case ScoreRating.Medium:
                     overallScore.SetCompoundDrawablesWithIntrinsicBounds(_mainActivity.Resources.GetDrawable(Resource.Drawable._3_smiley_yellow), null, null, null);
                     _view._scoreLayout.SetBackgroundResource(Resource.Drawable.BackgroundYellow);
                     _view._scoreViewFront.SetBackgroundResource(Resource.Drawable.BackgroundYellow);
                     break;
-                case ScoreRating.Good:
+                case ScoreRating.High:
                     overallScore.SetCompoundDrawablesWithIntrinsicBounds(_mainActivity.Resources.GetDrawable(Resource.Drawable._1_smiley_green), null, null, null);
                     _view._scoreLayout.SetBackgroundResource(Resource.Drawable.BackgroundGreen);
                     _view._scoreViewFront.SetBackgroundResource(Resource.Drawable.BackgroundGreen);
@@ -125,43 +125,43 @@ namespace SELDETO.Droid.Multimanikin
         {
             switch (hintOfImprovement)
             {
-                case HintOfImprovement.Deeper:
+                case HintOfImprovement.CompressDeeper:
                     _imageHintsOfImprovement.SetImageBitmap(_iconCompressDeeper);
                     _textHintsOfImprovement.Text = AppResources.Localization.EnsureYouCompressDeepEnough;
                     break;
-                case HintOfImprovement.MoreCycles:
+                case HintOfImprovement.CompressionCycles:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsCycles);
 
-                    if (sessionType == SessionType.Full)
+                    if (sessionType == SessionType.FifteenTwo)
                         _textHintsOfImprovement.Text = AppResources.Localization.AimFor15CompressionsPerCycle;
                     else
                         _textHintsOfImprovement.Text = AppResources.Localization.AimForCompressionsPerCycle;
                     break;
-                case HintOfImprovement.FewerInterruptions:
+                case HintOfImprovement.FlowFraction:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsInterruptions);
 
-                    if (sessionType == SessionType.Compressions)
+                    if (sessionType == SessionType.CompressionsOnly)
                         _textHintsOfImprovement.Text = AppResources.Localization.MinimizeInterruptionsWhileCompress;
                     else
                         _textHintsOfImprovement.Text = AppResources.Localization.MinimizeInterruptions;
                     break;
-                case HintOfImprovement.Shallower:
+                case HintOfImprovement.CompressionTooDeep:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsTooDeep);
                     _textHintsOfImprovement.Text = AppResources.Localization.EnsureDoNotCompressDeep;
                     break;
-                case HintOfImprovement.ReduceCompression:
+                case HintOfImprovement.TooHighRate:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsRate);
                     _textHintsOfImprovement.Text = AppResources.Localization.AimForACompression;
                     break;
-                case HintOfImprovement.IncreaseCompression:
+                case HintOfImprovement.TooLowRate:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsRate);
                     _textHintsOfImprovement.Text = AppResources.Localization.AimForACompression;
                     break;
-                case HintOfImprovement.ReleaseCompletely:
+                case HintOfImprovement.IncompleteRelease:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsReleaseCompletely);
                     _textHintsOfImprovement.Text = AppResources.Localization.EnsureReleaseCompletely;
                     break;
-                case HintOfImprovement.GoodJob:
+                case HintOfImprovement.Good:
                     if (_mainActivity.AndroidApplication.IsPhone)
                     {
                         var resizedbmp = Bitmap.CreateScaledBitmap(_iconThumbsUp, 130, 130, true);
@@ -174,20 +174,20 @@ namespace SELDETO.Droid.Multimanikin
                     }
                     _textHintsOfImprovement.Text = AppResources.Localization.GoodJob;
                     break;
-                case HintOfImprovement.AimFor2Ventilations:
+                case HintOfImprovement.VentilationCycles:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsNumberOfVentilations);
                     _textHintsOfImprovement.Text = AppResources.Localization.AimFor2Ventilations;
                     break;
-                case HintOfImprovement.VentilteUntilChestRise:
+                case HintOfImprovement.VentilationVolume:
                     _imageHintsOfImprovement.SetImageBitmap(_iconScoreTipVentilationVolume);
                     _textHintsOfImprovement.Text = AppResources.Localization.VentilateUntilChestRise;
                     break;
-                case HintOfImprovement.Ensure5EqualBreaths:
-                case HintOfImprovement.Ensure5EqualBreaths2020:
+                case HintOfImprovement.PreVentsTooFewScoreReduction:
+                case HintOfImprovement.PreVentsTooManyScoreReduction:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsCycles);
                     _textHintsOfImprovement.Text = AppResources.Localization.EnsureFiveInitialBreaths;
                     break;
-                case HintOfImprovement.CorrectHandPlacement:
+                case HintOfImprovement.WrongHandPosition:
                     _imageHintsOfImprovement.SetImageBitmap(_iconScoreTipHandPosition);
                     _textHintsOfImprovement.Text = AppResources.Localization.CorrectHandPlacementHint;
                     break;

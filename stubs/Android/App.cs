@@ -97,6 +97,7 @@ namespace Android.App
         public virtual void OnConfigurationChanged(Configuration newConfig) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual void OnBackPressed() => Finish();
 
         internal void PerformCreate() => OnCreate(null);
@@ -112,6 +113,7 @@ namespace Android.App
         {
             var m = new Menu();
             DispatchCreateOptionsMenu(m);
+            OnPrepareOptionsMenu(m);
             menu = m;
         }
 

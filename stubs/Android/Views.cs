@@ -199,6 +199,9 @@ namespace Android.Views
         IMenuItem SetEnabled(bool enabled);
     }
 
+    // The contextual action bar: the app only keeps a field of this type.
+    public abstract class ActionMode : Java.Lang.Object { }
+
     public interface IMenu : IJavaObject
     {
         int Size();

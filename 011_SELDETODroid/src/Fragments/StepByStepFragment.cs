@@ -5,6 +5,7 @@ namespace SELDETO.Droid.Fragments
     using Android.Views;
     using Android.Widget;
     using SELDETO.Droid.Common.Fragments;
+    using SELDETO.Droid.Multimanikin;
 
     public class StepByStepFragment : Fragment
     {

@@ -4,7 +4,7 @@ using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.PCL.Forms.Common.About;
 using System;
-using JsonEvents.CPREvents.Constants;
+using static JsonEvents.CPREvents.Constants;
 using JsonEvents.CPREvents.Enums;
 using Android.App;
 using Xamarin.Forms.Platform.Android;
@@ -30,7 +30,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                     null,
                     "Page Open",
                     null
-                ), EventType.CoachingEvent);
+                ), EventType.ElementInteraction);
 
             _androidApplication = ApplicationContext as AndroidApplication;
 
@@ -77,7 +77,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                     null,
                     "Page Close",
                     null
-                ), EventType.CoachingEvent);
+                ), EventType.ElementInteraction);
         }
     }
 }

@@ -7,9 +7,9 @@ using SELDETO.Droid.Bluetooth.LE;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Common.Fragments;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Common.Commands;
+using static SELDETO.PCL.Common.Commands;
 using SELDETO.PCL.Helpers;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 using Math = System.Math;
 using Xamarin.Forms;
 
@@ -43,7 +43,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                     delegate (object sender, CharacteristicReadEventArgs args) { Console.WriteLine("I am in"); };
                 _callbackHelper.CompressionWaveUpdated += CompressionWaveUpdated;
 
-                WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.CompressionWave;
+                WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Notification;
                 _sessionHelper.CompressionWave.StartUpdates(WhichDescriptorWasWritten, Adapter.Current);
                 _sessionHelper.CompressionCompleteEvent.StartUpdates(WhichDescriptorWasWritten, Adapter.Current);
                 _sessionHelper.CompressionInactivityTime.StartUpdates(WhichDescriptorWasWritten, Adapter.Current);
@@ -52,7 +52,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
 
         void SessionControlWriteCompleted(object sender, WriteEventArgs e)
         {
-            if (e.Status == BleConstants.GattCallbackStatus.StatusSuccess)
+            if (e.Status == BleConstants.GattCallbackStatus.Success)
             {
                 Console.WriteLine("SessionControlWriteCompleted:-{0}", WhichSessionCommandIsWritten);
             }
@@ -60,13 +60,13 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
 
         protected void DescriptorWriteCompleted(object sender, WriteEventArgs e)
         {
-            if (e.Status == BleConstants.GattCallbackStatus.StatusSuccess)
+            if (e.Status == BleConstants.GattCallbackStatus.Success)
             {
                 if (WhichDescriptorWasWritten != null)
                 {
                     switch ((BleConstants.CharacteristicNotification)WhichDescriptorWasWritten)
                     {
-                        case BleConstants.CharacteristicNotification.CompressionWave:
+                        case BleConstants.CharacteristicNotification.Notification:
 
                             if (e.Characteristic.ID.Equals(SeldetoConstants.Characteristic.CompressionService.CompressionWave))
                             {
@@ -112,7 +112,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                             }
                             else if (SeldetoConstants.Characteristic.VentilationService.IsVentilationCompleteEvent(e.Characteristic.ID))
                             {
-                                WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.SessionControl;
+                                WhichDescriptorWasWritten = BleConstants.CharacteristicNotification.Indication;
                                 _mainActivity.RunOnUiThread(() =>
                                 {
                                     _sessionHelper.SessionControl
@@ -122,8 +122,8 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                             }
 
                             break;
-                        case BleConstants.CharacteristicNotification.SessionControl:
-                            WhichSessionCommandIsWritten = SessionControl.STOP;
+                        case BleConstants.CharacteristicNotification.Indication:
+                            WhichSessionCommandIsWritten = SessionControl.Stop;
 
                             _mainActivity.RunOnUiThread(() =>
                             {

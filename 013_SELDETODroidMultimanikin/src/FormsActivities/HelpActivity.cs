@@ -3,7 +3,6 @@ using Android.Content.PM;
 using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.PCL.Forms.Common.Help;
-using SELDETO.PCL.Forms.Common.Race;
 using Xamarin.Forms.Platform.Android;
 using JsonEvents.CPREvents.Enums;
 using EventType = JsonEvents.CPREvents.Enums.EventType;
@@ -22,7 +21,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             base.OnCreate(bundle);
             global::Xamarin.Forms.Forms.Init(this, bundle);
             EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Help Page", null, "Page Open"),
-                EventType.MobileUserInteraction);
+                EventType.ElementInteraction);
             _androidApplication = ApplicationContext as AndroidApplication;
             _formsApp = new HelpApp();
             LoadApplication(_formsApp);
@@ -56,7 +55,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
         {
             base.OnDestroy();
             EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Help Page", null, "Page Close"),
-                EventType.MobileUserInteraction);
+                EventType.ElementInteraction);
         }
     }
 }

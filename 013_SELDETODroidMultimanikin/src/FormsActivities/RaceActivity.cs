@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 using Android.Content.PM;
-using SELDETO.PCL.Forms.Common.Race;
 using SELDETO.Race.Droid;
 
 namespace SELDETO.Droid.Multimanikin.FormsActivities

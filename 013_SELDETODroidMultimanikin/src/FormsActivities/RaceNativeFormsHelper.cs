@@ -8,7 +8,7 @@ using SELDETO.PCL.Models;
 using SELDETO.Race;
 using SELDETO.Race.Race;
 using SELDETO.Race.Results;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +17,7 @@ using Xamarin.Forms;
 
 using Application = Xamarin.Forms.Application;
 using Color = Xamarin.Forms.Color;
+using Device = Xamarin.Forms.Device;
 using Console = System.Console;
 
 namespace SELDETO.Droid.Multimanikin.FormsActivities
@@ -231,7 +232,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             {
                 if (player.Score >= 100)
                 {
-                    player.HintText = GetHintOfImprovement(HintOfImprovement.CORRECT_COMPRESSION, _androidApplication.SessionEvent.SessionType);
+                    player.HintText = GetHintOfImprovement(HintOfImprovement.Good, _androidApplication.SessionEvent.SessionType);
                     continue;
                 }
                 player.HintText = GetHintOfImprovement(raceHintCalculator.GetHint(player.DeviceId, _androidApplication.SessionEvent.SessionType), _androidApplication.SessionEvent.SessionType);
@@ -243,11 +244,11 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             var text = "";
             switch (hintOfImprovement)
             {
-                case HintOfImprovement.COMPRESS_DEEP:
+                case HintOfImprovement.CompressDeeper:
                     text = AppResources.Localization.EnsureYouCompressDeepEnough;
                     break;
-                case HintOfImprovement.FREQUENT_COMPRESSIONS:
-                    if (sessionType == SessionType.RQI)
+                case HintOfImprovement.CompressionCycles:
+                    if (sessionType == SessionType.FifteenTwo)
                     {
                         text = AppResources.Localization.AimFor15CompressionsPerCycle;
                     }
@@ -256,8 +257,8 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                         text = AppResources.Localization.AimForCompressionsPerCycle;
                     }
                     break;
-                case HintOfImprovement.MINIMIZE_INTERRUPTIONS:
-                    if (sessionType == SessionType.BLS)
+                case HintOfImprovement.FlowFraction:
+                    if (sessionType == SessionType.CompressionsOnly)
                     {
                         text = AppResources.Localization.MinimizeInterruptionsWhileCompress;
                     }
@@ -266,32 +267,32 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                         text = AppResources.Localization.MinimizeInterruptions;
                     }
                     break;
-                case HintOfImprovement.COMPRESS_DEEP_ENOUGH_WARNING:
+                case HintOfImprovement.CompressionTooDeep:
                     text = AppResources.Localization.EnsureDoNotCompressDeep;
                     break;
-                case HintOfImprovement.DONT_DEPTH_COMPRESSION:
+                case HintOfImprovement.TooHighRate:
                     text = AppResources.Localization.AimForACompression;
                     break;
-                case HintOfImprovement.DONT_RATE_COMPRESSION:
+                case HintOfImprovement.TooLowRate:
                     text = AppResources.Localization.AimForACompression;
                     break;
-                case HintOfImprovement.RETURN_TO_ZERO_POINT:
+                case HintOfImprovement.IncompleteRelease:
                     text = AppResources.Localization.EnsureReleaseCompletely;
                     break;
-                case HintOfImprovement.CORRECT_COMPRESSION:
+                case HintOfImprovement.Good:
                     text = AppResources.Localization.GoodJob;
                     break;
-                case HintOfImprovement.VENTILATION_POINT_1:
+                case HintOfImprovement.VentilationCycles:
                     text = AppResources.Localization.AimFor2Ventilations;
                     break;
-                case HintOfImprovement.VENTILATION_POINT_2:
+                case HintOfImprovement.VentilationVolume:
                     text = AppResources.Localization.VentilateUntilChestRise;
                     break;
-                case HintOfImprovement.COMPRESS_CHECK:
-                case HintOfImprovement.DONT_COMPRESS_WHILE_VENTILATING:
+                case HintOfImprovement.PreVentsTooFewScoreReduction:
+                case HintOfImprovement.PreVentsTooManyScoreReduction:
                     text = AppResources.Localization.EnsureFiveInitialBreaths;
                     break;
-                case HintOfImprovement.HAND_POSITION:
+                case HintOfImprovement.WrongHandPosition:
                     text = AppResources.Localization.CorrectHandPlacement;
                     break;
             }

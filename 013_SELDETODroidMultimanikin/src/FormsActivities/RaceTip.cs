@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Graphics.Drawables;
-using JsonEvents.CPREvents.Constants;
+using static JsonEvents.CPREvents.Constants;
 using JsonEvents.CPREvents.Enums;
 using Zalrevel.PCL.Common;
 using Zalrevel.PCL.Common.JsonEventHub;
-using SELDETO.PCL.Arc2.Routines;
 using SELDETO.PCL.Models;
 using SELDETO.Race;
-using SELDETOTranslation;
+using AppResources = SELDETOTranslation.AppResources;
 using Xamarin.Forms;
 
 namespace SELDETO.Droid.Multimanikin.FormsActivities
@@ -160,7 +159,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             if (!IsLittleBabyConnected())
                 tipsToDisplay.Add(AppResources.Localization.Compressatleast50mm);
 
-            if (_androidApplication.SessionEvent.SessionType == SessionType.Adult)
+            if (_androidApplication.SessionEvent.SessionType == SessionType.CompressionsOnly)
             {
                 return GetLabelView(tipsToDisplay[rand.Next(0, tipsToDisplay.Count)]);
             }

@@ -8,7 +8,6 @@ using Xamarin.Forms.Platform.Android;
 using Android.Content.PM;
 using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.JsonEventHub;
-using SELDETO.PCL.Forms.Common.RealTimeFeedback;
 using SELDETO.PCL.Forms.Common.Tutorial;
 using EventType = JsonEvents.CPREvents.Enums.EventType;
 
@@ -28,7 +27,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             base.OnCreate(bundle);
             global::Xamarin.Forms.Forms.Init(this, bundle);
             EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Tutorial Page", null, "Page Open"),
-                EventType.MobileUserInteraction);
+                EventType.ElementInteraction);
             if (System.Threading.Thread.CurrentThread.CurrentUICulture.Name != "zh-CN")
             {
                 locale = System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
@@ -81,7 +80,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
         {
             base.OnDestroy();
             EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Tutorial Page", null, "Page Close"),
-                EventType.MobileUserInteraction);
+                EventType.ElementInteraction);
         }
     }
 }

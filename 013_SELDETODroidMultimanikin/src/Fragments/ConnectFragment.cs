@@ -17,7 +17,6 @@ using SELDETO.Droid.Common.Fragments;
 using SELDETO.Droid.Multimanikin.Helpers;
 using SELDETO.PCL;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Common.Helpers;
 using SELDETO.PCL.DFU;
 using SELDETO.PCL.Forms.Common.Settings;
 using SELDETO.PCL.Helpers;
@@ -29,6 +28,7 @@ using Zalrevel.PCL.Common.Helpers;
 using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.Guidelines;
 using SELDETO.PCL.JsonEventHub;
+using JsonEventModels = SELDETO.PCL.JsonEventHub.JsonEventModels;
 
 namespace SELDETO.Droid.Multimanikin.Fragments
 {
@@ -105,7 +105,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             }
             catch (Exception e)
             {
-                Log.Error(nameof(ConnectFragment) + " while " + nameof(OnCreateView), e, sessionId: "OL20180827");
+                Log.Error(nameof(ConnectFragment) + " while " + nameof(OnCreateView), e, "OL20180827");
             }
 
             _firmwareManager = new FirmwareUpgradeManager();
@@ -473,7 +473,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             try
             {
-                var country = Settings.CountrySpecificFirmwareChange ? MasterActivity.AndroidApplication.Country : Country.Default;
+                var country = Settings.CountrySpecificFirmwareChange ? MasterActivity.AndroidApplication.Country : Country.None;
                 UpgradeStatus upgradeStatus = new UpgradeStatus();
                 var deviceId = e.Device.ID;
                 Log.Debug("Connected to new device: " + e.Device.DisplayName, nameof(DeviceConnected));
@@ -640,7 +640,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             }
             catch (Exception ex)
             {
-                Log.Error("Connected event failed", ex, sessionId: "CNCT010101");
+                Log.Error("Connected event failed", ex, "CNCT010101");
             }
             finally
             {
@@ -999,7 +999,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             if (device.Characteristics == null)
             {
-                return BleConstants.BatteryLevel.Undefined;
+                return BleConstants.BatteryLevel.Unknown;
             }
 
             var batteryLevelCharacteristic = device.Characteristics.FirstOrDefault(x =>
@@ -1007,12 +1007,12 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
             if (batteryLevelCharacteristic == null)
             {
-                return BleConstants.BatteryLevel.Undefined;
+                return BleConstants.BatteryLevel.Unknown;
             }
             var response = await batteryLevelCharacteristic.StartReadAsync();
             if (response == null)
             {
-                return BleConstants.BatteryLevel.Undefined;
+                return BleConstants.BatteryLevel.Unknown;
             }
 
             Log.Info("Battery Level Read", new Dictionary<string, string> { { "Battery Level Read", " Done" } });

@@ -2,7 +2,6 @@ using System;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
-using Zalrevel.Droid.BLE.Connector;
 using Android.Views;
 using Android.App;
 using Android.Hardware;

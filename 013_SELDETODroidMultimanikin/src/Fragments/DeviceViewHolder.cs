@@ -4,7 +4,7 @@ using SELDETO.Droid.Common.Views.CompressionStatus;
 using SELDETO.Droid.Common.Views.VentilationStatus;
 using AndroidX.RecyclerView.Widget;
 using System;
-using SELDETOTranslation;
+using AppResources = SELDETOTranslation.AppResources;
 using AndroidX.CardView.Widget;
 using Android.App;
 using SELDETO.PCL.Common;

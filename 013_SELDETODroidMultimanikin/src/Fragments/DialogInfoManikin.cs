@@ -4,7 +4,6 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Zalrevel.Droid.BLE.Adapters;
 using SELDETO.Droid.Common.Fragments;
 using Xamarin.Forms.Internals;
 using System.Linq;

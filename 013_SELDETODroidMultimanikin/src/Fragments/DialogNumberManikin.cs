@@ -12,7 +12,7 @@ using SELDETO.Droid.Common.Fragments;
 using Android.Text;
 using SELDETO.Droid.Common.Views.CompressionStatus;
 using SELDETO.Droid.Multimanikin.Helpers;
-using SELDETOTranslation;
+using AppResources = SELDETOTranslation.AppResources;
 
 namespace SELDETO.Droid.Multimanikin.Fragments
 {

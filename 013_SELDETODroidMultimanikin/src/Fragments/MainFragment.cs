@@ -114,7 +114,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         private void InitializeView(View view)
         {
-            _mainActivity.SetToolbarTitle(SELDETOTranslation.AppResources.Localization.SELDETOInstructor);
+            _mainActivity.SetToolbarTitle(SELDETOTranslation.AppResources.Localization.SELDETOTraining);
 
 
             _manageButton = view.FindViewById<Button>(Resource.Id.manageButton);
@@ -138,13 +138,13 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             _compressionOnly.Text = SELDETOTranslation.AppResources.Localization.CompressionsOnly;
 
             _startNow1 = view.FindViewById<TextView>(Resource.Id.startNow1);
-            _startNow1.Text = SELDETOTranslation.AppResources.Localization.START;
+            _startNow1.Text = SELDETOTranslation.AppResources.Localization.Start;
 
             _ventilationOnly = view.FindViewById<TextView>(Resource.Id.VentilationOnly);
             _ventilationOnly.Text = "CPR";
 
             _startNow2 = view.FindViewById<TextView>(Resource.Id.startNow2);
-            _startNow2.Text = SELDETOTranslation.AppResources.Localization.START;
+            _startNow2.Text = SELDETOTranslation.AppResources.Localization.Start;
 
             UpdateNumberOfConnectedManikins();
 
@@ -256,15 +256,15 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             _mainActivity.AndroidApplication.SessionEvent.SessionType =
                 Settings.Use15Compressions
-                    ? SessionType.Instructor15
-                    : SessionType.Full_Session;
+                    ? SessionType.FifteenTwo
+                    : SessionType.ThirtyTwo;
             Log.Info("Action: Main View Compressions Only button touched", null, "_startThirtyTwo_Click");
             await GoToConnectScreen();
         }
 
         private async void _startCompressions_Click(object sender, EventArgs e)
         {
-            _mainActivity.AndroidApplication.SessionEvent.SessionType = SessionType.Compression_Only;
+            _mainActivity.AndroidApplication.SessionEvent.SessionType = SessionType.CompressionsOnly;
 
             Log.Info("Action - Click to start a 30:2 session", null, "_startCompressions_Click");
             await GoToConnectScreen();

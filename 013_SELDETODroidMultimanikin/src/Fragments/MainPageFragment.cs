@@ -20,10 +20,9 @@ using SELDETO.Droid.Bluetooth.LE;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Common.Fragments;
 using SELDETO.Droid.Multimanikin.FormsActivities;
-using SELDETO.PCL.Automation.Annotations;
 using SELDETO.PCL.Forms.Common.Settings;
 using SELDETO.PCL.Models;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 
 namespace SELDETO.Droid.Multimanikin.Fragments
 {
@@ -129,7 +128,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             const string pageString = PageString;
             var properties = new Dictionary<string, string> { { "", "" } };
 
-            Log.Info(pageString, properties: properties, appendAction: nameof(OnCreateView));
+            Log.Info(pageString, properties, nameof(OnCreateView));
 
 
             try
@@ -226,7 +225,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         private void _race_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
         {
             var data = JsonEventDataFactory.GetUserInteractionData("Main Page", "Race mode", "Click", e.IsChecked ? "Enabled" : "Disabled");
-            EventHubHandler.LogEvents(data, EventType.Onset);
+            EventHubHandler.LogEvents(data, EventType.ElementInteraction);
             if (e.IsChecked)
             {
                 CancelChokingToast();
@@ -243,7 +242,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                 _layoutCompressionBg.SetBackgroundResource(Resource.Drawable.main_compression_bg);
                 _layoutVentilationBg.SetBackgroundResource(Resource.Drawable.main_compression_bg);
                 _txtMinutes.Text = $"{1} {AppResources.Localization.minute}";
-                _mainActivity.AndroidApplication.SessionLengthForSession = Length.One;
+                _mainActivity.AndroidApplication.SessionLengthForSession = Length.OneMinute;
                 _imgVentilationSwap2.StartAnimation(getAnimation());
                 _imgCompressionSwap2.StartAnimation(getAnimation());
             }
@@ -279,11 +278,11 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         private void _btnPlus_Click(object sender, System.EventArgs e)
         {
-            if (_mainActivity.AndroidApplication.RaceMode && _mainActivity.AndroidApplication.SessionLengthForSession == Length.Ten)
+            if (_mainActivity.AndroidApplication.RaceMode && _mainActivity.AndroidApplication.SessionLengthForSession == Length.TenMinutes)
             {
                 return;
             }
-            else if (_mainActivity.AndroidApplication.SessionLengthForSession == Length.Infinite)
+            else if (_mainActivity.AndroidApplication.SessionLengthForSession == Length.Infinity)
             {
                 return;
             }
@@ -302,7 +301,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         public void UpdateSettings()
         {
-            if (_mainActivity.AndroidApplication.SessionLengthForSession == Length.Infinite)
+            if (_mainActivity.AndroidApplication.SessionLengthForSession == Length.Infinity)
             {
                 _txtMinutes.Text = $"{"∞"} {AppResources.Localization.Minutes}";
             }
@@ -311,7 +310,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                 int length = (int)_mainActivity.AndroidApplication.SessionLengthForSession;
                 if (length.Equals(0))
                 {
-                    _mainActivity.AndroidApplication.SessionLengthForSession = Length.One;
+                    _mainActivity.AndroidApplication.SessionLengthForSession = Length.OneMinute;
                 }
                 length = (int)_mainActivity.AndroidApplication.SessionLengthForSession;
                 if (length > 1)
@@ -327,7 +326,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         private void _btnMinues_Click(object sender, System.EventArgs e)
         {
-            if (_mainActivity.AndroidApplication.SessionLengthForSession == Length.One)
+            if (_mainActivity.AndroidApplication.SessionLengthForSession == Length.OneMinute)
             {
                 return;
             }
@@ -357,9 +356,9 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         private async void _startThirtyTwo_Click(object sender, System.EventArgs e)
         {
-            _mainActivity.AndroidApplication.SessionEvent.SessionType = Settings.Use15Compressions ? SessionType.CompressionsVentilationFifteen : SessionType.CompressionsVentilationThirtyTwo;
+            _mainActivity.AndroidApplication.SessionEvent.SessionType = Settings.Use15Compressions ? SessionType.FifteenTwo : SessionType.ThirtyTwo;
             var data = JsonEventDataFactory.GetUserInteractionData("Main Page", "Start", "Click", "CPR");
-            EventHubHandler.LogEvents(data, EventType.Onset);
+            EventHubHandler.LogEvents(data, EventType.ElementInteraction);
             await SessionClicked();
         }
 
@@ -367,7 +366,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             _mainActivity.AndroidApplication.SessionEvent.SessionType = SessionType.CompressionsOnly;
             var data = JsonEventDataFactory.GetUserInteractionData("Main Page", "Start", "Click", "Compressionn only");
-            EventHubHandler.LogEvents(data, EventType.Onset);
+            EventHubHandler.LogEvents(data, EventType.ElementInteraction);
             await SessionClicked();
         }
 
@@ -375,7 +374,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             _mainActivity.AndroidApplication.SessionEvent.SessionType = SessionType.Choking;
             var data = JsonEventDataFactory.GetUserInteractionData("Main Page", "Chocking infant", "Click");
-            EventHubHandler.LogEvents(data, EventType.Onset);
+            EventHubHandler.LogEvents(data, EventType.ElementInteraction);
             await SessionClicked();
         }
 
@@ -555,7 +554,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             _chokingImage.Click -= _chokingImage_Click;
             _chokingToast = new SELDETO.Droid.Common.Toast();
             _chokingToast.ExitToast += ChokingToastCompleted;
-            _chokingToast.Show(_mainActivity, _toastLayout, 5, Application.Context.GetDrawable(Resource.Drawable.icon_info), AppResources.Localization.ConnectLbChoking, messageColour: Color.ParseColor("#fffb98"), textColor: Color.Black, largeDevice: !_mainActivity.AndroidApplication.IsPhone);
+            _chokingToast.Show(_mainActivity, _toastLayout, 5, Application.Context.GetDrawable(Resource.Drawable.icon_info), AppResources.Localization.ConnectLbChoking, Color.ParseColor("#fffb98"), Color.Black, !_mainActivity.AndroidApplication.IsPhone);
         }
 
         public void CancelChokingToast()

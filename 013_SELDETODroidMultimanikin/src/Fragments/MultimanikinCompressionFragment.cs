@@ -15,7 +15,7 @@ using SELDETO.Droid.Bluetooth.LE;
 using SELDETO.Droid.Common;
 using Android.Util;
 using Android.Runtime;
-using Theme;
+using static SELDETO.Droid.Multimanikin.Theme;
 using Zalrevel.PCL.Common.Helpers;
 using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.Droid.Common.Fragments;

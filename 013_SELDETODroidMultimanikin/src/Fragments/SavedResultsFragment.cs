@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Zalrevel.PCL.Common;
-using Zalrevel.PCL.Common.Dal.Interfaces;
 using Zalrevel.PCL.Common.Helpers;
 using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.Droid.Common;
@@ -15,7 +14,6 @@ using SELDETO.Droid.Common.Fragments;
 using SELDETO.Droid.Multimanikin.Helpers;
 using SELDETO.Droid.Multimanikin.Resources.Adapters;
 using SELDETO.PCL.Common;
-using SELDETO.PCL.Dal.Interfaces;
 using JsonEvents.CPREvents.Enums;
 using SELDETO.PCL.Models;
 using System.ComponentModel.DataAnnotations;
@@ -70,7 +68,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             _masterActivity = (BaseActionBarActivity) Activity;
             _animationHelper = new AnimationHelper(_masterActivity);
 
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Saved Results Page", null, "Page Open", null), EventType.UserInteraction);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Saved Results Page", null, "Page Open", null), EventType.ElementInteraction);
 
             try
             {
@@ -321,7 +319,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             base.OnDestroyView();
 
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Saved Results Page", null, "Page Close", null), EventType.UserInteraction);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Saved Results Page", null, "Page Close", null), EventType.ElementInteraction);
 
             try
             {

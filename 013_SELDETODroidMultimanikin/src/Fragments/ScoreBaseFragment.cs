@@ -59,13 +59,13 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
             switch (scoreDetail.ScoreRating)
             {
-                case ScoreRating.Poor:
+                case ScoreRating.Low:
                     overallScore.SetCompoundDrawablesWithIntrinsicBounds(Resources.GetDrawable(Resource.Drawable.score_box_poor_circle), null, null, null);
                     break;
-                case ScoreRating.Okay:
+                case ScoreRating.Medium:
                     overallScore.SetCompoundDrawablesWithIntrinsicBounds(Resources.GetDrawable(Resource.Drawable.score_box_okay_circle), null, null, null);
                     break;
-                case ScoreRating.Good:
+                case ScoreRating.High:
                     overallScore.SetCompoundDrawablesWithIntrinsicBounds(Resources.GetDrawable(Resource.Drawable.score_box_good_circle), null, null, null);
                     break;
             }
@@ -94,41 +94,41 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             switch (hintOfImprovement)
             {
-                case HintOfImprovement.CompressionDepth:
+                case HintOfImprovement.CompressDeeper:
                     _imageHintsOfImprovement.SetImageBitmap(_iconCompressDeeper);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.EnsureYouCompressDeepEnough;
                     break;
                 case HintOfImprovement.CompressionCycles:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsCycles);
-                    if (sessionType == SessionType.TwoPersonRotation)
+                    if (sessionType == SessionType.FifteenTwo)
                         _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.AimFor15CompressionsPerCycle;
                     else
                         _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.AimForCompressionsPerCycle;
                     break;
-                case HintOfImprovement.ReleaseCompletely:
+                case HintOfImprovement.IncompleteRelease:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsReleaseCompletely);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.EnsureReleaseCompletely;
                     break;
-                case HintOfImprovement.Interruptions:
+                case HintOfImprovement.FlowFraction:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsInterruptions);
-                    if (sessionType == SessionType.CompressOnly)
+                    if (sessionType == SessionType.CompressionsOnly)
                         _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.MinimizeInterruptionsWhileCompress;
                     else
                         _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.MinimizeInterruptions;
                     break;
-                case HintOfImprovement.TooDeep:
+                case HintOfImprovement.CompressionTooDeep:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsTooDeep);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.EnsureDoNotCompressDeep;
                     break;
-                case HintOfImprovement.TooShort:
+                case HintOfImprovement.TooHighRate:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsRate);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.AimForACompression;
                     break;
-                case HintOfImprovement.TooLong:
+                case HintOfImprovement.TooLowRate:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsRate);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.AimForACompression;
                     break;
-                case HintOfImprovement.AllGood:
+                case HintOfImprovement.Good:
                     // There seems to be bug on Android where the 'icon_hints_thumbsup' image is displayed in original size when inflating layout,
                     // that's why we need to resize it here before giving it to image view ('SetImageBitmap' method)
                     if (MasterActivity.AndroidApplication.IsPhone)
@@ -143,7 +143,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                     }
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.GoodJob;
                     break;
-                case HintOfImprovement.NumberOfVentilations:
+                case HintOfImprovement.VentilationCycles:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsNumberOfVentilations);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.AimFor2Ventilations;
                     break;
@@ -151,12 +151,12 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                     _imageHintsOfImprovement.SetImageBitmap(_iconScoreTipVentilationVolume);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.VentilateUntilChestRise;
                     break;
-                case HintOfImprovement.HandPosition2:
+                case HintOfImprovement.WrongHandPosition:
                     _imageHintsOfImprovement.SetImageBitmap(_iconScoreTipHandPosition);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.CorrectHandPlacementHint;
                     break;
-                case HintOfImprovement.InitialBreaths:
-                case HintOfImprovement.NoBreaths:
+                case HintOfImprovement.PreVentsTooFewScoreReduction:
+                case HintOfImprovement.PreVentsTooManyScoreReduction:
                     _imageHintsOfImprovement.SetImageBitmap(_iconTipsCycles);
                     _textHintsOfImprovement.Text = SELDETOTranslation.AppResources.Localization.EnsureFiveInitialBreaths;
                     break;

@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using JsonEvents.CPREvents.Enums;
 using Zalrevel.Common.PCL;
-using Zalrevel.Droid.Common.Helpers;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Common.Fragments;
 using SELDETO.Droid.Helpers;
@@ -96,8 +95,8 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             {
                 MasterActivity = (BaseActionBarActivity)Activity;
                 EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Detailed debrief Page", null, "Page Open"),
-                    EventType.Screen);
-                _isHandPositionActive = _score.DeviceType == BleConstants.DeviceType.Manikin;
+                    EventType.ElementInteraction);
+                _isHandPositionActive = _score.DeviceType == BleConstants.DeviceType.SELDETO;
                 _iconExitImage = BitmapHelper.DecodeResource(Resources, Resource.Drawable.icon_exit);
                 _iconLowBatteryImage = BitmapHelper.DecodeResource(Resources, Resource.Drawable.icon_batterylow_small);
                 
@@ -331,7 +330,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             base.OnDestroy();
 
             EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Detailed debrief Page", null, "Page Close"),
-                EventType.Screen);
+                EventType.ElementInteraction);
             if (!_inSession)
             {
                 LockDrawer.unlockDrawer();

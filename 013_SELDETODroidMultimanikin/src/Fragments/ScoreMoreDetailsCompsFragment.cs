@@ -9,7 +9,7 @@ using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Helpers;
 using SELDETO.PCL.Models;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 
 namespace SELDETO.Droid.Multimanikin.Fragments
 {
@@ -51,9 +51,9 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             try
             {
 
-                _isHandPositionActive = _score.DeviceType == BleConstants.DeviceType.Seldeto;
+                _isHandPositionActive = _score.DeviceType == BleConstants.DeviceType.SELDETO;
 
-                EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Compressions explanatory debrief Page", null, "Page Open"), EventType.Info);
+                EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Compressions explanatory debrief Page", null, "Page Open"), EventType.ElementInteraction);
 
                 MasterActivity = (BaseActionBarActivity)Activity;
 
@@ -150,7 +150,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Compressions explanatory debrief Page", null, "Page Close"), EventType.Info);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Compressions explanatory debrief Page", null, "Page Close"), EventType.ElementInteraction);
             try
             {
                 ViewHelper.CleanUpView(_totalNumberOfCompressions);

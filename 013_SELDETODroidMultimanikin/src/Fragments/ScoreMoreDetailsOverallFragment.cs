@@ -8,7 +8,7 @@ using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.Droid.Common;
 using SELDETO.PCL.Common;
 using SELDETO.PCL.Models;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 
 namespace SELDETO.Droid.Multimanikin.Fragments
 {
@@ -36,13 +36,13 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             _view = inflater.Inflate(Resource.Layout.layout_total_score_overall, container, false);
             MasterActivity = (BaseActionBarActivity)Activity;
             InitializeHintOfImprovementImages(_view);
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Overall-score explanatory debrief Page", null, "Page Open"), EventType.Info);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Overall-score explanatory debrief Page", null, "Page Open"), EventType.ElementInteraction);
 
             try
             {
                 InitializeView();
                 InitializeScore();
-                if (_score.Type == SessionType.Scenario)
+                if (_score.Type == SessionType.ThirtyTwo || _score.Type == SessionType.FifteenTwo)
                 {
                     SetBasedOn();
                 }
@@ -102,7 +102,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Overall-score explanatory debrief Page", null, "Page Close"), EventType.Info);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Overall-score explanatory debrief Page", null, "Page Close"), EventType.ElementInteraction);
         }
     }
 }

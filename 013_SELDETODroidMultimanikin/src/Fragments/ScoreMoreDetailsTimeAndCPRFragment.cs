@@ -7,7 +7,7 @@ using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Helpers;
 using SELDETO.PCL.Models;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 using Formatter = Zalrevel.Common.PCL.Formatter;
 
 namespace SELDETO.Droid.Multimanikin.Fragments
@@ -47,7 +47,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("CPR sets explanatory debrief Page", null, "Page Open"), EventType.Info);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("CPR sets explanatory debrief Page", null, "Page Open"), EventType.ElementInteraction);
             View view;
 
             if (!_score.IsSessionType30or15)
@@ -126,7 +126,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
                     _flowFractionCprText = view.FindViewById<TextView>(Resource.Id.flowFractionCprText);
 
-                    if (_score.Type == SessionType.FifteenCompressionsOnly)
+                    if (_score.Type == SessionType.FifteenTwo)
                     {
                         _flowFractionCprText.Text = AppResources.Localization.FlowfractionCPR15;
                         _thirtyTwotext.Text = AppResources.Localization.Compressions15And2Ventilations;
@@ -165,7 +165,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("CPR sets explanatory debrief Page", null, "Page Close"), EventType.Info);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("CPR sets explanatory debrief Page", null, "Page Close"), EventType.ElementInteraction);
             try
             {
                 ViewHelper.CleanUpView(_totalTime);

@@ -9,7 +9,7 @@ using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Helpers;
 using SELDETO.PCL.Models;
-using SELDETOTranslation.AppResources;
+using AppResources = SELDETOTranslation.AppResources;
 
 namespace SELDETO.Droid.Multimanikin.Fragments
 {
@@ -39,7 +39,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
             MasterActivity = (BaseActionBarActivity)(Activity);
 
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Ventilations explanatory debrief Page", null, "Page Open"), EventType.Info);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Ventilations explanatory debrief Page", null, "Page Open"), EventType.ElementInteraction);
 
             try
             {
@@ -97,7 +97,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         public override void OnDestroy()
         {
             base.OnDestroy();
-            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Ventilations explanatory debrief Page", null, "Page Close"), EventType.Info);
+            EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Ventilations explanatory debrief Page", null, "Page Close"), EventType.ElementInteraction);
             try
             {
                 ViewHelper.CleanUpView(_ventilationScore);

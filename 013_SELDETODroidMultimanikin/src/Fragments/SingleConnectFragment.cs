@@ -23,8 +23,7 @@ using SELDETO.Droid.Common.Fragments;
 using SELDETO.Droid.Multimanikin.FormsActivities;
 using SELDETO.Droid.Multimanikin.Helpers;
 using SELDETO.PCL;
-using SELDETO.PCL.BLE.Authentication;
-using SELDETO.PCL.Common.ByteParser;
+using ByteParser = SELDETO.PCL.Common.ByteParser;
 using Zalrevel.PCL.Common.JsonEventHub;
 using SELDETO.PCL.DFU;
 using SELDETO.PCL.Forms.Common.Settings;
@@ -228,7 +227,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             try
             {
-                var country = Settings.CountrySpecificFirmwareChange ? MasterActivity.AndroidApplication.Country : Country.NotDefined;
+                var country = Settings.CountrySpecificFirmwareChange ? MasterActivity.AndroidApplication.Country : Country.None;
                 var characteristics = await _serviceHelper.FindAndAddServicesAndCharacteristicsAsync(device.Device);
                 _firmwareManager.SetDevice(device.Device);
                 var seldetoDevice = new SeldetoDevice(device.Device);

@@ -49,7 +49,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                 await _sessionHelper.SessionControl.StartUpdatesAsync(BleConstants.CharacteristicNotification.Automatic);
                 await _sessionHelper.CompressionWave.StartUpdatesAsync(BleConstants.CharacteristicNotification.Automatic);
 
-                await _sessionHelper.AutoStartAsync(_seldetoDevice.GetDeviceSessionType(SELDETO.PCL.Models.SessionType.None), _device.Device.ManufacturerData.DeviceType);
+                await _sessionHelper.AutoStartAsync(_seldetoDevice.GetDeviceSessionType(SELDETO.PCL.Models.SessionType.Unknown), _device.Device.ManufacturerData.DeviceType);
             }
             catch (OperationCanceledException)
             {

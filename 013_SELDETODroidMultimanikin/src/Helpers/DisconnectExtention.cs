@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Widget;
 using System;
 using Android.Views;
-using SELDETO.Droid.Common.Activities;
 using SELDETO.Droid.Common.Fragments;
 using Zalrevel.PCL.Common.Helpers;
 using SELDETO.Droid.Bluetooth.LE;
@@ -16,7 +15,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
 {
     public static class DisconnectExtention
     {
-        public static async Task Disconnect(DeviceCollection device, ConnectDetailActivity MasterActivity, MultiManikinConnectedViewHelper multimanikinconnectedviewhelper, IDevice dc=null)
+        public static async Task Disconnect(this DeviceCollection device, ConnectDetailActivity MasterActivity, MultiManikinConnectedViewHelper multimanikinconnectedviewhelper, IDevice dc=null)
         {
             var message = "There was a problem to disconnect the manikin:" + device?.DeviceName;
             try

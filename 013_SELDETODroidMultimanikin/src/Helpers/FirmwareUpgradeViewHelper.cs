@@ -3,7 +3,6 @@ using Java.Util;
 using SELDETO.Droid.Multimanikin;
 using Android.Views;
 using Android.Widget;
-using SELDETO.Droid.Common.Shapes;
 using Android.Graphics.Drawables;
 using SELDETOTranslation.AppResources;
 using Zalrevel.PCL.Common;
@@ -12,12 +11,10 @@ using Android.Content;
 using Android.Views.Animations;
 using Android.Graphics;
 using Android.OS;
-using SELDETO.Droid.Multimanikin.Views.CompressionStatus;
 using SELDETO.PCL.Common;
 using SELDETO.PCL.Helpers;
 using SELDETO.Droid.Bluetooth.LE;
 using Zalrevel.PCL.Bluetooth.BLE;
-using SELDETO.Droid.Common.Views.Buttons;
 
 
 namespace SELDETO.Droid.Multimanikin.Helpers

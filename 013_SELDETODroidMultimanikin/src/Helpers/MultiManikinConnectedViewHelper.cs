@@ -21,13 +21,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static SELDETO.Droid.Multimanikin.Fragments.DialongSubLogAlert;
-using static SELDETO.PCL.Bluetooth.LE.ConnectedDevices;
 using SELDETOTranslation.AppResources;
 using static SELDETOTranslation.AppResources.Localization;
-using static SELDETO.Droid.Common.DeviceConnectionNotification;
 using Xamarin.Essentials;
-using SELDETO.PCL.Bluetooth.LE;
 using common=Zalrevel.Droid.Common;
 using ble=Zalrevel.PCL.Bluetooth.BLE;
 
@@ -164,7 +160,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             }
             catch (Exception ex)
             {
-                ErrorHandling.ShowErrorMessageAndLog("There was a problem setting device as disconnected", ex, userFriendlyErrorCode: "II61207");
+                ErrorHandling.ShowErrorMessageAndLog("There was a problem setting device as disconnected", ex, null, "II61207");
             }
         }
 
@@ -316,13 +312,13 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             string type = "";
             switch (deviceType)
             {
-                case BleConstants.DeviceType.RESUSCI_ANE:
+                case BleConstants.DeviceType.AdultManikin:
                     type = "Resusci Anne";
                     break;
-                case BleConstants.DeviceType.RESUSCI_JUNIOR:
+                case BleConstants.DeviceType.JuniorManikin:
                     type = "Resusci Junior";
                     break;
-                case BleConstants.DeviceType.LittleAnne:
+                case BleConstants.DeviceType.LittleJunior:
                     type = "Little Junior";
                     break;
             }
@@ -510,7 +506,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                         intent = new Intent(_masterActivity, typeof(SELDETO.Droid.Multimanikin.FormsActivities.RaceActivity));
                         intent.PutExtra("Previous_Page", "Connect Manikin Page");
                     }
-                    else if (_masterActivity.AndroidApplication.SessionEvent.SessionType == SessionType.GuidedResus)
+                    else if (_masterActivity.AndroidApplication.SessionEvent.SessionType == SessionType.Choking)
                     {
                         var isChokingAvailable = new ChokingManager(_masterActivity).RunChoking(_masterActivity.AndroidApplication.DeviceCollectionList());
                         if (isChokingAvailable)
@@ -521,7 +517,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                     }
                     else
                     {
-                        EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Multiple Manikin connection Page", "Start", "Click"), EventType.Metric);
+                        EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Multiple Manikin connection Page", "Start", "Click"), EventType.ElementInteraction);
                         intent = new Intent(_masterActivity, typeof(SELDETO.Droid.Multimanikin.MultimanikinCompressionActivity));
                         intent.PutExtra("Previous_Page", "Connect Manikin Page");
                     }
@@ -533,7 +529,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             {
                 if (_masterActivity.AndroidApplication.ConnectedDeviceCollections.Values.Any(x => x.ConnectionState == Theme.ConnectionState.CONNECTED))
                 {
-                    EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Multiple Manikin connection Page", "Ok", "Click"), EventType.Metric);
+                    EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("Multiple Manikin connection Page", "Ok", "Click"), EventType.ElementInteraction);
                     Log.Info($"Action : START button click - navigate to Main page", null, "OkButton_Click");
                     intent = new Intent(_masterActivity, typeof(MainActivity));
                 }
@@ -585,7 +581,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             _availableconnectionAdapter.RemoveItem(guid);
         }
 
-        public bool HasDeviceSeenBefore(Guid deviceId,string deviceName)
+        public bool HasDeviceSeenBefore(Guid deviceId,string deviceName = null)
         {
             return _availableconnectionAdapter.Contains(deviceId,deviceName);
         }

@@ -126,7 +126,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             scoreDetail.CompressionScoreReduction.WrongHandPositionScoreReduction = ByteParser.Scoring.Compressions.GetWrongHandPositionScoreReduction(recievedScoring);
             scoreDetail.CompressionScoreReduction.CompressionCyclesScoreReduction = ByteParser.Scoring.Compressions.GetCyclesScoreReduction(recievedScoring);
             
-            if (sessionType == SessionType.Cpr30x2)
+            if (sessionType == SessionType.ThirtyTwo)
             {
                 scoreDetail.VentilationScore = ByteParser.Scoring.Ventilations.GetScore(recievedScoring,12);
                 scoreDetail.VentilationScoreReduction.VentilationTooLittleVolumeScoreReduction = ByteParser.Scoring.Ventilations.GetTooLittleVolumeScoreReduction(recievedScoring);

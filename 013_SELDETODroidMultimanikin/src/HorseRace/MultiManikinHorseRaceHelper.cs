@@ -124,7 +124,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
                     if (_androidApplication.RaceMode &&
                     _deviceCollection.SupportsRaceMode == true)
                         await SELDETO.Multimanikin.DeviceRaceModeToggler.ChangeRaceModeDevice(_deviceCollection,
-                            MovingAverageScoringModeEnum.Race, _sessionHelper);
+                            MovingAverageScoringModeEnum.RaceMode, _sessionHelper);
 
                     await _sessionHelper.SessionControl.StartUpdatesAsync();
 
@@ -198,7 +198,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
             try
             {
                 Data data = TrainingSessionEventData.RaceSessionEndData(_device, sessionEvent, score, hint);
-                await EventHubHandler.LogEvents(data, EventType.TrainingSessionTypeEndData);
+                await EventHubHandler.LogEvents(data, EventType.TrainingSessionEnd);
             }
             catch (Exception ex)
             {
@@ -212,7 +212,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
             var device = _androidApplication.ConnectedDeviceFromID(_deviceId).Device;
             var seldetoDevice = new SeldetoDevice(device);
             var result = await _sessionHelper.StartAsync(seldetoDevice.GetDeviceSessionType(_androidApplication.SessionEvent.SessionType), device.ManufacturerData.DeviceType);
-            if (result.Status == BleConstants.GattCallbackStatus.GattCbSuccess)
+            if (result.Status == BleConstants.GattCallbackStatus.Success)
             {
                 _androidApplication.SessionStarted = true;
                 SessionStarted?.Invoke(this, _sessionEvent);

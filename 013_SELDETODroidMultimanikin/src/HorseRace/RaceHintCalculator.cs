@@ -1,5 +1,5 @@
 /*
- * Keeps, per device ID, every compression deduction and, for FullCpr and CompIndependent sessions,
+ * Keeps, per device ID, every compression deduction and, for ThirtyTwo and FifteenTwo sessions,
  * every ventilation deduction passed to AddScoreForHint. When asked, it averages each deduction
  * field over the stored entries and returns the hint with the leading deduction. One shared
  * instance holds both maps, and ClearStoredScore has to run first because it is the only place the
@@ -50,7 +50,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
         /// </summary>
         private IDictionary<string, List<CompressionScoreReduction>> _scoreReductionsPerDevice;
         /// <summary>
-        /// This map is filled only for FullCpr and CompIndependent sessions, so in a
+        /// This map is filled only for ThirtyTwo and FifteenTwo sessions, so in a
         /// compression-only race a device has no entry here.
         /// </summary>
         private IDictionary<string, List<VentilationScoreReduction>> _ventilationScoreReductionsPerDevice;
@@ -80,7 +80,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
             }
 
             // For any other session type the ventilation argument is not stored.
-            if (sessionType == SessionType.FullCpr || sessionType == SessionType.CompIndependent)
+            if (sessionType == SessionType.ThirtyTwo || sessionType == SessionType.FifteenTwo)
             {
                 if (_ventilationScoreReductionsPerDevice.TryGetValue(deviceId, out var ventilationList))
                 {
@@ -104,8 +104,8 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
         {
             try
             {
-                // Every session type other than CpressionOnly takes the combined CPR path.
-                if (sessionType == SessionType.CpressionOnly)
+                // Every session type other than CompressionsOnly takes the combined CPR path.
+                if (sessionType == SessionType.CompressionsOnly)
                 {
                     return GetCompressionOnlyHint(deviceId);
                 }
@@ -116,7 +116,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
             }
             catch (Exception e)
             {
-                return HintOfImprovement.None;
+                return HintOfImprovement.UnKnown;
             }
         }
 
@@ -156,7 +156,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
                 return hint.Key;
             }
 
-            return HintOfImprovement.None;
+            return HintOfImprovement.UnKnown;
         }
 
         private HintOfImprovement GetCPRHint(string deviceId)

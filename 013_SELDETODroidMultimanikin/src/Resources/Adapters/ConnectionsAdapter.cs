@@ -8,7 +8,6 @@ using Android.Widget;
 using Java.Lang;
 using SELDETO.Droid.Common;
 using SELDETO.Droid.Multimanikin.Fragments;
-using SELDETO.Droid.Utils;
 using Exception = System.Exception;
 using System.Text.RegularExpressions;
 using Zalrevel.PCL.Common.Helpers;

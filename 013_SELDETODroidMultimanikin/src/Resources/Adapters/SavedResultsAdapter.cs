@@ -77,15 +77,15 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
                 var totalScore = item.ScoreDetail.TotalScore +"%";
                 switch (item.ScoreDetail.ScoreRating)
                 {
-                    case ScoreRating.Red:
+                    case ScoreRating.Low:
                         redBoxTextView.Text = totalScore;
                         redBoxTextView.Visibility = ViewStates.Visible;
                         break;
-                    case ScoreRating.Green:
+                    case ScoreRating.High:
                         greenBoxTextView.Text = totalScore;
                         greenBoxTextView.Visibility = ViewStates.Visible;
                         break;
-                    case ScoreRating.Yellow:
+                    case ScoreRating.Medium:
                         orangeBoxTextView.Text = totalScore;
                         orangeBoxTextView.Visibility = ViewStates.Visible;
                         break;
@@ -109,13 +109,13 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
             var linkText = String.Empty;
             switch (type)
             {
-                case SessionType.ComprOnly:
+                case SessionType.CompressionsOnly:
                     linkText = SELDETOTranslation.AppResources.Localization.CompOnly;
                     break;
-                case SessionType.Apply:
+                case SessionType.FifteenTwo:
                     linkText = "15:2";
                     break;
-                case SessionType.Timer:
+                case SessionType.ThirtyTwo:
                     linkText = "30:2";
                     break;
                 default:

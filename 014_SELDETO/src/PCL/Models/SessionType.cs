@@ -7,6 +7,8 @@ namespace SELDETO.PCL.Models
 		VentilationsOnly = 0x02,
 		FifteenTwo = 0x03,
 		Choking = 0x04,
+		Training = 0x05,
+		Test = 0x06,
 		Unknown = 0x63,
 	}
 }

@@ -1,0 +1,180 @@
+// The start: a stand-in for the Android host that runs the app. It creates the app's [Application] class,
+// starts the launcher activity, then reads one command a line from standard input and prints the current
+// screen after each: the activity, its fragments, any dialog, and each view that shows something (or the
+// Forms page's labels, buttons, entries and switches).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Xamarin.Forms;
+using AView = Android.Views.View;
+
+namespace AndroidHost
+{
+    public class Host
+    {
+        public Host()
+        {
+            HostScreen.CreateApplication(typeof(SELDETO.Droid.AndroidApplication));
+            HostScreen.Launch(typeof(SELDETO.Droid.Multimanikin.SplashScreenActivity));
+            HostScreen.RunUntilIdle();
+        }
+
+        /// <summary>Runs one command line and returns the screen after it (or the reason it was refused).</summary>
+        public string Execute(string line)
+        {
+            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return Screen();
+            var rest = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : "";
+            switch (words[0])
+            {
+                case "screen": break;
+                case "wait": HostScreen.Wait(int.Parse(rest)); break;
+                case "back": HostScreen.Back(); break;
+                case "tap": if (!Tap(rest)) return "no such thing to tap: " + rest + "\n" + Screen(); break;
+                case "type":
+                    var target = words.Length > 1 ? words[1] : "";
+                    if (!Type(target, rest.Substring(target.Length).Trim())) return "no such text field: " + target + "\n" + Screen();
+                    break;
+                case "pick":
+                    var list = words.Length > 2 ? HostScreen.Find(words[1]) : null;
+                    if (list == null || !HostScreen.Pick(list, int.Parse(words[2]))) return "no such row: " + rest + "\n" + Screen();
+                    break;
+                default: return "commands: screen, tap <id or text>, type <id> <text>, pick <list id> <row>, back, wait <ms>, quit";
+            }
+            HostScreen.RunUntilIdle();
+            return Screen();
+        }
+
+        bool Tap(string what)
+        {
+            var view = HostScreen.Find(what);
+            if (view != null) return HostScreen.Tap(view);
+            var item = HostScreen.MenuItems.FirstOrDefault(i => string.Equals(i.TitleFormatted?.ToString() ?? i.ToString(), what, StringComparison.OrdinalIgnoreCase));
+            if (item != null) return HostScreen.SelectMenuItem(item);
+            var element = FormsElements().FirstOrDefault(e => Matches(e, what));
+            switch (element)
+            {
+                case Button b: ((IButtonController)b).SendClicked(); return true;
+                case ImageButton ib: ((IButtonController)ib).SendClicked(); return true;
+                case Switch s: s.IsToggled = !s.IsToggled; return true;
+                case CheckBox c: c.IsChecked = !c.IsChecked; return true;
+                case View v:
+                    for (Element e = v; e != null; e = e.Parent)
+                        if (e is View withTap && withTap.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+                        {
+                            typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(tap, new object[] { withTap });
+                            return true;
+                        }
+                    return false;
+                default: return false;
+            }
+        }
+
+        bool Type(string what, string text)
+        {
+            var view = HostScreen.Find(what);
+            if (view != null)
+            {
+                HostScreen.TypeText(view, text);
+                return true;
+            }
+            if (!(FormsElements().FirstOrDefault(e => Matches(e, what)) is InputView input)) return false;
+            input.Text = text;
+            (input as Entry)?.SendCompleted();
+            return true;
+        }
+
+        static bool Matches(Element e, string what)
+            => new[] { e.AutomationId, (e as Button)?.Text, (e as Label)?.Text, (e as Entry)?.Placeholder, (e as Editor)?.Placeholder, (e as InputView)?.Text }
+                .Any(t => string.Equals(t?.Trim(), what, StringComparison.OrdinalIgnoreCase));
+
+        // The Forms pages on screen: the activity's page (its top modal or current child page) and pages embedded in views.
+        static IEnumerable<Page> FormsPages()
+        {
+            var pages = new List<Page>();
+            if (HostScreen.CurrentFormsPage is Page main) pages.Add(main.Navigation.ModalStack.LastOrDefault() ?? main);
+            pages.AddRange(HostScreen.Windows.SelectMany(HostScreen.Shown).OfType<Xamarin.Forms.Platform.Android.EmbeddedPageView>().Select(v => v.Page));
+            return pages.Select(Current);
+        }
+
+        static Page Current(Page page)
+        {
+            while (true)
+                switch (page)
+                {
+                    case NavigationPage n when n.CurrentPage != null: page = n.CurrentPage; break;
+                    case MultiPage<Page> m when m.CurrentPage != null: page = m.CurrentPage; break;
+                    case MasterDetailPage d when d.Detail != null: page = d.Detail; break;
+                    default: return page;
+                }
+        }
+
+        static IEnumerable<Element> FormsElements() => FormsPages().SelectMany(p => Shown(p));
+
+        static IEnumerable<Element> Shown(Element element)
+        {
+            if (element is VisualElement v && !v.IsVisible) yield break;
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+                foreach (var e in Shown(child))
+                    yield return e;
+        }
+
+        /// <summary>The current screen as text.</summary>
+        public string Screen()
+        {
+            var w = new StringWriter();
+            var activity = HostScreen.CurrentActivity;
+            w.WriteLine("== " + (activity?.GetType().Name ?? "(no activity)"));
+            var fragments = HostScreen.Fragments;
+            if (fragments.Count > 0) w.WriteLine("fragments: " + string.Join(", ", fragments.Select(f => f.GetType().Name)));
+            var menu = HostScreen.MenuItems;
+            if (menu.Count > 0) w.WriteLine("menu: " + string.Join(", ", menu.Select(i => i.TitleFormatted?.ToString() ?? i.ToString())));
+            var windows = HostScreen.Windows;
+            for (int i = 0; i < windows.Count; i++)
+            {
+                if (i > 0) w.WriteLine("-- dialog");
+                foreach (var view in HostScreen.Shown(windows[i]))
+                {
+                    var state = HostScreen.State(view);
+                    var id = HostScreen.IdName(view);
+                    if (state.Length > 0 || (id != null && !(view is Android.Views.ViewGroup)))
+                        w.WriteLine("  " + (id ?? "-") + " (" + view.GetType().Name + ") " + state);
+                }
+            }
+            foreach (var page in FormsPages())
+            {
+                w.WriteLine("-- page " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\""));
+                foreach (var e in Shown(page))
+                    switch (e)
+                    {
+                        case Label l when !string.IsNullOrEmpty(l.Text ?? l.FormattedText?.ToString()): w.WriteLine("  label \"" + (l.Text ?? l.FormattedText.ToString()) + "\""); break;
+                        case Button b: w.WriteLine("  button \"" + b.Text + "\"" + (b.IsEnabled ? "" : ", disabled")); break;
+                        case Entry en: w.WriteLine("  entry \"" + en.Text + "\"" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " hint \"" + en.Placeholder + "\"")); break;
+                        case Switch s: w.WriteLine("  switch " + (s.IsToggled ? "on" : "off") + (string.IsNullOrEmpty(s.AutomationId) ? "" : " " + s.AutomationId)); break;
+                    }
+            }
+            return w.ToString();
+        }
+    }
+
+    static class Program
+    {
+        static void Main()
+        {
+            var screen = Console.Out;
+            Console.SetOut(Console.Error);
+            var host = new Host();
+            screen.Write(host.Screen());
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+                screen.Write(host.Execute(line));
+                screen.Flush();
+            }
+        }
+    }
+}
