@@ -1,11 +1,14 @@
-// Stand-in for the Android host: Android.Bluetooth and Android.Bluetooth.LE. The radio is on and finds
-// no device: a scan reports nothing and no GATT connection is open. Devices (the simulated manikins) come
-// behind these same types: a BluetoothDevice whose ConnectGatt hands out a BluetoothGatt.
+// Stand-in for the Android host: Android.Bluetooth and Android.Bluetooth.LE. The radio finds the simulated
+// manikins (the device stand-in, SimulatedManikin.cs): a scan reports those that advertise, a few times a
+// second on the UI thread, and each is a BluetoothDevice whose ConnectGatt hands out its BluetoothGatt. The
+// radio can be switched off and on, with the state-change broadcast Android sends.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Android.App;
 using Android.Content;
+using Android.OS;
 using Android.Runtime;
 using Java.Util;
 
@@ -32,7 +35,7 @@ namespace Android.Bluetooth
     {
         internal static readonly BluetoothManager Instance = new BluetoothManager();
         BluetoothManager() { }
-        public IList<BluetoothDevice> GetConnectedDevices(ProfileType profile) => new List<BluetoothDevice>();
+        public IList<BluetoothDevice> GetConnectedDevices(ProfileType profile) => SimulatedManikins.All.Where(m => m.IsConnected).Cast<BluetoothDevice>().ToList();
     }
 
     public sealed class BluetoothAdapter : Java.Lang.Object
@@ -41,8 +44,13 @@ namespace Android.Bluetooth
         public const string ActionRequestEnable = "android.bluetooth.adapter.action.REQUEST_ENABLE";
         public const string ExtraState = "android.bluetooth.adapter.extra.STATE";
         readonly List<ILeScanCallback> leScans = new List<ILeScanCallback>();
+        readonly Timer advertisements;
 
-        BluetoothAdapter() { BluetoothLeScanner = new Android.Bluetooth.LE.BluetoothLeScanner(this); }
+        BluetoothAdapter()
+        {
+            BluetoothLeScanner = new Android.Bluetooth.LE.BluetoothLeScanner(this);
+            advertisements = new Timer(_ => DeliverAdvertisements(), null, 300, 300);
+        }
 
         public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
 
@@ -51,8 +59,52 @@ namespace Android.Bluetooth
         public bool IsDiscovering => leScans.Count > 0 || BluetoothLeScanner.Scanning;
         public Android.Bluetooth.LE.BluetoothLeScanner BluetoothLeScanner { get; }
 
-        public bool StartLeScan(ILeScanCallback callback) { if (!IsEnabled) return false; leScans.Add(callback); return true; }
-        public void StopLeScan(ILeScanCallback callback) => leScans.Remove(callback);
+        public bool StartLeScan(ILeScanCallback callback) { if (!IsEnabled) return false; lock (leScans) leScans.Add(callback); return true; }
+        public void StopLeScan(ILeScanCallback callback) { lock (leScans) leScans.Remove(callback); }
+
+        /// <summary>Switches the radio off, as the system's Bluetooth toggle does: scans stop and every link drops.</summary>
+        public bool Disable()
+        {
+            if (State != State.On) return false;
+            SetState(State.TurningOff);
+            lock (leScans) leScans.Clear();
+            BluetoothLeScanner.StopAll();
+            foreach (var manikin in SimulatedManikins.All)
+                manikin.DropLinks(SimulatedManikin.LocalHostTerminated);
+            SetState(State.Off);
+            return true;
+        }
+
+        public bool Enable()
+        {
+            if (State != State.Off) return false;
+            SetState(State.TurningOn);
+            SetState(State.On);
+            return true;
+        }
+
+        void SetState(State state)
+        {
+            State = state;
+            HostScreen.SendBroadcast(new Intent(ActionStateChanged).PutExtra(ExtraState, (int)state));
+        }
+
+        // Each advertising manikin is heard by every scan whose filters it matches; results reach the UI thread.
+        void DeliverAdvertisements()
+        {
+            List<ILeScanCallback> legacy;
+            lock (leScans) legacy = leScans.ToList();
+            var scans = BluetoothLeScanner.Scans;
+            if (!IsEnabled || legacy.Count + scans.Count == 0) return;
+            foreach (var manikin in SimulatedManikins.All.Where(m => m.IsAdvertising))
+            {
+                var record = manikin.Advertisement();
+                foreach (var (callback, filters) in scans.Where(s => s.filters == null || s.filters.Count == 0 || s.filters.Any(f => f.Matches(SimulatedManikin.ZalrevelManufacturerId, manikin.Name))))
+                    Looper.MainLooper.Enqueue(() => callback.OnScanResult(Android.Bluetooth.LE.ScanCallbackType.AllMatches, new Android.Bluetooth.LE.ScanResult(manikin, new Android.Bluetooth.LE.ScanRecord(record, manikin.Name), manikin.Rssi)), 0);
+                foreach (var callback in legacy)
+                    Looper.MainLooper.Enqueue(() => callback.OnLeScan(manikin, manikin.Rssi, record), 0);
+            }
+        }
 
         public interface ILeScanCallback : IJavaObject
         {
@@ -66,7 +118,7 @@ namespace Android.Bluetooth
         protected BluetoothDevice(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public string Address { get; }
-        public string Name { get; }
+        public virtual string Name { get; }
         public Bond BondState { get; protected set; } = Bond.None;
 
         public virtual BluetoothGatt ConnectGatt(Context context, bool autoConnect, BluetoothGattCallback callback, BluetoothTransports transport) => new BluetoothGatt(this, callback);
@@ -152,6 +204,7 @@ namespace Android.Bluetooth
         public BluetoothGattDescriptor(UUID uuid) { Uuid = uuid; }
         public UUID Uuid { get; }
         public BluetoothGattCharacteristic Characteristic { get; internal set; }
+        public byte[] GetValue() => value;
         public bool SetValue(byte[] value) { this.value = value; return true; }
     }
 }
@@ -167,13 +220,16 @@ namespace Android.Bluetooth.LE
         readonly BluetoothAdapter adapter;
         readonly List<(ScanCallback callback, IList<ScanFilter> filters)> scans = new List<(ScanCallback, IList<ScanFilter>)>();
         internal BluetoothLeScanner(BluetoothAdapter adapter) { this.adapter = adapter; }
-        internal bool Scanning => scans.Count > 0;
+        internal bool Scanning { get { lock (scans) return scans.Count > 0; } }
+
+        internal List<(ScanCallback callback, IList<ScanFilter> filters)> Scans { get { lock (scans) return scans.ToList(); } }
+        internal void StopAll() { lock (scans) scans.Clear(); }
 
         public void StartScan(IList<ScanFilter> filters, ScanSettings settings, ScanCallback callback)
         {
-            if (adapter.IsEnabled) scans.Add((callback, filters));
+            if (adapter.IsEnabled) lock (scans) scans.Add((callback, filters));
         }
-        public void StopScan(ScanCallback callback) => scans.RemoveAll(s => s.callback == callback);
+        public void StopScan(ScanCallback callback) { lock (scans) scans.RemoveAll(s => s.callback == callback); }
         public void FlushPendingScanResults(ScanCallback callback) { }
     }
 
@@ -219,6 +275,7 @@ namespace Android.Bluetooth.LE
         ScanFilter(int manufacturerId, string deviceName) { ManufacturerId = manufacturerId; DeviceName = deviceName; }
         internal int ManufacturerId { get; }
         internal string DeviceName { get; }
+        internal bool Matches(int manufacturerId, string name) => (ManufacturerId < 0 || ManufacturerId == manufacturerId) && (DeviceName == null || DeviceName == name);
 
         public sealed class Builder : Java.Lang.Object
         {

@@ -98,6 +98,7 @@ namespace Android.Content
 
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, bool value) { extras[name] = value; return this; }
+        public Intent PutExtra(string name, int value) { extras[name] = value; return this; }
         public string GetStringExtra(string name) => extras.TryGetValue(name, out var v) ? v as string : null;
         public bool GetBooleanExtra(string name, bool defaultValue) => extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue;
         public int GetIntExtra(string name, int defaultValue) => extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue;

@@ -1,10 +1,14 @@
-// Stand-in for the Java DFU library (package no.obnodor.android.dfu) that 003 and 009 bind: the classes the
-// app calls, under the C# names of its bindings (003 maps the package to Zalrevel.Xamarin.Dfu.Android, 009 to
-// NO.Obnodor.Android.Dfu). The initiator keeps its settings and the listener helper its listeners; no firmware
-// is sent yet: Start only hands back the controller.
+// DFU-library stand-in for the Java DFU library (package no.obnodor.android.dfu) that 003 and 009 bind: the
+// classes the app calls, under the C# names of its bindings (003 maps the package to Zalrevel.Xamarin.Dfu.Android,
+// 009 to NO.Obnodor.Android.Dfu). Start updates the simulated manikin at the initiator's address with the image
+// SetZip names (the device stand-in takes the version from the image's name): it reports to the registered
+// progress listeners, on the UI thread, the states the library reports, and an error when the manikin goes away.
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Android.Bluetooth;
 using Android.Content;
+using Android.OS;
 using Android.Runtime;
 
 namespace Zalrevel.Xamarin.Dfu.Android
@@ -70,7 +74,76 @@ namespace Zalrevel.Xamarin.Dfu.Android
         // Android 8 wants a notification channel for the service's progress notification; the host shows none.
         public static void CreateDfuNotificationChannel(Context context) { }
 
-        public DfuServiceController Start(Context context, Java.Lang.Class service) => new DfuServiceController();
+        // The library's error codes for a device that went away and an image it cannot open.
+        const int ErrorDeviceDisconnected = 4096, ErrorFileNotFound = 4097, ErrorTypeCommunicationState = 1, ErrorTypeOther = 0;
+        const int StepMilliseconds = 200;
+
+        public DfuServiceController Start(Context context, Java.Lang.Class service)
+        {
+            var controller = new DfuServiceController();
+            string image = null;
+            try { image = ZipPath != null ? System.IO.Path.GetFileName(ZipPath) : context.Resources.GetResourceName(ZipResourceId).Split('/')[1]; }
+            catch (Exception) { }
+            Task.Run(() => Update(image, controller));
+            return controller;
+        }
+
+        void Report(Action<NO.Obnodor.Android.Dfu.IDfuProgressListener> report)
+            => new Handler(Looper.MainLooper).Post(() => { foreach (var listener in DfuServiceListenerHelper.ProgressListeners.ToArray()) report(listener); });
+
+        // One step of the update: it waits while paused, then reports, or fails when the manikin is gone.
+        async Task<bool> Step(SimulatedManikin manikin, DfuServiceController controller, Action<NO.Obnodor.Android.Dfu.IDfuProgressListener> report)
+        {
+            do await Task.Delay(StepMilliseconds);
+            while (controller.IsPaused);
+            if (manikin == null || !manikin.IsOn)
+            {
+                Report(l => l.OnError(DeviceAddress, ErrorDeviceDisconnected, ErrorTypeCommunicationState, "DFU DEVICE DISCONNECTED"));
+                return false;
+            }
+            Report(report);
+            return true;
+        }
+
+        async Task Update(string image, DfuServiceController controller)
+        {
+            var address = DeviceAddress;
+            var manikin = SimulatedManikins.FindByAddress(address);
+            Report(l => l.OnDeviceConnecting(address));
+            if (image == null)
+            {
+                Report(l => l.OnError(address, ErrorFileNotFound, ErrorTypeOther, "File not found"));
+                return;
+            }
+            try
+            {
+                if (!await Step(manikin, controller, l => l.OnDeviceConnected(address))) return;
+                manikin.BeginDfu();
+                if (!await Step(manikin, controller, l => l.OnDfuProcessStarting(address))) return;
+                if (!manikin.InBootloader)
+                {
+                    if (!await Step(manikin, controller, l => l.OnEnablingDfuMode(address))) return;
+                    manikin.EnterBootloader();
+                    if (!await Step(manikin, controller, l => l.OnDeviceConnecting(address)) || !await Step(manikin, controller, l => l.OnDeviceConnected(address))) return;
+                }
+                if (!await Step(manikin, controller, l => l.OnDfuProcessStarted(address))) return;
+                for (var percent = 10; percent <= 100; percent += 10)
+                {
+                    var sent = percent;
+                    if (!await Step(manikin, controller, l => l.OnProgressChanged(address, sent, 0, 0, 1, 1))) return;
+                }
+                if (!await Step(manikin, controller, l => l.OnFirmwareValidating(address))) return;
+                manikin.Install(image);
+                if (!await Step(manikin, controller, l => l.OnDeviceDisconnecting(address))) return;
+                manikin.EndDfu();
+                Report(l => l.OnDeviceDisconnected(address));
+                Report(l => l.OnDfuCompleted(address));
+            }
+            finally
+            {
+                manikin?.EndDfu();
+            }
+        }
     }
 }
 
