@@ -53,7 +53,7 @@ namespace Zalrevel.PCL.Common.Helpers
                 _customProperties.ToList().ForEach(x => infoDict.Add(x.Key, x.Value));
 
                 if (dict != null)
-                    dict.ToList().ForEach(x => infoDict.Add(x.Key, x.Value));
+                    dict.ToList().ForEach(x => infoDict[x.Key] = x.Value);
 
                 Debug(eventId, name);
 
@@ -122,7 +122,7 @@ namespace Zalrevel.PCL.Common.Helpers
                 {
                     if (EventHubHandler.IsEventHubInitialized)
                     {
-                        EventHubHandler.LogErrorEventToEventHubAsync(text, ex, errorId, true);
+                        EventHubHandler.LogErrorEventToEventHubAsync(text, ex, errorId, handeled);
                     }
                     
                     var result = new Dictionary<string, string>();

@@ -44,7 +44,8 @@ namespace Zalrevel.PCL.Common.JsonEventHub
                     CreateClient();
                 }
                 using EventDataBatch eventBatch = await _producerClient.CreateBatchAsync();
-                eventBatch.TryAdd(new EventData(System.Text.Encoding.UTF8.GetBytes(data)));
+                if (!eventBatch.TryAdd(new EventData(System.Text.Encoding.UTF8.GetBytes(data))))
+                    return false;
                 await _producerClient.SendAsync(eventBatch);
                 Log.Debug(data, "Send");
                 return true;

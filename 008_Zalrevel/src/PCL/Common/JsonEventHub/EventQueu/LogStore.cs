@@ -29,6 +29,8 @@ namespace Zalrevel.PCL.Common.JsonEventHub.EventQueu
             if (logs.Count > 0)
             {
                 jString = GetString(logs);
+                if (jString is null)
+                    return;
             }
             _storage.AddOrUpdateValue(LogKey, jString, LogFileName);
         }
