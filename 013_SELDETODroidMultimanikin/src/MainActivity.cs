@@ -92,6 +92,14 @@ namespace SELDETO.Droid.Multimanikin
                         "Endpoint=sb://analytics-events.example/;SharedAccessKeyName=RootManageSharedAccessKey;SharedAccessKey=<SHARED_ACCESS_KEY>",
                         "analytics-dev-seldeto-inst-events"
                     );
+                    if (!EventHubHandler.IsEventHubInitialized)
+                        EventHubHandler.Init(
+                            "Endpoint=sb://analytics-events.example/;SharedAccessKeyName=RootManageSharedAccessKey;SharedAccessKey=<SHARED_ACCESS_KEY>",
+                            "analytics-dev-seldeto-inst-events",
+                            null,
+                            Guid.NewGuid().ToString(),
+                            1000
+                        );
                 }
                 catch (Exception e)
                 {

@@ -109,13 +109,14 @@ namespace Android.App
         internal void PerformActivityResult() => OnActivityResult(RequestCode, Result.Canceled, null);
         internal virtual void DispatchState(int state) { }
 
-        public void InvalidateOptionsMenu()
+        // As on Android, the menu is rebuilt on the UI thread after the current message.
+        public void InvalidateOptionsMenu() => new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
         {
             var m = new Menu();
             DispatchCreateOptionsMenu(m);
             OnPrepareOptionsMenu(m);
             menu = m;
-        }
+        });
 
         internal virtual void DispatchCreateOptionsMenu(IMenu menu) { }
         internal virtual bool DispatchOptionsItemSelected(IMenuItem item) => false;

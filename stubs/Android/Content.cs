@@ -240,11 +240,18 @@ namespace Android.Content.PM
 
         public bool HasSystemFeature(string name) => name == FeatureBluetoothLe;
 
-        // The app's own package: its version is the app assembly's; no other app is installed.
+        // The app's own package: its version is the one its manifest (Properties/AndroidManifest.xml beside Resources) gives,
+        // else the app assembly's; no other app is installed.
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
             if (packageName != HostScreen.PackageName)
                 throw new NameNotFoundException(packageName);
+            var manifest = HostScreen.ResourcesFolder == null ? null : System.IO.Path.Combine(HostScreen.ResourcesFolder, "..", "Properties", "AndroidManifest.xml");
+            if (manifest != null && System.IO.File.Exists(manifest))
+            {
+                var root = XDocument.Load(manifest).Root;
+                return new PackageInfo { PackageName = packageName, VersionName = (string)root.Attribute(LayoutInflater.Android + "versionName"), LongVersionCode = (long)root.Attribute(LayoutInflater.Android + "versionCode") };
+            }
             var version = HostScreen.AppAssembly?.GetName().Version ?? new Version(1, 0);
             return new PackageInfo { PackageName = packageName, VersionName = $"{version.Major}.{version.Minor}.{System.Math.Max(0, version.Build)}", LongVersionCode = System.Math.Max(1, version.Major) };
         }

@@ -32,8 +32,18 @@ namespace Xamarin.Forms
             initialized = true;
             Device.PlatformServices = new AndroidPlatformServices();
             Device.SetIdiom(TargetIdiom.Phone);
+            Device.Info = new HostDeviceInfo();
             DependencyService.Register<ISystemResourcesProvider, ResourcesProvider>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+        }
+
+        // The screen: the host's display metrics, in dp for Forms.
+        sealed class HostDeviceInfo : DeviceInfo
+        {
+            static global::Android.Util.DisplayMetrics Metrics => global::Android.Content.Res.Resources.System.DisplayMetrics;
+            public override Size PixelScreenSize => new Size(Metrics.WidthPixels, Metrics.HeightPixels);
+            public override Size ScaledScreenSize => new Size(Metrics.WidthPixels / ScalingFactor, Metrics.HeightPixels / ScalingFactor);
+            public override double ScalingFactor => (int)Metrics.DensityDpi / 160.0;
         }
 
         sealed class ResourcesProvider : ISystemResourcesProvider
@@ -138,12 +148,33 @@ namespace Xamarin.Forms.Platform.Android
             if (page == shown) return;
             shown?.SendDisappearing();
             shown = page;
+            LayOut(page);
             page?.SendAppearing();
             if (page is NavigationPage nav)
             {
-                nav.Pushed += (s, e) => { nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
+                nav.Pushed += (s, e) => { nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); LayOut(nav); e.Page.SendAppearing(); };
                 nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
             }
+        }
+
+        // As a platform that draws does: the page and all it holds (also what is added later) are laid out at the screen's size.
+        void LayOut(Page page)
+        {
+            if (page == null) return;
+            void Enable(Element e)
+            {
+                if (e is VisualElement v) v.IsPlatformEnabled = true;
+                foreach (var child in ((IElementController)e).LogicalChildren.ToList()) Enable(child);
+            }
+            Enable(page);
+            page.DescendantAdded -= OnDescendantAdded;
+            page.DescendantAdded += OnDescendantAdded;
+            page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
+        }
+
+        static void OnDescendantAdded(object sender, ElementEventArgs e)
+        {
+            if (e.Element is VisualElement v) v.IsPlatformEnabled = true;
         }
 
         internal override void DispatchState(int state)

@@ -194,6 +194,7 @@ namespace AndroidX.Fragment.App
             fragment.Removing = true;
             fragment.MoveTo(Fragment.Initial);
             fragment.Manager = null;
+            if (fragment.HasOptionsMenu) Host?.InvalidateOptionsMenu();
         }
 
         bool Pop(string name, int flags)

@@ -67,7 +67,7 @@ namespace Android.Widget
     public class Button : TextView
     {
         public Button(Context context) : base(context) { Clickable = true; }
-        public Button(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = attrs?.GetAttributeValue(LayoutInflater.AndroidNs, "clickable") != "false"; }
     }
 
     public class EditText : TextView

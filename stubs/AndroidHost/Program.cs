@@ -20,6 +20,9 @@ namespace AndroidHost
             HostScreen.CreateApplication(typeof(SELDETO.Droid.AndroidApplication));
             HostScreen.Launch(typeof(SELDETO.Droid.Multimanikin.SplashScreenActivity));
             HostScreen.RunUntilIdle();
+            // The splash screen shows for its own while, then the app goes on by itself.
+            for (int i = 0; i < 50 && HostScreen.CurrentActivity is SELDETO.Droid.Multimanikin.SplashScreenActivity; i++)
+                HostScreen.Wait(100);
         }
 
         /// <summary>Runs one command line and returns the screen after it (or the reason it was refused).</summary>

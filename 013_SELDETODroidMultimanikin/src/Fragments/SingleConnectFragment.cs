@@ -648,7 +648,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             myBundle.PutString("Data", myData);
             var manikinSearchFragment = new ConnectFragment();
             manikinSearchFragment.Arguments = myBundle;
-            MasterActivity.ReplaceFragment(manikinSearchFragment, Resource.Id.container, false);
+            MasterActivity.ReplaceFragment(manikinSearchFragment, Resource.Id.real_tabcontent, false);
         }
 
         public void onDisconnectButtonClicked(object sender, EventArgs eventArgs)

@@ -38,7 +38,7 @@ namespace Zalrevel.PCL.Bluetooth.BLE
         public abstract void StartRead();
         public abstract Task<CharacteristicReadEventArgs> StartReadAsync();
         public abstract void StartUpdates(BleConstants.CharacteristicNotification? characteristicNotification, IAdapter adapter);
-        public abstract Task<CharacteristicReadEventArgs> StartUpdatesAsync(BleConstants.CharacteristicNotification? characteristicNotification = null);
+        public abstract Task<CharacteristicReadEventArgs> StartUpdatesAsync(BleConstants.CharacteristicNotification? characteristicNotification = BleConstants.CharacteristicNotification.Notification);
         public abstract void StartNotificationUpdates();
         public abstract void StopNotificationUpdates();
         public abstract Task StopUpdates();

@@ -29,7 +29,7 @@ namespace Zalrevel.PCL.Bluetooth.BLE
         void StartRead();
         Task<CharacteristicReadEventArgs> StartReadAsync();
         void StartUpdates(BleConstants.CharacteristicNotification? characteristicNotification, IAdapter adapter);
-        Task<CharacteristicReadEventArgs> StartUpdatesAsync(BleConstants.CharacteristicNotification? characteristicNotification = null);
+        Task<CharacteristicReadEventArgs> StartUpdatesAsync(BleConstants.CharacteristicNotification? characteristicNotification = BleConstants.CharacteristicNotification.Notification);
         void StartNotificationUpdates();
         void StopNotificationUpdates();
         Task StopUpdates();
