@@ -71,6 +71,8 @@ namespace Android.App
         /// through its (IntPtr, JniHandleOwnership) constructor and runs OnCreate.</summary>
         public static Application CreateApplication(System.Type applicationType)
         {
+            // The previous process's activities end first, so that nothing of theirs stays subscribed in this one.
+            foreach (var activity in Enumerable.Reverse(stack.ToList())) Move(activity, Destroyed);
             Looper.PrepareMainLooper().Clear();
             stack.Clear();
             DialogList.Clear();

@@ -134,7 +134,10 @@ namespace Android.Widget
     public class ImageView : View
     {
         public ImageView(Context context) : base(context) { }
-        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            if (attrs?.GetAttributeValue(LayoutInflater.AndroidNs, "src") is string src) Drawable = new ResourceDrawable(src.Substring(src.IndexOf('/') + 1));
+        }
 
         public Drawable Drawable { get; private set; }
         public void SetImageResource(int resId) => Drawable = resId == 0 ? null : Context.Resources.GetDrawable(resId);

@@ -45,10 +45,46 @@ namespace AndroidHost
                     var list = words.Length > 2 ? HostScreen.Find(words[1]) : null;
                     if (list == null || !HostScreen.Pick(list, int.Parse(words[2]))) return "no such row: " + rest + "\n" + Screen();
                     break;
-                default: return "commands: screen, tap <id or text>, type <id> <text>, pick <list id> <row>, back, wait <ms>, quit";
+                case "manikin":
+                    try { Manikin(words); }
+                    catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { return "manikin: " + e.Message + "\n" + Screen(); }
+                    break;
+                case "bluetooth" when rest == "off": Android.Bluetooth.BluetoothAdapter.DefaultAdapter.Disable(); break;
+                case "bluetooth" when rest == "on": Android.Bluetooth.BluetoothAdapter.DefaultAdapter.Enable(); break;
+                default: return "commands: screen, tap <id or text>, type <id> <text>, pick <list id> <row>, back, wait <ms>, "
+                    + "manikin add <name> [type] [rssi] [firmware], manikin compress <name> <depth-mm> <rate-per-min> <count>, "
+                    + "manikin ventilate <name> <ml> <count>, manikin off <name>, bluetooth off|on, quit";
             }
             HostScreen.RunUntilIdle();
             return Screen();
+        }
+
+        // The simulated manikins in range: add one (a number is its signal strength, a version, "bootloader" or
+        // "invalid" its firmware, any other word its type), switch one off, or make one feel compressions or
+        // ventilations, the app running meanwhile until they are done.
+        static void Manikin(string[] words)
+        {
+            var name = words[2];
+            switch (words[1])
+            {
+                case "add":
+                    var rest = words.Skip(3).ToList();
+                    var rssi = rest.FirstOrDefault(w => int.TryParse(w, out _));
+                    var firmware = rest.FirstOrDefault(w => w != rssi && (Version.TryParse(w, out _) || w == "bootloader" || w == "invalid"));
+                    var type = rest.FirstOrDefault(w => w != rssi && w != firmware) ?? "LittleAnne";
+                    Android.Bluetooth.SimulatedManikins.Add(name, type, firmware, rssi == null ? -40 : int.Parse(rssi));
+                    break;
+                case "off": Android.Bluetooth.SimulatedManikins.Off(name); break;
+                case "compress": Feel(Android.Bluetooth.SimulatedManikins.Compress(name, int.Parse(words[3]), int.Parse(words[4]), int.Parse(words[5]))); break;
+                case "ventilate": Feel(Android.Bluetooth.SimulatedManikins.Ventilate(name, int.Parse(words[3]), int.Parse(words[4]))); break;
+                default: throw new ArgumentException("add, off, compress or ventilate");
+            }
+        }
+
+        static void Feel(System.Threading.Tasks.Task felt)
+        {
+            while (!felt.IsCompleted) HostScreen.Wait(20);
+            felt.GetAwaiter().GetResult();
         }
 
         bool Tap(string what)

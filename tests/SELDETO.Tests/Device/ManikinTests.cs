@@ -59,6 +59,25 @@ namespace SELDETO.Tests.Device
             SimulatedManikins.Off("Settings1");
         });
 
+        // Two manikins answer reads of the same characteristic at once: each read completes with its own manikin's value.
+        [Fact]
+        public void ReadsOfOneCharacteristicOnTwoManikinsEachCompleteWithTheirOwnValue() => ManikinHost.Run(async () =>
+        {
+            var adapter = new Adapter();
+            var batteries = new List<ICharacteristic>();
+            foreach (var (name, level) in new[] { ("Battery1", 80), ("Battery2", 5) })
+            {
+                SimulatedManikins.Add(name).Battery = level;
+                var characteristics = await new SeldetoServiceHelper().FindAndAddServicesAndCharacteristicsAsync(await ManikinHost.ConnectAsync(adapter, name));
+                batteries.Add(characteristics.First(c => c.ID == BleConstants.Characteristic.BatteryService.BatteryLevel));
+            }
+
+            for (int i = 0; i < 10; i++)
+                Assert.Equal(new byte[] { 80, 5 }, (await Task.WhenAll(batteries.Select(b => b.StartReadAsync()))).Select(r => r.Characteristic.Value[0]));
+            SimulatedManikins.Off("Battery1");
+            SimulatedManikins.Off("Battery2");
+        });
+
         // Two manikins race in one session: each one's live race scores and its final score come from its own compressions.
         [Fact]
         public void RaceScoresAndTheFinalScoreFollowWhatEachManikinFelt() => ManikinHost.Run(async () =>

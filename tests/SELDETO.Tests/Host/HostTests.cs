@@ -17,7 +17,7 @@ namespace SELDETO.Tests.Host
         /// Starts the app as the host program does, in a new data folder (or the given one). A new process would show
         /// the popups of MainActivity once; <paramref name="popupsShown"/> says whether this one already has.
         /// </summary>
-        static AndroidHost.Host Start(bool popupsShown, string dataFolder = null)
+        internal static AndroidHost.Host Start(bool popupsShown, string dataFolder = null)
         {
             // The app's telemetry goes to an endpoint on this machine where nothing listens, not to the one the app names.
             if (!EventHubHandler.IsEventHubInitialized)

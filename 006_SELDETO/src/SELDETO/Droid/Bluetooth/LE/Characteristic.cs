@@ -5,7 +5,7 @@
  * with 100 ms pauses, and the cache is refreshed before the third attempt; most operations then
  * add a 125 ms pause. Results do not come back from these calls but through the adapter's
  * completed events. The Task-returning methods turn those events into awaited results with a
- * one-shot handler filtered by this characteristic's ID. The async void methods return to their
+ * one-shot handler filtered by this characteristic's ID and device. The async void methods return to their
  * caller at their first await, so the caller cannot wait for the device operation to finish.
  */
 using System;
@@ -138,8 +138,8 @@ namespace SELDETO.Droid.Bluetooth.LE
             void handler(object sender, WriteEventArgs e)
             {
                 // Every characteristic's completions arrive through the same adapter event, so
-                // events for other IDs are ignored.
-                if (e.Characteristic.ID != ID)
+                // events for other IDs or other devices are ignored.
+                if (e.Characteristic.ID != ID || e.Characteristic.DeviceId != DeviceId)
                 {
                     return;
                 }
@@ -240,7 +240,7 @@ namespace SELDETO.Droid.Bluetooth.LE
 
             void handler(object sender, CharacteristicReadEventArgs e)
             {
-                if (e.Characteristic.ID != ID)
+                if (e.Characteristic.ID != ID || e.Characteristic.DeviceId != DeviceId)
                 {
                     return;
                 }
@@ -462,7 +462,7 @@ namespace SELDETO.Droid.Bluetooth.LE
 
             void handler(object sender, CharacteristicReadEventArgs e)
             {
-                if (e.Characteristic.ID != ID)
+                if (e.Characteristic.ID != ID || e.Characteristic.DeviceId != DeviceId)
                 {
                     return;
                 }
