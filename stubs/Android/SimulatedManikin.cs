@@ -526,7 +526,8 @@ namespace Android.Bluetooth
         static Task Until(long time) => Task.Delay((int)Math.Max(0, time - Now));
 
         // The firmware update (the DFU library stand-in drives these): the library's own link keeps the manikin from
-        // advertising; entering DFU mode resets it into its bootloader; the image it receives names its version.
+        // advertising; entering DFU mode resets it into its bootloader; the image it receives names its version, and
+        // it restarts to run it.
         internal void BeginDfu() { lock (gate) dfuBusy = true; }
         internal void EndDfu() { lock (gate) dfuBusy = false; }
 
@@ -546,6 +547,7 @@ namespace Android.Bluetooth
             var version = string.Join(".", tokens.Skip(tokens[1] == "can" ? 5 : 4).Take(4));
             lock (gate)
             {
+                DropLinks(PeerTerminated);
                 bootloader = false;
                 if (tokens[1] == "can")
                 {

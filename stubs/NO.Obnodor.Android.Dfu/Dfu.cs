@@ -2,7 +2,8 @@
 // classes the app calls, under the C# names of its bindings (003 maps the package to Zalrevel.Xamarin.Dfu.Android,
 // 009 to NO.Obnodor.Android.Dfu). Start updates the simulated manikin at the initiator's address with the image
 // SetZip names (the device stand-in takes the version from the image's name): it reports to the registered
-// progress listeners, on the UI thread, the states the library reports, and an error when the manikin goes away.
+// progress listeners, on the UI thread, the states the library reports, and an error when the manikin goes away
+// or the phone's Bluetooth is switched off.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -91,12 +92,12 @@ namespace Zalrevel.Xamarin.Dfu.Android
         void Report(Action<NO.Obnodor.Android.Dfu.IDfuProgressListener> report)
             => new Handler(Looper.MainLooper).Post(() => { foreach (var listener in DfuServiceListenerHelper.ProgressListeners.ToArray()) report(listener); });
 
-        // One step of the update: it waits while paused, then reports, or fails when the manikin is gone.
+        // One step of the update: it waits while paused, then reports, or fails when the manikin or Bluetooth is gone.
         async Task<bool> Step(SimulatedManikin manikin, DfuServiceController controller, Action<NO.Obnodor.Android.Dfu.IDfuProgressListener> report)
         {
             do await Task.Delay(StepMilliseconds);
             while (controller.IsPaused);
-            if (manikin == null || !manikin.IsOn)
+            if (manikin == null || !manikin.IsOn || !BluetoothAdapter.DefaultAdapter.IsEnabled)
             {
                 Report(l => l.OnError(DeviceAddress, ErrorDeviceDisconnected, ErrorTypeCommunicationState, "DFU DEVICE DISCONNECTED"));
                 return false;

@@ -10,7 +10,7 @@ namespace SELDETO.Tests.Host
 {
     // The connect pages as a person uses them through the host, with simulated manikins in range.
     [Collection("Android host")]
-    public class ConnectTests : IDisposable
+    public partial class ConnectTests : IDisposable
     {
         static AndroidApplication App => (AndroidApplication)Application.Context;
         AndroidHost.Host host;

@@ -343,7 +343,7 @@ namespace SELDETO.PCL.Helpers
                 {
                     var message = "There was a problem getting some service. Error with:" + errorString;
 
-                    if (vitalException)
+                    if (vitalException && !device.isBootloaderMode)
                     {
                         message += ". The error is vital";
                         throw new ZalrevelException(message, lastException, "QP7051");

@@ -125,6 +125,9 @@ namespace Zalrevel.Droid.Common.DFU
         {
             _dfuState = TranslateDfuState(stateChange.DfuState);
 
+            if (_dfuState == DfuState.DfuAborted)
+                DfuFailedAsync(sender, new Dfu.DfuError(stateChange.DeviceAddress, 0, 0, "DFU aborted"));
+
             if (_dfuState == DfuState.DfuCompleted)
             {
                 SELDETO.Droid.Bluetooth.LE.Adapter.Current.ConnectedDevices.TryRemove(_device.ID, out _);
