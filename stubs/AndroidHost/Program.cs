@@ -51,9 +51,13 @@ namespace AndroidHost
                     break;
                 case "bluetooth" when rest == "off": Android.Bluetooth.BluetoothAdapter.DefaultAdapter.Disable(); break;
                 case "bluetooth" when rest == "on": Android.Bluetooth.BluetoothAdapter.DefaultAdapter.Enable(); break;
+                case "location" when words.Length == 4:
+                    Plugin.Geolocator.CrossGeolocator.SetHostLocation(new Plugin.Geolocator.Abstractions.Position { Latitude = double.Parse(words[1]), Longitude = double.Parse(words[2]) },
+                        new Plugin.Geolocator.Abstractions.Address { CountryCode = words[3] });
+                    break;
                 default: return "commands: screen, tap <id or text>, type <id> <text>, pick <list id> <row>, back, wait <ms>, "
                     + "manikin add <name> [type] [rssi] [firmware], manikin compress <name> <depth-mm> <rate-per-min> <count>, "
-                    + "manikin ventilate <name> <ml> <count>, manikin off <name>, bluetooth off|on, quit";
+                    + "manikin ventilate <name> <ml> <count>, manikin off <name>, bluetooth off|on, location <latitude> <longitude> <country code>, quit";
             }
             HostScreen.RunUntilIdle();
             return Screen();

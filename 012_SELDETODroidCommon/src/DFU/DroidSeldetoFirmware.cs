@@ -13,7 +13,7 @@ namespace SELDETO.Droid.Common.DFU
         {
             get
             {
-                if (SingaporeFirmwareVersion == Version && DeviceTypes.Contains(BleConstants.DeviceType.QcSensor))
+                if (SingaporeFirmwareVersion == Version && DeviceTypes.Contains(BleConstants.DeviceType.LittleAnne))
                 {
                     return Country.Singapore;
                 }
@@ -29,7 +29,7 @@ namespace SELDETO.Droid.Common.DFU
 
         public static bool IsSingaporeSpecificFirmware(Version version, BleConstants.DeviceType deviceType)
         {
-            return version == SingaporeFirmwareVersion && deviceType == BleConstants.DeviceType.QcSensor;
+            return version == SingaporeFirmwareVersion && deviceType == BleConstants.DeviceType.LittleAnne;
         }
     }
 }

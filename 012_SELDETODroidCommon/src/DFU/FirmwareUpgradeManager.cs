@@ -337,7 +337,7 @@ namespace SELDETO.Droid.Common.DFU
 
             var latestFirmwareVersion = _firmwareProvider.GetLittleAnneFirmware().Version;
 
-            var isSgSpecificFirmware = DroidSeldetoFirmware.IsSingaporeSpecificFirmware(currentversion, Zalrevel.PCL.Bluetooth.BLE.BleConstants.DeviceType.AdultManikin);
+            var isSgSpecificFirmware = DroidSeldetoFirmware.IsSingaporeSpecificFirmware(currentversion, Zalrevel.PCL.Bluetooth.BLE.BleConstants.DeviceType.LittleAnne);
             {
                 status.CountrySpecificFirmware = isSgSpecificFirmware;
                 Log.Debug($"IS Update available:Version|Singapore Firmware: {currentversion}{isSgSpecificFirmware}" , nameof(IsLittleAnneUpdateAvailable));

@@ -41,7 +41,6 @@ namespace Zalrevel.PCL.Bluetooth.BLE
             KWcpr = 8,
             BreathCounter = 9,
             DEFIBRILLATOR_HS2 = 10,
-            QcSensor = 11,
             HandSensor = 12,
             HRStandalone = 13,
             CCF = 14,
