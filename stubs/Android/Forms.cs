@@ -37,6 +37,12 @@ namespace Xamarin.Forms
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
         }
 
+        // A new process of the app gets a new animation ticker: the old one's ticks went with the old process's messages.
+        internal static void NewProcess()
+        {
+            if (initialized) Ticker.SetDefault(new LooperTicker());
+        }
+
         // The screen: the host's display metrics, in dp for Forms.
         sealed class HostDeviceInfo : DeviceInfo
         {

@@ -74,6 +74,7 @@ namespace Android.App
             // The previous process's activities end first, so that nothing of theirs stays subscribed in this one.
             foreach (var activity in Enumerable.Reverse(stack.ToList())) Move(activity, Destroyed);
             Looper.PrepareMainLooper().Clear();
+            Xamarin.Forms.Forms.NewProcess();
             stack.Clear();
             DialogList.Clear();
             Receivers.Clear();

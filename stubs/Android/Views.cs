@@ -84,9 +84,10 @@ namespace Android.Views
         public virtual bool PerformClick()
         {
             if (!Enabled) return false;
+            var handled = clickListener != null || Click != null;
             clickListener?.OnClick(this);
             Click?.Invoke(this, EventArgs.Empty);
-            return clickListener != null || Click != null;
+            return handled;
         }
 
         public virtual bool OnTouchEvent(MotionEvent e) => false;

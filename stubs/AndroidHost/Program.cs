@@ -93,6 +93,13 @@ namespace AndroidHost
             if (view != null) return HostScreen.Tap(view);
             var item = HostScreen.MenuItems.FirstOrDefault(i => string.Equals(i.TitleFormatted?.ToString() ?? i.ToString(), what, StringComparison.OrdinalIgnoreCase));
             if (item != null) return HostScreen.SelectMenuItem(item);
+            // A choice drawn by the app's own renderer (the settings' 15 / 30 segments): tapping an item selects it.
+            var choice = FormsElements().FirstOrDefault(e => Items(e)?.Contains(what) == true);
+            if (choice != null)
+            {
+                choice.GetType().GetProperty("SelectedIndex").SetValue(choice, Items(choice).IndexOf(what));
+                return true;
+            }
             var element = FormsElements().FirstOrDefault(e => Matches(e, what));
             switch (element)
             {
@@ -107,6 +114,12 @@ namespace AndroidHost
                             typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(tap, new object[] { withTap });
                             return true;
                         }
+                    // A label names the switch in its row (the switches of the settings and choking pages have no id).
+                    if (v is Label && v.Parent is Layout<View> row && row.Children.OfType<Switch>().Count() == 1 && row.Children.OfType<Switch>().Single() is Switch named && named.IsEnabled)
+                    {
+                        named.IsToggled = !named.IsToggled;
+                        return true;
+                    }
                     return false;
                 default: return false;
             }
@@ -127,8 +140,16 @@ namespace AndroidHost
         }
 
         static bool Matches(Element e, string what)
-            => new[] { e.AutomationId, (e as Button)?.Text, (e as Label)?.Text, (e as Entry)?.Placeholder, (e as Editor)?.Placeholder, (e as InputView)?.Text }
+            => new[] { e.AutomationId, (e as Button)?.Text, (e as Label)?.Text, (e as Entry)?.Placeholder, (e as Editor)?.Placeholder, (e as InputView)?.Text, Image(e) }
                 .Any(t => string.Equals(t?.Trim(), what, StringComparison.OrdinalIgnoreCase));
+
+        // The items of a choice that a renderer draws (a segmented control, a picker), or null.
+        static IList<string> Items(Element e) => e.GetType().GetProperty("Items")?.GetValue(e) as IList<string>;
+
+        // The picture a tappable image or image button shows (a home button, say): its file name.
+        static string Image(Element e)
+            => e is ImageButton || (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Any() == true
+                ? (((e as Image)?.Source ?? (e as ImageButton)?.Source) as FileImageSource)?.File : null;
 
         // The Forms pages on screen: the activity's page (its top modal or current child page) and pages embedded in views.
         static IEnumerable<Page> FormsPages()
@@ -155,7 +176,7 @@ namespace AndroidHost
 
         static IEnumerable<Element> Shown(Element element)
         {
-            if (element is VisualElement v && !v.IsVisible) yield break;
+            if (element is VisualElement v && (!v.IsVisible || v.Opacity == 0)) yield break;
             yield return element;
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
                 foreach (var e in Shown(child))
@@ -188,13 +209,19 @@ namespace AndroidHost
             {
                 w.WriteLine("-- page " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\""));
                 foreach (var e in Shown(page))
+                {
+                    // What a screen reader says of a view that names itself (a race lane's progress, the podium).
+                    if (!string.IsNullOrEmpty(AutomationProperties.GetName(e))) w.WriteLine("  read as \"" + AutomationProperties.GetName(e) + "\"");
                     switch (e)
                     {
                         case Label l when !string.IsNullOrEmpty(l.Text ?? l.FormattedText?.ToString()): w.WriteLine("  label \"" + (l.Text ?? l.FormattedText.ToString()) + "\""); break;
                         case Button b: w.WriteLine("  button \"" + b.Text + "\"" + (b.IsEnabled ? "" : ", disabled")); break;
                         case Entry en: w.WriteLine("  entry \"" + en.Text + "\"" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " hint \"" + en.Placeholder + "\"")); break;
                         case Switch s: w.WriteLine("  switch " + (s.IsToggled ? "on" : "off") + (string.IsNullOrEmpty(s.AutomationId) ? "" : " " + s.AutomationId)); break;
+                        case View v when Items(v) != null: w.WriteLine("  choice \"" + string.Join("\" \"", Items(v)) + "\", \"" + Items(v).ElementAtOrDefault((int)v.GetType().GetProperty("SelectedIndex").GetValue(v)) + "\" selected"); break;
+                        case View v when Image(v) != null: w.WriteLine("  image \"" + Image(v) + "\""); break;
                     }
+                }
             }
             return w.ToString();
         }

@@ -3,7 +3,7 @@
  * Each baby gets a session helper whose session control notifies this service. With automatic
  * feedback on, every baby is armed to start its audio feedback (crying) by itself, and is armed
  * again after each cry; with it off, the trainer makes a baby cry from the app. A session control
- * value of 255 means the baby cried. Cries are logged with their reason.
+ * value of 255 from an armed baby means the baby cried. Cries are logged with their reason.
  */
 using System;
 using System.Collections.Generic;
@@ -118,7 +118,9 @@ namespace SELDETO.PCL.Forms.Common.Choking
 
         private async void AdapterOnCharacteristicChanged(object sender, CharacteristicReadEventArgs e)
         {
-            if (e.Characteristic?.ID != SeldetoConstants.Characteristic.SessionService.SessionControl ||
+            // Only an armed baby cries by itself; with automatic feedback off, 255 follows the app's own abort.
+            if (!_autoFeedback ||
+                e.Characteristic?.ID != SeldetoConstants.Characteristic.SessionService.SessionControl ||
                 !_sessionHelpers.TryGetValue(e.Characteristic.DeviceId, out var sessionHelper) ||
                 e.Characteristic.Value == null ||
                 ByteParserHelper.GetU8(e.Characteristic.Value, 0) != 255)

@@ -34,7 +34,7 @@ namespace SELDETO.Tests.Telemetry
             return dataFolder;
         }
 
-        static List<Event> StoredEvents()
+        internal static List<Event> StoredEvents()
         {
             var queue = LogStore.Read();
             var events = new List<Event>();
