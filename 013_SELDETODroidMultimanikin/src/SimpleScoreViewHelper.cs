@@ -60,8 +60,8 @@ namespace SELDETO.Droid.Multimanikin
             {
                 Type = sessionType,
                 ScoreDetail = sessionEvent.Scoring,
-                ManikinName = _mainActivity.AndroidApplication.Adapter.ConnectedDevices.FirstOrDefault().Value.DisplayName,
-                DeviceType = _mainActivity.AndroidApplication.Adapter.ConnectedDevices.FirstOrDefault().Value.ManufacturerData.DeviceType,
+                ManikinName = deviceCollection.Device.DisplayName,
+                DeviceType = deviceCollection.Device.ManufacturerData.DeviceType,
                 Use5PreVents = Settings.Use5PreVents
             };
 

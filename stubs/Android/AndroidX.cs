@@ -184,7 +184,7 @@ namespace AndroidX.CardView.Widget
 
 namespace AndroidX.RecyclerView.Widget
 {
-    // Its rows are all the adapter's items, bound at once when the adapter is set.
+    // Its rows are all the adapter's items, bound in the UI thread's next layout pass after the adapter is set, as on Android.
     public class RecyclerView : ViewGroup
     {
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -194,13 +194,16 @@ namespace AndroidX.RecyclerView.Widget
         public void SetAdapter(Adapter adapter)
         {
             RemoveAllViews();
-            for (int i = 0; adapter != null && i < adapter.ItemCount; i++)
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
             {
-                var holder = adapter.OnCreateViewHolder(this, 0);
-                holder.LayoutPosition = i;
-                adapter.OnBindViewHolder(holder, i);
-                AddView(holder.ItemView);
-            }
+                for (int i = 0; adapter != null && i < adapter.ItemCount; i++)
+                {
+                    var holder = adapter.OnCreateViewHolder(this, 0);
+                    holder.LayoutPosition = i;
+                    adapter.OnBindViewHolder(holder, i);
+                    AddView(holder.ItemView);
+                }
+            });
         }
 
         public abstract class Adapter : Java.Lang.Object

@@ -263,6 +263,15 @@ namespace Android.App
             return false;
         }
 
+        /// <summary>A long press: the view, or the nearest parent that takes long presses, performs its long click.</summary>
+        public static bool Hold(View view)
+        {
+            for (var v = view; v != null; v = v.Parent as View)
+                if (v.HasLongClickHandler)
+                    return v.PerformLongClick();
+            return false;
+        }
+
         /// <summary>Typing into a text field, then the keyboard's Done: its text becomes the given text, with the text-change events.</summary>
         public static void TypeText(View view, string text)
         {

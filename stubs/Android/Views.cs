@@ -90,6 +90,15 @@ namespace Android.Views
             return handled;
         }
 
+        /// <summary>A long press: what Android calls performLongClick.</summary>
+        public bool PerformLongClick()
+        {
+            if (!Enabled || LongClick == null) return false;
+            LongClick(this, new LongClickEventArgs());
+            return true;
+        }
+        internal bool HasLongClickHandler => LongClick != null;
+
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
         public bool RequestFocus() { FocusChange?.Invoke(this, new FocusChangeEventArgs(true)); return true; }

@@ -37,6 +37,7 @@ namespace AndroidHost
                 case "wait": HostScreen.Wait(int.Parse(rest)); break;
                 case "back": HostScreen.Back(); break;
                 case "tap": if (!Tap(rest)) return "no such thing to tap: " + rest + "\n" + Screen(); break;
+                case "hold": if (!(HostScreen.Find(rest) is AView held && HostScreen.Hold(held))) return "no such thing to hold: " + rest + "\n" + Screen(); break;
                 case "type":
                     var target = words.Length > 1 ? words[1] : "";
                     if (!Type(target, rest.Substring(target.Length).Trim())) return "no such text field: " + target + "\n" + Screen();
@@ -55,7 +56,7 @@ namespace AndroidHost
                     Plugin.Geolocator.CrossGeolocator.SetHostLocation(new Plugin.Geolocator.Abstractions.Position { Latitude = double.Parse(words[1]), Longitude = double.Parse(words[2]) },
                         new Plugin.Geolocator.Abstractions.Address { CountryCode = words[3] });
                     break;
-                default: return "commands: screen, tap <id or text>, type <id> <text>, pick <list id> <row>, back, wait <ms>, "
+                default: return "commands: screen, tap <id or text>, hold <id or text>, type <id> <text>, pick <list id> <row>, back, wait <ms>, "
                     + "manikin add <name> [type] [rssi] [firmware], manikin compress <name> <depth-mm> <rate-per-min> <count>, "
                     + "manikin ventilate <name> <ml> <count>, manikin off <name>, bluetooth off|on, location <latitude> <longitude> <country code>, quit";
             }

@@ -577,7 +577,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                             {
                                 rescuerName = devicecells.FirstOrDefault(x => x.deviceCollection.ID.Equals(_mainActivity.AndroidApplication.SessionEvents[i].DeviceId)).GetRescuerNameForSave();
                                 _mainActivity.AndroidApplication.SessionEvents[i].RescuerName = rescuerName;
-                                devicecells[i].SetRescuerName(rescuerName);
+                                devicecells.FirstOrDefault(x => x.deviceCollection.ID.Equals(_mainActivity.AndroidApplication.SessionEvents[i].DeviceId)).SetRescuerName(rescuerName);
                             }
 
                             string manikinName = "";
@@ -603,7 +603,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                                 {
                                     rescuerName = devicecells.FirstOrDefault(x => x.deviceCollection.ID.Equals(_mainActivity.AndroidApplication.SessionEvents[i].DeviceId)).GetRescuerNameForSave();
                                     _mainActivity.AndroidApplication.SessionEvents[i].RescuerName = rescuerName;
-                                    devicecells[i].SetRescuerName(rescuerName);
+                                    devicecells.FirstOrDefault(x => x.deviceCollection.ID.Equals(_mainActivity.AndroidApplication.SessionEvents[i].DeviceId)).SetRescuerName(rescuerName);
                                 }
                             }
                             else

@@ -300,7 +300,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             var title = "Page: Score Details";
             Log.Info(title, new Dictionary<string, string>() { { "Started from", "Saved Results" } });
 
-            _masterActivity.ReplaceFragment(new ScoreDetailFragment(score, false, _savedResultsAdapter, Resource.Id.navigation_home), Resource.Id.navigation_home, true);
+            _masterActivity.ReplaceFragment(new ScoreDetailFragment(score, false, _savedResultsAdapter, Resource.Id.content), Resource.Id.content, true);
         }
 
         private bool _isDeleteAllClicked;

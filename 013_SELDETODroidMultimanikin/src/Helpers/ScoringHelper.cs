@@ -212,7 +212,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
         public void SetVentilationVolumeStatistics(byte[] recievedStatistics, Statistics scoreDetail)
         {
             scoreDetail.VentilationStatistics.AverageVolume = ByteParser.Statistics.GeneralVentilation.GetNumberOfVentilations(recievedStatistics, 0);
-            scoreDetail.VentilationStatistics.StandardDeviationOnVolume = ByteParser.Statistics.VentilationVolume.GetAverageVolume(recievedStatistics, 0);
+            scoreDetail.VentilationStatistics.StandardDeviationOnVolume = (int)ByteParser.Statistics.VentilationVolume.GetStandardDeviationOnVolume(recievedStatistics);
             scoreDetail.VentilationStatistics.PercentageAdequateVolume = ByteParser.Statistics.VentilationVolume.GetPercentAdequateVolume(recievedStatistics);
             scoreDetail.VentilationStatistics.PercentageTooLowVolume = ByteParser.Statistics.VentilationVolume.GetPercentTooLowVolume(recievedStatistics);
             scoreDetail.VentilationStatistics.PercentageTooHighVolume = ByteParser.Statistics.VentilationVolume.GetPercentTooHighVolume(recievedStatistics);
