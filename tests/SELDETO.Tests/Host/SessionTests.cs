@@ -58,7 +58,7 @@ namespace SELDETO.Tests.Host
         static int Score(string cell) => int.Parse(Regex.Match(cell, "OverallScoreText \\(TextView\\) \"(\\d+)%\"").Groups[1].Value);
 
         [Fact]
-        public void TwoManikinsEndedTogetherShowEachItsOwnScoreAndHint()
+        public void TwoManikinsEndedTogetherShowEachItsOwnScoreAndHintAndLogTheirEnds()
         {
             var host = StartSession("btnCompressionsStart", "21", "22");
             try
@@ -75,6 +75,16 @@ namespace SELDETO.Tests.Host
                 Assert.True(Score(good) > Score(shallow), screen);
                 Assert.Contains("leftButton (Button) \"TryAgain\"", screen);
                 Assert.Contains("middleButton (Button) \"Save\"", screen);
+
+                // The session page's opening and each manikin's session end are queued for the Event Hub, and stored.
+                var events = Telemetry.EventHubHandlerTests.StoredEvents();
+                Assert.Contains(events, e => e.Data.UserInteractionData?.PageContext == "Session Page" && e.Data.UserInteractionData.TransitionData.InteractionType == "Page Open");
+                var ends = events.Where(e => e.EventType == "training_session_end").TakeLast(2).Select(e => e.Data).OrderBy(d => d.TrainingSessionScoreData.AverageCompressionDepthMm).ToList();
+                Assert.Equal(new int?[] { 10, 10 }, ends.Select(d => d.TrainingSessionScoreData.CompressionCount));
+                Assert.Equal(new double?[] { 30, 55 }, ends.Select(d => d.TrainingSessionScoreData.AverageCompressionDepthMm));
+                Assert.Equal(new double?[] { Score(shallow), Score(good) }, ends.Select(d => d.TrainingSessionScoreData.TotalScorePercentage));
+                Assert.All(ends, d => Assert.Equal("CompressionsOnly", d.TrainingSessionConfiguration.TrainingProtocol));
+                Assert.NotEqual(ends[0].ManikinConnection.ManikinConnectId, ends[1].ManikinConnection.ManikinConnectId);
             }
             finally { SimulatedManikins.Off("21"); SimulatedManikins.Off("22"); }
         }
