@@ -65,6 +65,7 @@ namespace SELDETO.Tests.Host
             Assert.Contains("label \"02\"", lobby);
             Assert.Contains("-- page RaceTip", host.Execute("tap LetsRace"));
             WaitUntil(() => host.Screen().Contains("button \"START\""));
+            var started = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             host.Execute("tap START");
             WaitUntil(() => host.Screen().Contains("button \"STOP\""));
 
@@ -77,7 +78,7 @@ namespace SELDETO.Tests.Host
             Assert.Contains("read as \"1st place, 01, Pink ambulance, 2nd place, 02, Blue ambulance", podium);
             Assert.Contains("label \"2nd\"\n  label \"9", podium);
             Assert.Contains("label \"EnsureYouCompressDeepEnough\"", podium);
-            var ends = Telemetry.EventHubHandlerTests.StoredEvents().Where(e => e.EventType == "training_session_end").Select(e => e.Data.TrainingSessionScoreData.TotalScorePercentage).ToList();
+            var ends = Telemetry.EventHubHandlerTests.StoredEvents().Where(e => e.EventType == "training_session_end" && e.EventTimeStampMs >= started).Select(e => e.Data.TrainingSessionScoreData.TotalScorePercentage).ToList();
             Assert.Equal(2, ends.Count);
             Assert.True(ends.Max() > ends.Min());
             Assert.StartsWith("== MainActivity", host.Execute("tap home"));
