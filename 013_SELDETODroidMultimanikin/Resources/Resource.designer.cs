@@ -619,7 +619,6 @@ namespace SELDETO.Droid {
             
             public const int multidevice_cardView = 2131165391;
             
-            public const int navigation_home = 2131165392;
             
             public const int noConnectedManikin = 2131165393;
             

@@ -23,7 +23,6 @@ namespace Android.Content
         public const string LocationService = "location";
         public const string BluetoothService = "bluetooth";
         public const string TelephonyService = "phone";
-        public const string AudioService = "audio";
 
         protected Context() { }
         protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }

@@ -91,7 +91,6 @@ namespace Android.Graphics.Drawables
         /// <summary>The colour the drawable is tinted with, if any.</summary>
         public Color? Tint { get; private set; }
         public void SetColorFilter(Color color, PorterDuff.Mode mode) => Tint = color;
-        internal void ClearColorFilter() => Tint = null;
     }
 
     // A drawable resource of the app, known by its name.

@@ -50,7 +50,6 @@ namespace Android.App
 
         public static string PackageName { get => packageName ?? AppAssembly?.GetName().Name.ToLowerInvariant() ?? "app"; set => packageName = value; }
 
-        public static IReadOnlyList<Activity> Activities => stack.ToList();
         public static Activity CurrentActivity => stack.LastOrDefault(a => !a.IsFinishing) ?? stack.LastOrDefault();
         /// <summary>The fragments the current activity holds, their children after each, the dialog ones too.</summary>
         public static IReadOnlyList<AndroidX.Fragment.App.Fragment> Fragments

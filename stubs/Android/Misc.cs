@@ -71,7 +71,6 @@ namespace Android.Provider
                 => name == AndroidId ? BitConverter.ToString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(HostScreen.DataFolder)), 0, 8).Replace("-", "").ToLowerInvariant() : null;
         }
 
-        public const string ActionBluetoothSettings = "android.settings.BLUETOOTH_SETTINGS";
         public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
     }
 }

@@ -23,7 +23,6 @@ namespace Android.OS
         public long Now => clock.ElapsedMilliseconds;
 
         public static Looper MainLooper => main ?? PrepareMainLooper();
-        public static Looper MyLooper() => main != null && main.IsCurrentThread ? main : null;
 
         /// <summary>Makes the calling thread the UI thread (the host's), with await continuations posted back to it.</summary>
         public static Looper PrepareMainLooper()

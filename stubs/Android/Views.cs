@@ -76,18 +76,15 @@ namespace Android.Views
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
-        IOnClickListener clickListener;
-        public void SetOnClickListener(IOnClickListener l) { clickListener = l; Clickable = true; }
-        internal bool HasClickHandler => Click != null || clickListener != null;
+        internal bool HasClickHandler => Click != null;
 
         /// <summary>A tap: what Android calls performClick.</summary>
         public virtual bool PerformClick()
         {
             if (!Enabled) return false;
-            var handled = clickListener != null || Click != null;
-            clickListener?.OnClick(this);
-            Click?.Invoke(this, EventArgs.Empty);
-            return handled;
+            if (Click == null) return false;
+            Click(this, EventArgs.Empty);
+            return true;
         }
 
         /// <summary>A long press: what Android calls performLongClick.</summary>
