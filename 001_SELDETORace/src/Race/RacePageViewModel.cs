@@ -213,10 +213,17 @@ namespace SELDETO.Race.Race
             _players.Remove(player);
             PlayerRemoved?.Invoke(deviceId);
 
-            // With nobody left, the race stops without results. Otherwise, if everyone still
-            // present has finished, the race ends normally.
+            // With nobody left, the start button hides before the start, and after it the race
+            // stops without results. Otherwise, if everyone still present has finished, the race
+            // ends normally.
             if (!_players.Any())
             {
+                if (_canAddPlayers)
+                {
+                    StartGameVisible = false;
+                    return;
+                }
+
                 StopGame();
                 return;
             }
