@@ -161,6 +161,14 @@ namespace SELDETO.Race.Results
 
         private void StartScrollToEndTimer()
         {
+            if (_scrollTimer == null)
+            {
+                _scrollTimer = new Timer(5 * 1000)
+                {
+                    AutoReset = false
+                };
+            }
+
             _scrollTimer.Elapsed += ScrollTimerElapsed;
             _scrollTimer.Enabled = true;
         }

@@ -35,6 +35,11 @@ namespace SELDETO.Tests.Forms
             Assert.Equal(new[] { "1st", "1st", "3rd" }, rows.Select(r => r.FindByName<Label>("PlayerPlaceLabel").Text));
             Assert.Equal(new[] { "97", "97", "90" }, rows.Select(r => r.FindByName<Label>("ScoreLabel").Text));
             Assert.Equal("Hint 1", rows.Last().FindByName<Label>("HintLabel").Text);
+            // Shown again after another page covered it, the results page starts its scroll timer anew.
+            page.SendAppearing();
+            page.SendDisappearing();
+            page.SendAppearing();
+            page.SendDisappearing();
         }
 
         [Fact]
