@@ -133,7 +133,7 @@ namespace SELDETO.Race.Droid
 
 		double GetRandomY()
 		{
-			var gridHeight = -_grid.Y;
+			var gridHeight = -_grid.Height;
 			return RandomDouble(gridHeight - 20, -15);
 		}
 
