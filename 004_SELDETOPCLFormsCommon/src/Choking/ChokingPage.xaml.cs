@@ -13,6 +13,7 @@ namespace SELDETO.PCL.Forms.Common.Choking
   {
     #region fields
     private bool isAnimating;
+    private int animationRun;
     #endregion fields
 
     #region constructors
@@ -29,11 +30,12 @@ namespace SELDETO.PCL.Forms.Common.Choking
 
       // This is set before the loop starts so its first check passes.
       isAnimating = true;
+      var run = ++animationRun;
       Task.Run(async () =>
       {
         // The flag is checked only between full two-second cycles, so a cycle in progress finishes
         // before the loop exits.
-        while (isAnimating)
+        while (isAnimating && run == animationRun)
         {
           await active.FadeTo(0, 1000, Easing.Linear);
           await active.FadeTo(1, 1000, Easing.Linear);
