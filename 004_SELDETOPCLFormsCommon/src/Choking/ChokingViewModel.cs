@@ -83,8 +83,8 @@ namespace SELDETO.PCL.Forms.Common.Choking
 
         /// <summary>
         /// Manikins are set up one after another: each auto-start is awaited before the next
-        /// manikin is handled, and a manikin's helpers join the dictionaries only after its start
-        /// completes.
+        /// manikin is handled, and a manikin's helpers join the dictionaries before its start
+        /// is awaited.
         /// </summary>
         public async void InitChokingSession(IEnumerable<IDevice> connectedManikins)
         {
@@ -99,13 +99,13 @@ namespace SELDETO.PCL.Forms.Common.Choking
                 var callbackHelper = new SeldetoCallbackHelper(emitter, baby);
                 callbackHelper.SessionControlUpdated += SessionControlUpdated;
 
-                sessionHelper.InitializeCharacteristics(baby.Characteristics);
-                sessionHelper.SessionControl.StartNotificationUpdates();
-                await sessionHelper.AutoStartAsync(SessionType.Choking, BleConstants.DeviceType.LittleBaby);
-
                 // Dictionary.Add throws if two manikins share the same ID.
                 _sessionHelperList.Add(baby.ID, sessionHelper);
                 _callbackHelperList.Add(baby.ID, callbackHelper);
+
+                sessionHelper.InitializeCharacteristics(baby.Characteristics);
+                sessionHelper.SessionControl.StartNotificationUpdates();
+                await sessionHelper.AutoStartAsync(SessionType.Choking, BleConstants.DeviceType.LittleBaby);
             }
         }
 
@@ -164,6 +164,12 @@ namespace SELDETO.PCL.Forms.Common.Choking
         {
             // Removing an unknown ID does nothing. SingleOrDefault then yields null, and removing
             // null leaves the list unchanged, but an alert is still shown.
+            SeldetoCallbackHelper removedCallbackHelper;
+            if (_callbackHelperList.TryGetValue(device.ID, out removedCallbackHelper))
+                removedCallbackHelper.SessionControlUpdated -= SessionControlUpdated;
+            ISessionHelper removedSessionHelper;
+            if (_sessionHelperList.TryGetValue(device.ID, out removedSessionHelper))
+                removedSessionHelper.SessionControl.StopNotificationUpdates();
             _sessionHelperList.Remove(device.ID);
             _callbackHelperList.Remove(device.ID);
             var connectedBaby = _connectedBabies.SingleOrDefault(baby => baby.ID == device.ID);
@@ -201,6 +207,8 @@ namespace SELDETO.PCL.Forms.Common.Choking
         {
             foreach (var baby in _connectedBabies)
             {
+                if (!_sessionHelperList.ContainsKey(baby.ID) || !_callbackHelperList.ContainsKey(baby.ID))
+                    continue;
                 _sessionHelperList[baby.ID].Abort();
                 _callbackHelperList[baby.ID].SessionControlUpdated -= SessionControlUpdated;
                 _sessionHelperList[baby.ID].SessionControl.StopNotificationUpdates();
