@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using SELDETO.PCL.Forms.Common;
 using Xamarin.Forms;
@@ -7,16 +8,16 @@ namespace SELDETO.PCL.Forms.Common
 {
     class Loader
     {
-        static Guid _gridId;
+        static readonly HashSet<Guid> _gridIds = new HashSet<Guid>();
 
         public static void Show(ContentPage page)
         {
             var prevContent = page.Content;
-            if (prevContent.Id == _gridId)
+            if (_gridIds.Contains(prevContent.Id))
                 return;
 
             var grid = new Grid();
-            _gridId = grid.Id;
+            _gridIds.Add(grid.Id);
             grid.Children.Add(prevContent);
 
             var loadingGrid = new Grid
@@ -47,7 +48,7 @@ namespace SELDETO.PCL.Forms.Common
         public static void Hide(ContentPage page)
         {
             var content = page.Content;
-            if (_gridId != Guid.Empty && content.Id == _gridId)
+            if (_gridIds.Remove(content.Id))
                 page.Content = ((Grid)content).Children.First();
         }
     }
