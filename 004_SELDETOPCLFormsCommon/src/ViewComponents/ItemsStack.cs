@@ -108,10 +108,21 @@ namespace SELDETO.PCL.Forms.Common.ViewComponents {
         }
 
         private void OnItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
-            // Each new item is appended as a child in the order it appears in the event.
+            // Each new item is placed at its index in the collection, in the order it appears in
+            // the event; when the event gives no index it is appended.
             if (e.Action == NotifyCollectionChangedAction.Add) {
+                int index = e.NewStartingIndex;
                 foreach (var newItem in e.NewItems) {
                     this.AddItem(newItem);
+                    int last = this.ContentStack.Children.Count - 1;
+                    if (index >= 0 && index < last) {
+                        var added = this.ContentStack.Children[last];
+                        this.ContentStack.Children.RemoveAt(last);
+                        this.ContentStack.Children.Insert(index, added);
+                    }
+                    if (index >= 0) {
+                        index++;
+                    }
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove) {
