@@ -12,7 +12,7 @@ namespace JsonEvents.CPREvents.ClientSpecificClass.ApplicationInfo
 
         public string GetApplicationNameSpace()
         {
-            return AppInfo.PackageName + " ";
+            return AppInfo.PackageName;
         }
 
         public string GetApplicationVersion()
