@@ -57,6 +57,7 @@ namespace SELDETO.Droid.Bluetooth.LE
         /// </summary>
         private DateTime _startScanningTime;
         private bool _disposed;
+        private bool _isScanning;
 
         /// <summary>
         /// True while a deferred stop is waiting; only the end of StopScan sets it back to false.
@@ -232,6 +233,7 @@ namespace SELDETO.Droid.Bluetooth.LE
                 }
 
                 _startScanningTime = DateTime.Now;
+                _isScanning = true;
                 return Task.CompletedTask;
             }
             catch (Exception e)
@@ -266,7 +268,7 @@ namespace SELDETO.Droid.Bluetooth.LE
             return scanFilters;
         }
 
-        protected override bool IsScanning => NativeAdapter.IsDiscovering;
+        protected override bool IsScanning => _isScanning;
 
         public override void StopScanningForDevices()
         {
@@ -307,6 +309,7 @@ namespace SELDETO.Droid.Bluetooth.LE
                 {
                     NativeAdapter?.StopLeScan(_bleScanCallbackApi18);
                 }
+                _isScanning = false;
             }
             catch (Exception ex)
             {
