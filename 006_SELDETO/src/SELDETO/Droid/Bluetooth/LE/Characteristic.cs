@@ -156,7 +156,11 @@ namespace SELDETO.Droid.Bluetooth.LE
 
             // Unlike Write, this leaves WriteType as it was last set.
             _nativeCharacteristic.SetValue(data);
-            await WriteWithRetries();
+            if (!await WriteWithRetries())
+            {
+                _adapter.CharacteristicWriteCompleted -= handler;
+                taskCompletionSource.TrySetCanceled();
+            }
 
             return await taskCompletionSource.Task;
         }
@@ -249,10 +253,19 @@ namespace SELDETO.Droid.Bluetooth.LE
                 taskCompletionSource.SetResult(e);
             }
 
-            // The handler is attached before StartRead, so the read's completion is caught. The
+            // The handler is attached before the read starts, so the read's completion is caught. The
             // returned task completes with that read result, not with a later notification.
+            if (!CanRead)
+            {
+                throw new InvalidOperationException("Characteristic does not support READ");
+            }
             _adapter.CharacteristicReadCompleted += handler;
-            StartRead();
+            await StartDelay();
+            if (!await ReadWithRetries())
+            {
+                _adapter.CharacteristicReadCompleted -= handler;
+                taskCompletionSource.TrySetCanceled();
+            }
 
             return await taskCompletionSource.Task;
         }
@@ -477,6 +490,7 @@ namespace SELDETO.Droid.Bluetooth.LE
             if (status == false)
             {
                 // TrySetCanceled does not throw if the source has already completed.
+                _adapter.CharacteristicReadCompleted -= handler;
                 tcs.TrySetCanceled();
             }
             return await tcs.Task;
