@@ -246,10 +246,12 @@ namespace SELDETO.Droid.Bluetooth.LE
         }
 
         /// <summary>
-        /// Only sets the flag; it does not call anything on the native GATT.
+        /// Disconnects and closes the native GATT, then sets the flag.
         /// </summary>
         public override void CloseGatt()
         {
+            _gatt?.Disconnect();
+            _gatt?.Close();
             _gattDisconnected = true;
         }
 
