@@ -68,7 +68,7 @@ namespace SELDETO.Droid.Bluetooth.LE
             var taskCompletionSource = new TaskCompletionSource<IDevice>();
             var adapter = Adapter as Adapter;
 
-            adapter.DeviceDiscovered += (object obj, Zalrevel.PCL.Bluetooth.BLE.DeviceDiscoveredEventArgs e) =>
+            void OnDeviceDiscovered(object obj, Zalrevel.PCL.Bluetooth.BLE.DeviceDiscoveredEventArgs e)
             {
                 // Matching is by address only. The first match wins, and the result is the newly
                 // scanned device, not this instance.
@@ -96,7 +96,9 @@ namespace SELDETO.Droid.Bluetooth.LE
                 }
 
 
-            };
+            }
+
+            adapter.DeviceDiscovered += OnDeviceDiscovered;
 
             //note that we need to start this on a mainthread in order for OnLeScan to be called on a main thread as well
             RunOnUiThread(() =>
@@ -109,7 +111,9 @@ namespace SELDETO.Droid.Bluetooth.LE
             var task = Task.Delay(timeout);
             // Whichever task finishes first wins. If the delay wins, the handler never stopped the
             // scan, so it is stopped here and null is returned.
-            if (await Task.WhenAny(taskCompletionSource.Task, task) != taskCompletionSource.Task)
+            var finished = await Task.WhenAny(taskCompletionSource.Task, task);
+            adapter.DeviceDiscovered -= OnDeviceDiscovered;
+            if (finished != taskCompletionSource.Task)
             {
                 adapter.StopScanningForDevices();
                 return null;
