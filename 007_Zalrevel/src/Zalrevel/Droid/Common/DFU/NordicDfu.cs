@@ -172,7 +172,7 @@ namespace Zalrevel.Droid.Common.DFU
 
                 if (_dfuOperationTcs.Task.Status != TaskStatus.RanToCompletion)
                 {
-                    _dfuOperationTcs.SetException(new System.Exception("Update Timed Out"));
+                    _dfuOperationTcs.TrySetException(new System.Exception("Update Timed Out"));
                     return;
                 }
 
@@ -180,7 +180,7 @@ namespace Zalrevel.Droid.Common.DFU
 
                 if (_dfuProgress?.ProgressPercent >= 100)
                 {
-                    _dfuOperationTcs.SetResult(DfuState.DfuCompleted);
+                    _dfuOperationTcs.TrySetResult(DfuState.DfuCompleted);
                 }
             });
 
