@@ -139,9 +139,16 @@ namespace Zalrevel.Droid.Common.DFU
                     return;
                 }
 
-                IDevice result = await SELDETO.Droid.Bluetooth.LE.Adapter.Current.ConnectToDeviceAsync(_device);
+                try
+                {
+                    IDevice result = await SELDETO.Droid.Bluetooth.LE.Adapter.Current.ConnectToDeviceAsync(_device);
                     
-                _dfuOperationTcs.TrySetResult(result);
+                    _dfuOperationTcs.TrySetResult(result);
+                }
+                catch (System.Exception ex)
+                {
+                    _dfuOperationTcs.TrySetException(ex);
+                }
             }
         }
 
