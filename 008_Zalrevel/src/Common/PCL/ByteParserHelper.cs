@@ -62,7 +62,7 @@ namespace Zalrevel.Common.PCL
 
         public static int GetS32(byte[] bytes, int startPosition)
         {
-            return GetS16(bytes, startPosition) | GetS16(bytes, startPosition + 2) << 16;
+            return (ushort)GetS16(bytes, startPosition) | GetS16(bytes, startPosition + 2) << 16;
         }
 
         public static ushort GetU8(byte[] bytes, int startPosition)
