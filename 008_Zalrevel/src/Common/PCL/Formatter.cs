@@ -15,7 +15,7 @@ namespace Zalrevel.Common.PCL
             // Rounded to whole seconds first: 75.4 gives 01:15, while 3725 reaches the hour branch
             // and gives 01:02:05.
             var timeSpan = TimeSpan.FromSeconds(Math.Round(seconds));
-            if (seconds >= ONE_HOUR_IN_SECONDS)
+            if (timeSpan.TotalSeconds >= ONE_HOUR_IN_SECONDS)
                 return timeSpan.ToString(@"hh\:mm\:ss");
             return timeSpan.ToString(@"mm\:ss");
         }
