@@ -58,12 +58,12 @@ namespace Zalrevel.Common.PCL.ViewComponents
             string.Empty, BindingMode.OneWay, null, TitleTextPropertyChanged);
         public string ButtonText
         {
-            get => GetValue(ButtonTextProperty).ToString();
+            get => GetValue(ButtonTextProperty)?.ToString();
             set => SetValue(ButtonTextProperty, value);
         }
         static void TitleTextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((MaterialButton)bindable).ButtonTextLabel.Text = newValue.ToString();
+            ((MaterialButton)bindable).ButtonTextLabel.Text = newValue?.ToString();
         }
 
         public Color ButtonColor
@@ -134,7 +134,7 @@ namespace Zalrevel.Common.PCL.ViewComponents
             Padding = 0;
             HasShadow = false;
 
-            InnerContainer = new Frame { HasShadow = false, Padding = 10 };
+            InnerContainer = new Frame { HasShadow = false, Padding = 10, BackgroundColor = _buttonColor };
 
             ButtonTextLabel = new Label
             {
