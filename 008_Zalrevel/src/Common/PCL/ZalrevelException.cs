@@ -13,6 +13,7 @@ namespace Zalrevel.Common.PCL
         public string _message;
 
         public ZalrevelException(string message, Exception ex, string sessID)
+            : base(message, ex)
         {
             sessionID = sessID;
             _exception = ex;
