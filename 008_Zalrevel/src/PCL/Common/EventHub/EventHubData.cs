@@ -14,6 +14,7 @@ namespace Zalrevel.PCL.Common.EventHub
         public EventHubData(Guid sessionId, string eventType, IDictionary<string, string> data)
         {
             ApplicationSessionId = sessionId.ToString();
+            Timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString();
             EventType = eventType;
             Data = data;
         }
