@@ -70,12 +70,12 @@ namespace Zalrevel.PCL.Common.EventHub.Events
             TrySetValue(input, "CompressionsCounter", nameof(LifetimeCompressionsPerformed));
             TrySetValue(input, "VentilationsCounter", nameof(LifetimeVentilationsPerformed));
             TrySetValue(input, "BatteryChangeCounter", nameof(LifetimeBatteryChangeCounter));
-            TrySetValue(input, "BatteryChangeCounter", nameof(LifetimeCriticalBatteryLevelCounter));
+            TrySetValue(input, "CriticalBatteryLevelCounter", nameof(LifetimeCriticalBatteryLevelCounter));
             TrySetValue(input, "RuntimeBatteriesMinutes", nameof(LifetimeRuntimeBatteryMinutes));
             TrySetValue(input, "PowerOnCounter", nameof(LifetimePowerOnCounter));
             TrySetValue(input, "Skillguide.ButtonPressCounter", nameof(LifetimeSkillguideButtonPressCounter));
             TrySetValue(input, "Skillguide.RuntimeMinutes", nameof(LifetimeSkillguideRuntimeMinutes));
-            TrySetValue(input, "CurrentRawRestingValue-1", nameof(LifetimeCurrentRawRestingValue2));
+            TrySetValue(input, "CurrentRawRestingValue-2", nameof(LifetimeCurrentRawRestingValue2));
             TrySetValue(input, "CurrentRawRestingValue-8", nameof(Lifetime_currentRawRestingValue8));
             TrySetValue(input, "IsLittleJunior", nameof(IsLittleJunior));
             TrySetValue(input, "IsLittleAnne", nameof(IsLittleAnne));
@@ -101,8 +101,13 @@ namespace Zalrevel.PCL.Common.EventHub.Events
                 return false;
             }
             
+            if (FirmwareVersion == null)
+            {
+                return false;
+            }
+
             string[] deviceFirmwareVersion = FirmwareVersion.Split('.');
-            var jsonVersion = new string[deviceFirmwareVersion.Length];
+            string[] jsonVersion = null;
 
             if (Convert.ToBoolean(IsLittleJunior))
             {
@@ -119,7 +124,12 @@ namespace Zalrevel.PCL.Common.EventHub.Events
                 jsonVersion = input["resusci_firmware_version"].Split('.');
             }
 
-            for (var i = 0; i < deviceFirmwareVersion.Length; i++)
+            if (jsonVersion == null)
+            {
+                return false;
+            }
+
+            for (var i = 0; i < deviceFirmwareVersion.Length && i < jsonVersion.Length; i++)
             {
                 if (int.Parse(deviceFirmwareVersion[i]) < int.Parse(jsonVersion[i]))
                 {
