@@ -42,6 +42,9 @@ namespace Zalrevel.PCL.Common.Helpers
             var appendObjFirst = Telemetry.First();
             Telemetry.Remove(appendObjFirst.Key);
 
+            if (Telemetry.Count == 0)
+                DataToSend.Add(new Dictionary<string, string> { { appendObjFirst.Key, appendObjFirst.Value } });
+
             foreach (var teleObj in Telemetry)
             {
                 smallTelemetry.Add(teleObj.Key, teleObj.Value);
