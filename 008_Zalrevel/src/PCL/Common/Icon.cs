@@ -34,13 +34,13 @@ namespace Zalrevel.PCL.Common
         public static Icon Download { get; } = new Icon(char.ConvertFromUtf32(0xF019)[0], "fa-download", IconFont.FontAwesomeSolid);
         public static Icon DownloadTwo { get; } = new Icon(char.ConvertFromUtf32(0xF34A)[0], "fa-arrow-alt-to-bottom", IconFont.FontAwesomeSolid);
         public static Icon ArrowRightRegular { get; } = new Icon(char.ConvertFromUtf32(0xF061)[0], "fa-arrow-right", IconFont.FontAwesomeRegular);
-        public static Icon ArrowLeftRegular { get; } = new Icon(char.ConvertFromUtf32(0xF060)[0], "fa-arrow-right", IconFont.FontAwesomeRegular);
+        public static Icon ArrowLeftRegular { get; } = new Icon(char.ConvertFromUtf32(0xF060)[0], "fa-arrow-left", IconFont.FontAwesomeRegular);
         public static Icon Ok { get; } = new Icon(char.ConvertFromUtf32(0xF058)[0], "fa-check-circle", IconFont.FontAwesomeSolid);
         public static Icon Unknown { get; } = new Icon(char.ConvertFromUtf32(0xF059)[0], "fa-question-circle", IconFont.FontAwesomeSolid);
         public static Icon Settings { get; } = new Icon(char.ConvertFromUtf32(0xF3F1)[0], "fa-sliders-v", IconFont.FontAwesomeLight);
         public static Icon SettingsCog { get; } = new Icon(char.ConvertFromUtf32(0xF013)[0], "fa-cog", IconFont.FontAwesomeLight);
         public static Icon SettingsCogSolid { get; } = new Icon(char.ConvertFromUtf32(0xF013)[0], "fa-cog", IconFont.FontAwesomeSolid);
-        public static Icon SettingsCogsSolid { get; } = new Icon(char.ConvertFromUtf32(0xF085)[0], "fa-cog", IconFont.FontAwesomeSolid);
+        public static Icon SettingsCogsSolid { get; } = new Icon(char.ConvertFromUtf32(0xF085)[0], "fa-cogs", IconFont.FontAwesomeSolid);
         public static Icon Trophy { get; } = new Icon(char.ConvertFromUtf32(0xF091)[0], "fa-trophy", IconFont.FontAwesomeSolid);
         public static Icon Add { get; } = new Icon(char.ConvertFromUtf32(0xF067)[0], "fa-plus", IconFont.FontAwesomeSolid);
         public static Icon Subtract { get; } = new Icon(char.ConvertFromUtf32(0xF068)[0], "fa-minus", IconFont.FontAwesomeSolid);
