@@ -37,10 +37,22 @@ namespace Zalrevel.PCL.Common.JsonEventHub.EventQueu
 
         public T Peek()
         {
-            return _logs.Peek();
+            lock (_lockObject)
+            {
+                return _logs.Peek();
+            }
         }
 
-        public int Count => _logs.Count;
+        public int Count
+        {
+            get
+            {
+                lock (_lockObject)
+                {
+                    return _logs.Count;
+                }
+            }
+        }
 
         public void Dispose()
         {
