@@ -235,6 +235,15 @@ namespace SELDETO.Droid
             _compressionSpeedometer?.Cleanup();
             _ventilationLung?.Cleanup();
         }
+        protected override void OnDestroy()
+        {
+            if (_timer != null)
+            {
+                StopTimer();
+                _timer.Dispose();
+            }
+            base.OnDestroy();
+        }
         private void CompressionWaveUpdated(object sender, CharacteristicReadEventArgs e)
         {
             try
@@ -597,6 +606,8 @@ namespace SELDETO.Droid
             AndroidApplication.CallbackHelper.CompressionCompletedEventUpdated -= CompressionCompletedEventUpdated;
             AndroidApplication.CallbackHelper.CompressionInactivityTimeUpdated -= CompressionInactivityTimeUpdated;
             AndroidApplication.CallbackHelper.BatteryLevelUpdated -= BatteryLevelUpdated;                   
+
+            _sessionHelper.ScoringRecieved -= ScoringRecieved;
         }
         public void AttachEventhandlers()
         {
