@@ -125,6 +125,7 @@ namespace SELDETO.Droid
         {
             _isScanning = true;
             _startedScanningForDevices = DateTime.Now;
+            _considerConnectingTimer.Elapsed -= ConsiderConnectingTimerTick;
             _considerConnectingTimer.Elapsed += ConsiderConnectingTimerTick;
             _considerConnectingTimer.Start();
             for (var i = 0; i <= 500; i++)
@@ -214,6 +215,7 @@ namespace SELDETO.Droid
 
         private async void DeviceConnected(object sender, DeviceConnectionEventArgs e)
         {
+            var ownsConnecting = false;
             try
             {
                 _stopWatch.Stop();
@@ -226,6 +228,7 @@ namespace SELDETO.Droid
 
                 Log.Debug($"DeviceConnected for device {e.Device.DisplayName}");
                 _isConnecting = true;
+                ownsConnecting = true;
 
                 var deviceHelper = new SeldetoServiceHelper();
 
@@ -294,7 +297,10 @@ namespace SELDETO.Droid
             }
             finally
             {
-                _isConnecting = false;
+                if (ownsConnecting)
+                {
+                    _isConnecting = false;
+                }
             }
         }
 
@@ -524,6 +530,8 @@ namespace SELDETO.Droid
                 _isScanning = false;
                 _isConnecting = false;
                 DetachCallbacks();
+                _considerConnectingTimer.Elapsed -= ConsiderConnectingTimerTick;
+                _considerConnectingTimer.Stop();
             }
             catch (Exception e)
             {
@@ -569,6 +577,10 @@ namespace SELDETO.Droid
             {
                 tcs.SetResult(false);
             };
+            dialog.LeftButtonClick += (sender, e) =>
+            {
+                tcs.TrySetResult(false);
+            };
 
             ShowNotification(dialog);
             return tcs.Task;
@@ -597,6 +609,7 @@ namespace SELDETO.Droid
                 RightButtonText = Resources.GetString(Resource.String.continueString),
             };
 
+            var isRequiredUpdate = true;
             if (device.isBootloaderMode)
             {
                 dialog.HeaderText = "Device " + device.DisplayName + " is in bootloader mode";
@@ -608,6 +621,10 @@ namespace SELDETO.Droid
             else if (await new SeldetoDevice(device).isResusciModuleCorruptAsync())
             {
                 dialog.HeaderText = "Device " + device.DisplayName + " module is in invalid mode";
+            }
+            else
+            {
+                isRequiredUpdate = false;
             }
 
             dialog.RightButtonClick += async (senderDialog, clickedContinue) =>
@@ -634,7 +651,10 @@ namespace SELDETO.Droid
 
             dialog.LeftButtonClick += (sender, e) =>
             {
-                RunOnUiThread(() => AndroidApplication.Adapter.DisconnectDevice(device));
+                if (isRequiredUpdate)
+                {
+                    RunOnUiThread(() => AndroidApplication.Adapter.DisconnectDevice(device));
+                }
 
                 tcs.TrySetResult(new ProcessFirmwareUpdateStatus(device, true));
             };
@@ -665,10 +685,16 @@ namespace SELDETO.Droid
             var progress = new Progress<Tuple<DfuState, DfuProgress>>();
             progress.ProgressChanged += Progress_ProgressChanged;
 
-            device = await _firmwareManager.StartFirmwareUpdateAsync(progress);
-            Log.Info("Device Updated: " + device);
-            _firmwareManager.Dispose();
-            _isUpdatingFirmware = false;
+            try
+            {
+                device = await _firmwareManager.StartFirmwareUpdateAsync(progress);
+                Log.Info("Device Updated: " + device);
+            }
+            finally
+            {
+                _firmwareManager.Dispose();
+                _isUpdatingFirmware = false;
+            }
 
             return device;
         }
