@@ -53,17 +53,24 @@ namespace SELDETO.Droid.FormsActivities
                 {
                     if (device.Value != null)
                     {
-                        await SettingsManager.WriteSettingsToDeviceAsync
-                        (
-                            device.Value,
-                            Settings.Use5PreVents,
-                            Settings.EnableAudio,
-                            false,
-                            new SeldetoDevice(device.Value).Supports15CompressionsMode,
-                            Settings.Use15Compressions
-                        );
+                        try
+                        {
+                            await SettingsManager.WriteSettingsToDeviceAsync
+                            (
+                                device.Value,
+                                Settings.Use5PreVents,
+                                Settings.EnableAudio,
+                                false,
+                                new SeldetoDevice(device.Value).Supports15CompressionsMode,
+                                Settings.Use15Compressions
+                            );
 
-                        Log.Debug("Wrote guidelines", "FormsAppOnExitPage");
+                            Log.Debug("Wrote guidelines", "FormsAppOnExitPage");
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Debug("Failed to write guidelines: " + ex.Message, "FormsAppOnExitPage");
+                        }
                     }
                 }
             }
