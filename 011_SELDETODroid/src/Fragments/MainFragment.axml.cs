@@ -71,6 +71,8 @@ namespace SELDETO.Droid.Fragments
 
         private async void InitializeButtons(View view)
         {
+			try
+			{
 			_compressionsOnlyAdapter = new DropDownAdapter(Activity);
 			_thirtyTwoAdapter = new DropDownAdapter(Activity);
 
@@ -98,6 +100,11 @@ namespace SELDETO.Droid.Fragments
 
 			_startCompressions.Click += StartCompressionsOnly;
 			_startThirtyTwo.Click += StartThirtyTwo;
+			}
+			catch (System.Exception e)
+			{
+				ErrorHandling.ShowErrorMessageAndLog("There was a problem initializing the buttons on the main fragment", e, _mainActivity, "DDA1000");
+			}
 		}
 
 		private int SetThirtyTwoSelectedItem()
