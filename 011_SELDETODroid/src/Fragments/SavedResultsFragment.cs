@@ -205,7 +205,7 @@ namespace SELDETO.Droid.Fragments
             };
             _deleteConfirmedDialog.Dismissed += OnDeleteDialogDismissed;
 
-            dialog.RightButtonClick += async (o, b) =>
+            dialog.LeftButtonClick += async (o, b) =>
             {
                 if (await _masterActivity.DeleteResult(score))
                 {
