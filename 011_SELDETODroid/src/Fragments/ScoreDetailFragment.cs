@@ -446,7 +446,10 @@ namespace SELDETO.Droid.Fragments
 				MiddleButton.Click -= OnSaveButtonButtonClick;
 
 			if(RightButton != null)
+			{
 				RightButton.Click -= EndSessionClick;
+				RightButton.Click -= OnDeleteButtonClick;
+			}
 
 			#endregion
 
