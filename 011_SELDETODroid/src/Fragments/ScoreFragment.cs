@@ -138,7 +138,7 @@ namespace SELDETO.Droid.Fragments
 
             Log.Info(actionName);
 
-            RightButton.Click -= OnCloseButtonClick;
+            RightButton.Click -= OnEndSessionClick;
             MasterActivity.GoHome();
         }
 
