@@ -83,6 +83,8 @@ namespace SELDETO.Droid   //DO NOT CHANGE THIS NAMESPACE UNDER ANY CIRCUMSTANCES
             try
             {
                 base.OnResume();
+                AndroidApplication.Adapter.DeviceDisconnected += DeviceDisconnected;
+                SupportFragmentManager.BackStackChanged += SupportFragmentManagerOnBackStackChanged;
             }
             catch (Exception ex)
             {
@@ -204,6 +206,7 @@ namespace SELDETO.Droid   //DO NOT CHANGE THIS NAMESPACE UNDER ANY CIRCUMSTANCES
 
             if (BluetoothAdapter != null && BluetoothAdapter.IsEnabled && _startNavigation)
             {
+                _startNavigation = false;
                 NavigateToActivity(typeof(ConnectDetailActivity));
             }
         }
