@@ -45,6 +45,7 @@ namespace SELDETO.Droid
             base.OnPause();
 
             _formsApp.ExitTutorial -= FormsAppOnExitTutorial;
+            _formsApp.OnGoToSettings -= GoTosettings;
         }
 
         private void FormsAppOnExitTutorial(object sender, EventArgs eventArgs)
