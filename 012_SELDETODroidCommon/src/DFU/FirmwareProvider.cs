@@ -136,7 +136,7 @@ namespace SELDETO.Droid.Common.DFU
         {
             var newFirmwares = new List<DroidSeldetoFirmware>();
 
-            if (_device.ManufacturerData.IsResusciManikin)
+            if (_device.ManufacturerData != null && _device.ManufacturerData.IsResusciManikin)
             {
                 var currentBleFirmware = await _device.GetFirmwareRevisionStringAsync();
                 var currentBleVersion = new Version(currentBleFirmware);
