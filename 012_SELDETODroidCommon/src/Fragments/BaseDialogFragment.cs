@@ -104,6 +104,14 @@ namespace SELDETO.Droid.Common.Fragments
             textHeader.Text = HeaderText;
             closeButton.Visibility = ShowCloseButton ? ViewStates.Visible : ViewStates.Invisible;
 
+            if (ShowCloseButton)
+            {
+                closeButton.Click += (sender, args) =>
+                {
+                    Dismiss();
+                };
+            }
+
             if (IsOnlyView && ShowCheckBox)
             {
                 checkBox.Text = CheckBoxText;
@@ -181,10 +189,6 @@ namespace SELDETO.Droid.Common.Fragments
                 if (ShowCloseButton)
                 {
                     closeButton.Visibility = ViewStates.Visible;
-                    closeButton.Click += (sender, args) =>
-                    {
-                        Dismiss();
-                    };
                 }
 
                 if (AutoClose)
