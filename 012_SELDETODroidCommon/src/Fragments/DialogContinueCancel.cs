@@ -62,7 +62,7 @@ namespace SELDETO.Droid.Common.Fragments
             if (IsStatement)
             {
                 textMessage.Visibility = ViewStates.Visible;
-                textMessage.Text = _content.FirstOrDefault();
+                textMessage.Text = (_content ?? Array.Empty<string>()).FirstOrDefault();
 
                 if (LinkifyContent)
                 {
@@ -72,7 +72,7 @@ namespace SELDETO.Droid.Common.Fragments
             else
             {
                 ShowHeader = true;
-                listView.Adapter = new NotificationContentAdapter(Activity, _content, LinkifyContent);
+                listView.Adapter = new NotificationContentAdapter(Activity, _content ?? Array.Empty<string>(), LinkifyContent);
                 listView.Visibility = ViewStates.Visible;
             }
         }
