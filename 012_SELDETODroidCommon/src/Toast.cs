@@ -55,6 +55,14 @@ namespace SELDETO.Droid.Common
             }
             toastLayout.Visibility = ViewStates.Visible;
 
+            lock (_timerLock)
+            {
+                if (_timer != null)
+                {
+                    _timer.Elapsed -= TimerExpired;
+                    _timer.Dispose();
+                }
+
             _isTimerRunning = true;
 
             _timer = new Timer
@@ -66,6 +74,7 @@ namespace SELDETO.Droid.Common
             _timer.Elapsed += TimerExpired;
 
             _timer.Start();
+            }
         }
 
         private readonly object _timerLock = new object();
@@ -74,7 +83,7 @@ namespace SELDETO.Droid.Common
         {
             lock (_timerLock)
             {
-                if (_isTimerRunning)
+                if (_isTimerRunning && (sender == this || sender == _timer))
                 {
                     _timer.Dispose();
 
