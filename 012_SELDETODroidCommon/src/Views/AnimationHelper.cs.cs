@@ -212,7 +212,7 @@ namespace SELDETO.Droid.Common.Views
             var animation = new AlphaAnimation(1.0f, 0.0f)
             {
                 FillAfter = false, 
-                Duration = (long)durationSec
+                Duration = (long)(durationSec * 1000)
             };
             v.StartAnimation(animation);
         }
@@ -223,7 +223,7 @@ namespace SELDETO.Droid.Common.Views
             var animation = new AlphaAnimation(0.0f, 1.0f)
             {
                 FillAfter = true,
-                Duration = (long)durationSec
+                Duration = (long)(durationSec * 1000)
             };
             v.StartAnimation(animation);
         }
