@@ -29,10 +29,9 @@ namespace SELDETO.Droid.Common.Views
             if (e.OldElement == null)
             {
                 CreateSegmentedControl();
+                _toggleButton30.Click += OnToggleButton30Clicked;
+                _toggleButton15.Click += OnToggleButton15Clicked;
             }
-
-            _toggleButton30.Click += OnToggleButton30Clicked;
-            _toggleButton15.Click += OnToggleButton15Clicked;
 
             if (e.OldElement != null)
             {
@@ -85,6 +84,7 @@ namespace SELDETO.Droid.Common.Views
         {
             _toggleButton15.Checked = !Convert.ToBoolean(Element.SelectedIndex);
             _toggleButton30.Checked = Convert.ToBoolean(Element.SelectedIndex);
+            UpdateTintColor();
         }
 
         private void SetToggleButtonStateAppearance(ToggleButton toggleButton, bool isSelected)
@@ -146,6 +146,7 @@ namespace SELDETO.Droid.Common.Views
                 return;
             }
             _toggleButton15.TextSize = (float)Element.Font.FontSize;
+            _toggleButton30.TextSize = (float)Element.Font.FontSize;
         }
 
         private void UpdateTintColor()
