@@ -87,6 +87,9 @@ namespace SELDETO.Droid.Common.Views.FormsVideoPlayer
             if (Element != null)
             {
                 Element.UpdateStatus -= OnUpdateStatus;
+                Element.PlayRequested -= OnPlayRequested;
+                Element.PauseRequested -= OnPauseRequested;
+                Element.StopRequested -= OnStopRequested;
             }
             base.Dispose(disposing);
         }
