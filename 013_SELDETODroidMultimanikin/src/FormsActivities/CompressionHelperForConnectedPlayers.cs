@@ -156,8 +156,11 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                 if (e.Characteristic.ID == SeldetoConstants.Characteristic.CompressionService.CompressionWave)
                 {
                     int compressionWave = ByteParser.CompressionWave.GetWaveDepth(e.Characteristic.Value);
-                    ambulance.ScaleTo(1.5, 200, Easing.CubicInOut);
-                    ambulance.ScaleTo(1, 200);
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await ambulance.ScaleTo(1.5, 200, Easing.CubicInOut);
+                        await ambulance.ScaleTo(1, 200);
+                    });
                 }
             }
             catch (Exception exception)
