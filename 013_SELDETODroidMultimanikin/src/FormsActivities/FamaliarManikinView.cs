@@ -103,6 +103,8 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             int column = 1;
             int row = 0;
             _grid.Children.Clear();
+            // Every player's view is in the grid before the first manikin is set up.
+            var configurations = new List<Func<Task>>();
             foreach (var player in _players.players)
             {
                 var raceplayer = player.racePlayer;
@@ -125,7 +127,11 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                 {
                     column = column + 1;
                 }
-                await ConfigureDevicesForAnimation(raceplayer, ambulanceImage, player);
+                configurations.Add(() => ConfigureDevicesForAnimation(raceplayer, ambulanceImage, player));
+            }
+            foreach (var configure in configurations)
+            {
+                await configure();
             }
         }
 
@@ -454,13 +460,16 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
         {
             ((BaseAdapter)Adapter.Current).DeviceDisconnected -= DeviceDisconnected;
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
-            Task.Run(AccessConnectedDevice).Wait();
+            DetachCallBacks();
+            ((BaseAdapter)Adapter.Current).DeviceDisconnected += DeviceDisconnected;
+            await AccessConnectedDevice();
         }
         protected override void OnDisappearing()
         {
+            DetachCallBacks();
             Dispose();
             base.OnDisappearing();
         }
