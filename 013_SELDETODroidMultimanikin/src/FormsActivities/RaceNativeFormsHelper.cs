@@ -150,7 +150,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             _sessionList.Clear();
             var taskList = _racePlayers
                 .Select(player => new { player, device = _androidApplication.ConnectedDeviceFromID(Guid.Parse(player.DeviceId)) })
-                .Where(a => a.device.ConnectionState == Theme.ConnectionState.CONNECTED)
+                .Where(a => a.device != null && a.device.ConnectionState == Theme.ConnectionState.CONNECTED)
                 .Select(a => ConfigureDevice(a.player, a.device));
 
             _sessionList.AddRange(await Task.WhenAll(taskList));
@@ -162,7 +162,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
                     var device = _androidApplication.ConnectedDeviceFromID(Guid.Parse(rPlayer.DeviceId));
                     if (device == null)
                     {
-                        return;
+                        continue;
                     }
                     if (!_playerNames.Contains(device.Device.ID))
                     {
@@ -329,11 +329,11 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
             
         }
 
-        public void PrepareForStartGame()
+        public async void PrepareForStartGame()
         {
             try
             {
-                Task.WhenAll(_sessionList.Select(player => player.UpdateSettings()));
+                await Task.WhenAll(_sessionList.Select(player => player.UpdateSettings()));
             }
             catch (Exception ex)
             {
