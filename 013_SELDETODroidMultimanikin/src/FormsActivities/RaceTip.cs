@@ -23,6 +23,8 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
 
         private ScrollView scrollView;
 
+        private bool _navigationCancelled;
+
         public RaceTip(AndroidApplication androidApplication,
             IList<RacePlayer> processedPlayers)
         {
@@ -40,6 +42,7 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
         {
             _raceNativeFormsHelper.CleanUp();
             await Task.Delay(TimeSpan.FromSeconds(4));
+            if (_navigationCancelled) return;
             _raceNativeFormsHelper.NavigateToRace();
         }
 
@@ -51,8 +54,9 @@ namespace SELDETO.Droid.Multimanikin.FormsActivities
 
         protected override bool OnBackButtonPressed()
         {
+            _navigationCancelled = true;
             if (_raceNativeFormsHelper != null) _raceNativeFormsHelper.CleanUp();
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
             return true;
         }
 
