@@ -360,6 +360,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         private void AttachCallbacks()
         {
+            DetachCallbacks();
             Adapter.Current.DeviceConnected += DeviceConnected;
             Adapter.Current.DeviceDisconnected += DeviceDisconnected;
             Adapter.Current.DeviceConnectTimeout += DeviceConnectTimeout;
@@ -508,7 +509,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                             return;
                         }
                       
-                        status.Device.Disconnect();
+                        (status.Device ?? e.Device).Disconnect();
                         return;
                     }
                     catch (Exception ex)
@@ -956,7 +957,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             DetachCallbacks();
 
             var currentFirmwareVersion = await device.GetFirmwareRevisionStringAsync();
-            Version installedFirmwareVersion = new Version(currentFirmwareVersion);
+            Version installedFirmwareVersion = Version.TryParse(currentFirmwareVersion, out var parsedFirmwareVersion) ? parsedFirmwareVersion : new Version();
 
             try
             {
