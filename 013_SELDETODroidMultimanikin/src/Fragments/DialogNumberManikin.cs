@@ -51,7 +51,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             if (string.IsNullOrEmpty(_resusciManikinName))
             {
-                if (manikinNameEditText.Text != null)
+                if (!string.IsNullOrEmpty(manikinNameEditText.Text))
                 {
                     _resusciManikinName = manikinNameEditText.Text.ToString();
                     return _resusciManikinName;
@@ -113,7 +113,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             {
                 if (txt.Contains(" "))
                 {
-                    txt = txt.Trim();
+                    txt = txt.TrimStart();
                 }
 
                 foreach (char c in txt)
