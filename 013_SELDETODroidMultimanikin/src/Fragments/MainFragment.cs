@@ -102,6 +102,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             {
                 InitializeView(view);
                 recreateInstance();
+                AttachCallbacks();
             }
             catch (Exception e)
             {
@@ -457,6 +458,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         private void AttachCallbacks()
         {
+            Adapter.Current.DeviceDisconnected -= DeviceDisconnected;
             Adapter.Current.DeviceDisconnected += DeviceDisconnected;
         }
 
