@@ -180,6 +180,9 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             if (_iconCompressDeeper != null)
                 SELDETO.Droid.Helpers.BitmapHelper.ReleaseBitmap(_iconCompressDeeper);
 
+            if (_iconTipsCycles != null)
+                SELDETO.Droid.Helpers.BitmapHelper.ReleaseBitmap(_iconTipsCycles);
+
             if (_iconTipsInterruptions != null)
                 SELDETO.Droid.Helpers.BitmapHelper.ReleaseBitmap(_iconTipsInterruptions);
 
@@ -200,6 +203,9 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
             if (_iconScoreTipVentilationVolume != null)
                 SELDETO.Droid.Helpers.BitmapHelper.ReleaseBitmap(_iconScoreTipVentilationVolume);
+
+            if (_iconScoreTipHandPosition != null)
+                SELDETO.Droid.Helpers.BitmapHelper.ReleaseBitmap(_iconScoreTipHandPosition);
 
 
             // free image resources
