@@ -50,7 +50,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("CPR sets explanatory debrief Page", null, "Page Open"), EventType.ElementInteraction);
             View view;
 
-            if (!_score.IsSessionType30or15)
+            if (_score == null || !_score.IsSessionType30or15)
             {
                 view = inflater.Inflate(Resource.Layout.layout_total_score_time, container, false);
             }
