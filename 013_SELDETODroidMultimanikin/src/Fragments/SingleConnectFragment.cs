@@ -299,6 +299,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             catch (Exception e)
             {
                 Log.Error("Error in device connected event of Single connect view", e, "MAN00011");
+                ShowError("Connection Error", e.Message, device.Device);
             }
             finally
             {
@@ -333,13 +334,14 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             MasterActivity.ShowNotification(_dialogUpdating);
             var progress = new Progress<Tuple<DfuState, DfuProgress>>();
             progress.ProgressChanged += Progress_ProgressChanged;
-            DetachCallbacks();
-            var installedManikinFirmwareVersionString = await device.GetFirmwareRevisionStringAsync();
-            Version installedFirmwareVersion = new Version(installedManikinFirmwareVersionString);
+            Version installedFirmwareVersion = null;
 
             try {
+                DetachCallbacks();
+                var installedManikinFirmwareVersionString = await device.GetFirmwareRevisionStringAsync();
+                Version.TryParse(installedManikinFirmwareVersionString, out installedFirmwareVersion);
                 var updatedDevice = await _firmwareManager.StartFirmwareUpdateAsync(progress);
-                Event firmwareUpgradeEvent = DfuEventData.GetDfuEventData(installedFirmwareVersion.ToString(), _firmwareManager.LatestFirmwareVersion, 
+                Event firmwareUpgradeEvent = DfuEventData.GetDfuEventData(installedFirmwareVersion?.ToString(), _firmwareManager.LatestFirmwareVersion, 
                                                                         _firmwareManager.ModuleName, device.ConnectId.ToString(), _firmwareManager.DfuId.ToString(), true);
                 await EventHubHandler.LogEvents(firmwareUpgradeEvent);
                 CloseDialogs();
@@ -350,7 +352,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
                 return updatedDevice;
             }
             catch (Exception ex) {
-                Event firmwareUpgradeEvent = DfuEventData.GetDfuEventData(installedFirmwareVersion.ToString(), _firmwareManager.LatestFirmwareVersion,
+                Event firmwareUpgradeEvent = DfuEventData.GetDfuEventData(installedFirmwareVersion?.ToString(), _firmwareManager.LatestFirmwareVersion,
                                                                         _firmwareManager.ModuleName, device.ConnectId.ToString(), _firmwareManager.DfuId.ToString(), false);
                 await EventHubHandler.LogEvents(firmwareUpgradeEvent);
                 CloseDialogs();
