@@ -50,7 +50,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             var angle = GetArrowAngle(rate);
 
             var arrow = (ImageView)speedometerArrow;
-            if (Java.Lang.Math.Abs(angle - currentRate) > 1.0)
+            if (Java.Lang.Math.Abs(angle - _currentAngle) > 1.0)
             {
                 var rotateAnimation = new RotateAnimation(_currentAngle, angle, Dimension.RelativeToSelf,
                         ArrowPivotX, Dimension.RelativeToSelf, ArrowPivotY)
