@@ -48,6 +48,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                 _sessionHelper.InitializeCharacteristics(_device.Characteristics);
                 await _sessionHelper.SessionControl.StartUpdatesAsync(BleConstants.CharacteristicNotification.Automatic);
                 await _sessionHelper.CompressionWave.StartUpdatesAsync(BleConstants.CharacteristicNotification.Automatic);
+                ct.ThrowIfCancellationRequested();
 
                 await _sessionHelper.AutoStartAsync(_seldetoDevice.GetDeviceSessionType(SELDETO.PCL.Models.SessionType.Unknown), _device.Device.ManufacturerData.DeviceType);
             }
