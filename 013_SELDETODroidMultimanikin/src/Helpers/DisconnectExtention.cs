@@ -60,6 +60,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                             catch (Exception ex)
                             {
                                 Log.Error(message, ex, "CONFR201806195", null);
+                                throw;
                             }
                         }
                         else if (device.ConnectionState == Theme.ConnectionState.NOT_CONNECTED)
@@ -75,6 +76,10 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                         }
 
                     }
+                }
+                else if (device.ConnectionState == Theme.ConnectionState.CONNECTED)
+                {
+                    await Adapter.Current.DisconnectDeviceAsync(device.Device);
                 }
             }
             catch (Exception ex)
