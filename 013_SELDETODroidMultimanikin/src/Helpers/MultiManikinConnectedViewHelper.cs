@@ -265,6 +265,10 @@ namespace SELDETO.Droid.Multimanikin.Helpers
         {
 
             Log.Info("Instructor : About to disconnect the device.", new Dictionary<string, string> { { "device name", device.DeviceName } }, "DisconnectDevice");
+            if (!_masterActivity.AndroidApplication.ConnectedDeviceCollections.ContainsKey(device.ID))
+            {
+                return;
+            }
             try
             {
                 showOverlay(Theme.OverlayState.DISCONNECTING);
@@ -274,6 +278,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             catch (Exception ex)
             {
                 Log.Error($"Something went wrong while disconnecting devices:{device.DeviceName}", ex, "DISC20180628");
+                hideOverlay();
             }
 
         }
@@ -355,6 +360,10 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                     _masterActivity.DisableOptionMenu();
                     Adapter.Current.ConnectToDevice(devColl.Device);
                 }
+                else
+                {
+                    _masterActivity.AndroidApplication.IsConnecting = false;
+                }
             }
             catch (Exception ex)
             {
@@ -381,35 +390,48 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             try
             {
                 if (!IsOkToConnectToAnotherDevice() || !DeviceConnectionNotInProgress())
+                {
+                    hideOverlay();
                     return;
+                }
 
+                var uiWork = new TaskCompletionSource<bool>();
                 _masterActivity.RunOnUiThread(async () =>
                 {
-                    OkButton.Enabled = false;
-                    OkButton.SetTextColor(DisabledColor);
-                    _masterActivity.AndroidApplication.TrackConnectedDeviceCollections[devColl.ID] = new ConnectInitiation(devColl.ID, devColl, Theme.OverlayState.CONNECTING);
-                    Log.Info($"Calling the  ConnectToDeviceAsync, device status:{Adapter.Current.ConnectedDevices.ContainsKey(devColl.ID)}", new Dictionary<string, string> { { "devColl name", devColl.DeviceName } }, "ConnectDeviceLocal");
-                    await Adapter.Current.ConnectToDeviceAsync(devColl.Device).ContinueWith((t) =>
+                    try
                     {
-                        if (Adapter.Current.ConnectedDevices.ContainsKey(devColl.ID))
+                        OkButton.Enabled = false;
+                        OkButton.SetTextColor(DisabledColor);
+                        _masterActivity.AndroidApplication.TrackConnectedDeviceCollections[devColl.ID] = new ConnectInitiation(devColl.ID, devColl, Theme.OverlayState.CONNECTING);
+                        Log.Info($"Calling the  ConnectToDeviceAsync, device status:{Adapter.Current.ConnectedDevices.ContainsKey(devColl.ID)}", new Dictionary<string, string> { { "devColl name", devColl.DeviceName } }, "ConnectDeviceLocal");
+                        await Adapter.Current.ConnectToDeviceAsync(devColl.Device).ContinueWith((t) =>
                         {
-                            DeviceConnectedFromConnectedViewHelper(this, devColl.Device);
-                            Console.WriteLine("It is connected");
-                            Log.Info($"ConnectToDeviceAsync returned  true", new Dictionary<string, string> { { "devColl name", devColl.DeviceName } }, "ConnectDeviceLocal");
-                            _autoConnectDeviceID = _autoConnectDeviceID.Equals(devColl.ID) ? Guid.Empty : _autoConnectDeviceID;
-                        }
-                        else
-                        {
-                            if (devColl != null)
+                            if (Adapter.Current.ConnectedDevices.ContainsKey(devColl.ID))
                             {
-                                ConnectInitiation conInit;
-                                _masterActivity.AndroidApplication.TrackConnectedDeviceCollections.TryRemove(devColl.ID, out conInit);
+                                DeviceConnectedFromConnectedViewHelper(this, devColl.Device);
+                                Console.WriteLine("It is connected");
+                                Log.Info($"ConnectToDeviceAsync returned  true", new Dictionary<string, string> { { "devColl name", devColl.DeviceName } }, "ConnectDeviceLocal");
+                                _autoConnectDeviceID = _autoConnectDeviceID.Equals(devColl.ID) ? Guid.Empty : _autoConnectDeviceID;
                             }
-                            Log.Info($"ConnectToDeviceAsync returned  false", new Dictionary<string, string> { { "devColl name", devColl.DeviceName } }, "ConnectDeviceLocal");
-                            Console.WriteLine("not connected");
-                        }
-                    });
+                            else
+                            {
+                                if (devColl != null)
+                                {
+                                    ConnectInitiation conInit;
+                                    _masterActivity.AndroidApplication.TrackConnectedDeviceCollections.TryRemove(devColl.ID, out conInit);
+                                }
+                                Log.Info($"ConnectToDeviceAsync returned  false", new Dictionary<string, string> { { "devColl name", devColl.DeviceName } }, "ConnectDeviceLocal");
+                                Console.WriteLine("not connected");
+                                hideOverlay();
+                            }
+                        });
+                    }
+                    finally
+                    {
+                        uiWork.TrySetResult(true);
+                    }
                 });
+                await uiWork.Task;
             }
             catch (Exception ex)
             {
