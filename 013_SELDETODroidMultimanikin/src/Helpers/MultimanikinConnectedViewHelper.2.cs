@@ -208,6 +208,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                     _availableManikinListLayout.Visibility = ViewStates.Visible;
                     _noManikinsConnectedLayout.Visibility = ViewStates.Gone;
                     _okButton.Visibility = ViewStates.Visible;
+                    _okButton.Enabled = true;
                     _okButton.SetTextColor(SelectedColor);
 
 
@@ -291,6 +292,10 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                     RedrawGrids();
 
                 }
+                else
+                {
+                    hideOverlay();
+                }
                 Log.Info("Instructor : Successfully disconnected the device.",
                     new Dictionary<string, string>
                 {
@@ -302,6 +307,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             {
 
                 Log.Error($"Something went wrong while disconnecting devices:{device.DeviceName}", ex, err: "DISC20180628");
+                hideOverlay();
             }
         }
 
@@ -371,6 +377,10 @@ namespace SELDETO.Droid.Multimanikin.Helpers
 
                         await Adapter.Current.ConnectToDeviceAsync(clickedItem.Device).ContinueWith(t =>
                        {
+                           if (t.IsFaulted)
+                           {
+                               Log.Error("Error in clicked manikin", t.Exception, err: "MMVH02");
+                           }
                            if (Adapter.Current.ConnectedDevices.ContainsKey(clickedItem.ID))
                            {
                               DeviceConnectedFromConnectedViewHelper(this, clickedItem.Device);
@@ -398,6 +408,12 @@ namespace SELDETO.Droid.Multimanikin.Helpers
                                     },
                                     tag: "_availableManikinList_ItemClick");
                                Console.WriteLine("not connected");
+                               hideOverlay();
+                               _MasterActivity.RunOnUiThread(() =>
+                               {
+                                   var dialogFailed = new DialogContinueCancel(AppResources.Localization.FaliledToConnect) { ShowLeftButton = false, ShowRightButton = false, ShowMiddleButton = true, MiddleButtonText = AppResources.Localization.Ok, IsStatement = true };
+                                   _MasterActivity.ShowNotification<DialogContinueCancel>(dialogFailed);
+                               });
                            }
 
                        });
