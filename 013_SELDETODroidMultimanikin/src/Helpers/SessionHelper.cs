@@ -92,7 +92,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
             {
                 SetCompressionHandPositionStatistics(e.Characteristic.Value);
 
-                HandPositionCompressionStatistics.StartRead();
+                RateCompressionStatistics.StartRead();
             }
 
             //  SCORE - rate compression statistics
