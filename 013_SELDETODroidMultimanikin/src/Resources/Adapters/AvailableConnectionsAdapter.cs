@@ -68,6 +68,10 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
                     {
                         holder.LowBatteryImageA.Visibility = ViewStates.Visible;
                     }
+                    else
+                    {
+                        holder.LowBatteryImageA.Visibility = ViewStates.Gone;
+                    }
                 }
             }
             catch (System.Exception)
@@ -96,7 +100,7 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
                 {
                     _masterActivity.RunOnUiThread(() =>
                     {
-                        _deviceCollection.RemoveAll(x => x.ID == guid);
+                        lock (_deviceLock) _deviceCollection.RemoveAll(x => x.ID == guid);
                         NotifyDataSetChanged();
                     });
                 }
@@ -117,7 +121,7 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
             {
                 _masterActivity.RunOnUiThread(() =>
                 {
-                    _deviceCollection.Add(device);
+                    lock (_deviceLock) _deviceCollection.Add(device);
                     NotifyDataSetChanged();                    
                 });
             }
