@@ -145,6 +145,7 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
                     }
                     catch (Exception ex)
                     {
+                        _busy = false;
                         Zalrevel.PCL.Common.Helpers.Log.Error("Edit manikin click", ex, "OL20180852", null);
                     }
                     finally
@@ -183,7 +184,10 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
                 {
                     _masterActivity.RunOnUiThread(() =>
                     {
-                        _deviceCollection.RemoveAll(o => o.ID == devcol.ID);
+                        lock (_deviceLock)
+                        {
+                            _deviceCollection.RemoveAll(o => o.ID == devcol.ID);
+                        }
                         NotifyDataSetChanged();
                     });
                 }
@@ -200,10 +204,13 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
                 {
                     _masterActivity.RunOnUiThread(() =>
                     {
-                        if (!_deviceCollection.Exists(x => x.ID == item.ID))
+                        lock (_deviceLock)
                         {
-                            _deviceCollection.Insert(0, item);
-                            NotifyDataSetChanged();
+                            if (!_deviceCollection.Exists(x => x.ID == item.ID))
+                            {
+                                _deviceCollection.Insert(0, item);
+                                NotifyDataSetChanged();
+                            }
                         }
                     });
                 }
@@ -212,7 +219,10 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
 
         public bool Contains(System.Guid deviceId)
         {
-            return _deviceCollection.Any(x => x.ID == deviceId);
+            lock (_deviceLock)
+            {
+                return _deviceCollection.Any(x => x.ID == deviceId);
+            }
         }
     }
 
