@@ -101,7 +101,7 @@ namespace SELDETO.Droid.Multimanikin.Resources.Adapters
             {                
                 ErrorHandling.ShowErrorMessageAndLog("There was a problem getting the view", ex, _context, "AT6121");               
             }
-            return null;
+            return new View(_context);
         }
 
         private string GetSessionTypeString(SessionType type)
