@@ -40,6 +40,7 @@ namespace SELDETO.DFU
 
         public void Resume()
         {
+            _lastKnownProgressPercent = -1;
             _timer.Change(1000, TIMEOUT_INTERVALL);
             Log.Debug("Staletimer resumed");
         }
