@@ -60,7 +60,7 @@ namespace SELDETO.DFU.Firmware.Parsers {
             Log.Debug("Found {0} moduleDescriptions", moduleDescriptions.Count());
             // Node ids are compared as integers, so node 8 is handled before node 23, not after it
             // as a text sort would place it.
-            foreach (var moduleDescription in moduleDescriptions.OrderBy(x => int.Parse(x.ModuleNodeId))) {
+            foreach (var moduleDescription in moduleDescriptions.OrderBy(x => int.TryParse(x.ModuleNodeId, out var intNodeId) ? intNodeId : int.MaxValue)) {
                 var canFirmware = HandleCanFirmwareRequirements(moduleDescription, resusciFirmwares);
                 if (canFirmware != null) {
                     return canFirmware;
