@@ -69,7 +69,7 @@ namespace SELDETO.Guidelines.Compression
             var tcs = new System.Threading.Tasks.TaskCompletionSource<BleConstants.GattCallbackStatus>();
             if (guideline == null)
             {
-                guideline = Default;
+                guideline = new CompressionCountBaseGuideline();
             }
 
             if (compressionCountsPerCycle != 30 && compressionCountsPerCycle != 15)
@@ -84,7 +84,12 @@ namespace SELDETO.Guidelines.Compression
             }
             guidelinesCharacteristicsHelper.WriteCharacteristic(SeldetoConstants.Characteristic.GuidelinesService.CompressionCount, guideline.Serialize()).ContinueWith(writeEvents =>
             {
-                tcs.SetResult(writeEvents.Result.Status);
+                if (writeEvents.IsFaulted)
+                    tcs.SetException(writeEvents.Exception.InnerExceptions);
+                else if (writeEvents.IsCanceled)
+                    tcs.SetCanceled();
+                else
+                    tcs.SetResult(writeEvents.Result.Status);
             });
             return tcs.Task;
         }
