@@ -78,11 +78,21 @@ namespace SELDETO.Guidelines.Compression
             }
             var tcs = new System.Threading.Tasks.TaskCompletionSource<BleConstants.GattCallbackStatus>();
 
-            var guideline = CompressionDepthGuideline.Default;
+            var guideline = new CompressionDepthGuideline();
             guideline.CompressionDepthLimitsMm = CompressionDepthLimitsMm;
 
             guidelinesCharacteristicsHelper.WriteCharacteristic(SeldetoConstants.Characteristic.GuidelinesService.CompressionDepth, guideline.Serialize()).ContinueWith(writeEvents =>
             {
+                if (writeEvents.IsFaulted)
+                {
+                    tcs.SetException(writeEvents.Exception.InnerExceptions);
+                    return;
+                }
+                if (writeEvents.IsCanceled)
+                {
+                    tcs.SetCanceled();
+                    return;
+                }
                 tcs.SetResult(writeEvents.Result.Status);
                 Log.Debug("Writing compression dept guideline status {0}", writeEvents.Result.Status, nameof(WriteCompressionDeptGuideline));
             });
