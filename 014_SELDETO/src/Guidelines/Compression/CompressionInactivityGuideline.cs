@@ -84,13 +84,18 @@ namespace SELDETO.Guidelines.Compression
             var tcs = new System.Threading.Tasks.TaskCompletionSource<BleConstants.GattCallbackStatus>();
             if (guideline == null)
             {
-                guideline = Default;
+                guideline = new CompressionInactivityGuideline();
             }
 
             guideline.MinimumAcceptedFlowtimePercentageForSingleRescuerCPR = (ushort)cprFlowTimePercentage;
             guidelinesCharacteristicsHelper.WriteCharacteristic(SeldetoConstants.Characteristic.GuidelinesService.CompressionInactivity, guideline.Serialize()).ContinueWith(writeEvents =>
             {
-                tcs.SetResult(writeEvents.Result.Status);
+                if (writeEvents.IsFaulted)
+                    tcs.SetException(writeEvents.Exception.InnerExceptions);
+                else if (writeEvents.IsCanceled)
+                    tcs.SetCanceled();
+                else
+                    tcs.SetResult(writeEvents.Result.Status);
             });
             return tcs.Task;
         }
