@@ -39,10 +39,20 @@ namespace SELDETO.Guidelines.Compression
         public static Task<BleConstants.GattCallbackStatus> WriteHandPositionGuideline(SeldetoCharacteristicsHelper guidelinesCharacteristicsHelper, bool enableHandPositionGuideline)
         {
             var tcs = new TaskCompletionSource<BleConstants.GattCallbackStatus>();
-            HandPositionGuideline HandPositionGuideline = Default;
+            HandPositionGuideline HandPositionGuideline = new HandPositionGuideline(DefaultValues);
             HandPositionGuideline.ScoreOnHandPosition = enableHandPositionGuideline;
             guidelinesCharacteristicsHelper.WriteCharacteristic(SeldetoConstants.Characteristic.GuidelinesService.CompressionHandPosition, HandPositionGuideline.Serialize()).ContinueWith(writeEvents =>
             {
+                if (writeEvents.IsFaulted)
+                {
+                    tcs.SetException(writeEvents.Exception.InnerExceptions);
+                    return;
+                }
+                if (writeEvents.IsCanceled)
+                {
+                    tcs.SetCanceled();
+                    return;
+                }
                 tcs.SetResult(writeEvents.Result.Status);
                 Log.Debug("Writing handposition guideline status {0}", writeEvents.Result.Status);
             });
