@@ -19,7 +19,7 @@ namespace SELDETO.Guidelines
 
     public enum PatientAgeType : byte
     {
-        ReservedFutureUse = 0x00,
+        ReservedFutureUse = 0x04,
         Adult = 0x00,
         Child = 0x01,
         Infant = 0x02,
