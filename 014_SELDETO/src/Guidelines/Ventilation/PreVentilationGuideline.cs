@@ -59,7 +59,7 @@ namespace SELDETO.Guidelines.Ventilation
             var tcs = new TaskCompletionSource<BleConstants.GattCallbackStatus>();
             if (guideline == null)
             {
-                guideline = Default;
+                guideline = new PreVentilationGuideline(DefaultValues);
             }
             guideline.PreVents = enablePreVents == true ? 1 : 0;
 
@@ -68,14 +68,19 @@ namespace SELDETO.Guidelines.Ventilation
             {
                 if (guideline.MaximumVentilations == 0 || guideline.MinimumVentilations == 0)
                 {
-                    guideline = Default;
+                    guideline = new PreVentilationGuideline(DefaultValues);
                 }
             }
 
             guidelinesCharacteristicsHelper.WriteCharacteristic(SeldetoConstants.Characteristic.GuidelinesService.PreVentilationGuideline, guideline.Serialize())
                 .ContinueWith(writeEvents =>
                 {
-                    tcs.SetResult(writeEvents.Result.Status);
+                    if (writeEvents.IsFaulted)
+                        tcs.TrySetException(writeEvents.Exception.InnerExceptions);
+                    else if (writeEvents.IsCanceled)
+                        tcs.TrySetCanceled();
+                    else
+                        tcs.SetResult(writeEvents.Result.Status);
                 });
             return tcs.Task;
         }
