@@ -12,13 +12,20 @@ namespace SELDETO.Logging
     public static class LifetimeLogger
     {
         private static List<Guid> DevicesLogged;
+        private static readonly object DevicesLock = new object();
+        private static readonly HashSet<Guid> DevicesInProgress = new HashSet<Guid>();
 
         public static async Task<bool> ReadLifetimeDataAndLogToCloud(IDevice device)
         {
+            var reserved = false;
             try
             {
-                if (DevicesLogged == null) DevicesLogged = new List<Guid>();
-                if (DevicesLogged.Contains(device.ID)) return false;
+                lock (DevicesLock)
+                {
+                    if (DevicesLogged == null) DevicesLogged = new List<Guid>();
+                    if (DevicesLogged.Contains(device.ID) || !DevicesInProgress.Add(device.ID)) return false;
+                    reserved = true;
+                }
                 Log.Debug("Sending logdata for " + device.Name, nameof(LifetimeLogger.ReadLifetimeDataAndLogToCloud));
 
                 var logData = new Dictionary<string, string>();
@@ -74,13 +81,20 @@ namespace SELDETO.Logging
                 manikinConnectedEvent.LoadDictionaryData(logData);
                 Log.Info(manikinConnectedEvent);
 
-                DevicesLogged.Add(device.ID);
+                lock (DevicesLock) DevicesLogged.Add(device.ID);
                 return true;
             }
             catch (Exception e)
             {
                 Log.Error("Failed to log lifetimedata", e, "LFDL01");
                 return false;
+            }
+            finally
+            {
+                if (reserved)
+                {
+                    lock (DevicesLock) DevicesInProgress.Remove(device.ID);
+                }
             }
         }
     }
