@@ -39,6 +39,10 @@ namespace SELDETO.Tests.Core
 
             await LocalStorage.DeleteResult(loaded);
             Assert.Empty(Directory.GetFiles(Path.Combine(dataFolder, "Results")));
+            // A result that can't be written is not reported as saved.
+            Directory.Delete(Path.Combine(dataFolder, "Results"));
+            File.WriteAllText(Path.Combine(dataFolder, "Results"), "");
+            await Assert.ThrowsAnyAsync<Exception>(() => LocalStorage.SaveResult(score));
             Directory.Delete(dataFolder, true);
         }
     }

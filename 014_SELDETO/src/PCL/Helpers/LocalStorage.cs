@@ -35,6 +35,7 @@ namespace SELDETO.PCL.Helpers
             catch (Exception ex)
             {
                 Log.Error("There was a problem saving result", ex, "QP7");
+                throw;
             }
         }
 
