@@ -315,6 +315,7 @@ namespace SELDETO.PCL.Helpers
                     Convert.ToByte(ventilations)
                 };
 
+            SessionControl.CharacteristicWriteCompleted -= SessionControlCharacteristicsWriteCompleted;
             SessionControl.CharacteristicWriteCompleted += SessionControlCharacteristicsWriteCompleted;
 
             SessionControl.Write(data);
@@ -432,7 +433,7 @@ namespace SELDETO.PCL.Helpers
         public void SetVentilationVolumeStatistics(byte[] recievedStatistics)
         {
             ScoreDetail.VentilationStatistics.AverageVolume = ByteParser.Statistics.GeneralVentilation.GetNumberOfVentilations(recievedStatistics);
-            ScoreDetail.VentilationStatistics.StandardDeviationOnVolume = ByteParser.Statistics.VentilationVolume.GetAverageVolume(recievedStatistics);
+            ScoreDetail.VentilationStatistics.StandardDeviationOnVolume = (int)ByteParser.Statistics.VentilationVolume.GetStandardDeviationOnVolume(recievedStatistics);
             ScoreDetail.VentilationStatistics.PercentageAdequateVolume = ByteParser.Statistics.VentilationVolume.GetPercentAdequateVolume(recievedStatistics);
             ScoreDetail.VentilationStatistics.PercentageTooLowVolume = ByteParser.Statistics.VentilationVolume.GetPercentTooLowVolume(recievedStatistics);
             ScoreDetail.VentilationStatistics.PercentageTooHighVolume = ByteParser.Statistics.VentilationVolume.GetPercentTooHighVolume(recievedStatistics);
