@@ -14,8 +14,8 @@ namespace SELDETO.PCL.Models
             GuideLineYear = guidelines.Description.Year.ToString();
             IsOfficial = guidelines.Status.IsOfficial ? "1"  : "0";
             UsingDefaultValues = guidelines.Status.IsDefault ? "1" : "0";
-            CompressionDepthMin = guidelines.CompressionReleaseGuideline.AcceptableReleaseDepthMm.ToString();
-            CompressionDepthMax = guidelines.CompressionDepthGuideline.CompressionDepthLimitsMm.Lower.ToString();
+            CompressionDepthMin = guidelines.CompressionDepthGuideline.CompressionDepthLimitsMm.Lower.ToString();
+            CompressionDepthMax = guidelines.CompressionDepthGuideline.CompressionDepthLimitsMm.Upper.ToString();
             CompressionAcceptableReleaseDepth = guidelines.CompressionReleaseGuideline.AcceptableReleaseDepthMm.ToString();
             CompressionRateMin = guidelines.CompressionRateLimits.Limits.Lower.ToString();
             CompressionRateMax = guidelines.CompressionRateLimits.Limits.Upper.ToString();
