@@ -113,7 +113,7 @@ namespace SELDETO.PCL.Models
             set
             {
                 _compressionStatistics = value;
-                OnPropertyChanged("GeneralCompressionStatistics");
+                OnPropertyChanged("CompressionStatistics");
             }
         }
         public StatisticsDetail VentilationStatistics
@@ -126,7 +126,7 @@ namespace SELDETO.PCL.Models
             set
             {
                 _ventilationStatistics = value;
-                OnPropertyChanged("GeneralVentilationStatistics");
+                OnPropertyChanged("VentilationStatistics");
             }
         }
         public CompressionScoreReduction CompressionScoreReduction
@@ -167,7 +167,7 @@ namespace SELDETO.PCL.Models
             set
             {
                 _compressionEvents = value;
-                OnPropertyChanged("CompressionEvent");
+                OnPropertyChanged("CompressionEvents");
             }
         }
 
