@@ -61,6 +61,7 @@ namespace SELDETO.Services
                     {
                         Log.Info("ConnectDetailActivity - Pairing error, need to re-pair again", null, nameof(this.ReadBatteryLevelAsync));
                         await Task.Delay(100);
+                        seldetoCallbackHelper.BatteryLevelUpdated += batteryLevelReadEventHandler;
                         await _batteryLevel.StartReadAsync();
                     }
                     else
