@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Zalrevel.PCL.Bluetooth.BLE;
@@ -28,7 +29,7 @@ namespace SELDETO
                 {
                     {"device_Id", device.ID.ToString()},
                     {"deep_write", deepWrite.ToString()},
-                    {"device_type", device.ManufacturerData.DeviceType.ToString()},
+                    {"device_type", device.ManufacturerData?.DeviceType.ToString()},
                     {"enablePreventilations", enablePreventilations.ToString()},
                     {"enableAudio", enableVentilationAudio.ToString()}
                 });
@@ -143,7 +144,7 @@ namespace SELDETO
                         return await tcs.Task;
                     }
 
-                    if (int.TryParse(hex, out var templateId))
+                    if (int.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var templateId))
                     {
                         if (templateId.Equals(guidelines.Description.Number) &&
                             bits[(int) Bit.HasPushCommandBeenCompleted] && bits[(int) Bit.HasGuidelinesChanged])
@@ -168,7 +169,7 @@ namespace SELDETO
             catch (Exception ex)
             {
                 Log.Error($"There was a problem writeing Settings To Device:" + device.Name, ex ,"STN70");
-                tcs.SetResult(null);
+                return null;
             }
             return await tcs.Task;
         }
