@@ -569,6 +569,7 @@ namespace SELDETO.Droid
 
             if (BluetoothAdapter != null && BluetoothAdapter.IsEnabled && _startNavigation)
             {
+                _startNavigation = false;
                 NavigateToActivity(typeof(ConnectDetailActivity));
             }
         }
