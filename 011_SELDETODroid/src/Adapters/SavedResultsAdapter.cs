@@ -116,7 +116,7 @@ namespace SELDETO.Droid.Adapters
                 ErrorHandling.ShowErrorMessageAndLog("There was a problem getting the view", ex, _context, "AT6121");
             }
 
-            return null;
+            return new View(_context);
         }
 
         private string GetSessionTypeString(SessionType type)
