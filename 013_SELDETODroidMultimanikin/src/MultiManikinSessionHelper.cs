@@ -690,8 +690,8 @@ namespace SELDETO.Droid.Multimanikin
             });
 
             var handPosition = (CompressionService.HandPosition)CompressionCompletedEvent.GetHandPosition(e.Characteristic.Value);
-            var handPositionCorrect = handPosition != CompressionService.HandPosition.OK;
-            _multiManikinViewHelper.SetHandPosition(handPositionCorrect);
+            var handPositionWrong = handPosition != CompressionService.HandPosition.OK;
+            _multiManikinViewHelper.SetHandPosition(handPositionWrong);
 
 
             compressionEvent.CompDepth = compressionDepth;

@@ -372,14 +372,14 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             catch (Exception ex)
             {
                 Log.Error("There was a problem to proceed the app, please restart the app", ex, "MF20180827");
-                var test = new DialogContinueCancel(_mainActivity.Resources.GetStringArray(Resource.Array.textForNoUber))
+                var errorDialog = new DialogContinueCancel(_mainActivity.Resources.GetStringArray(Resource.Array.textForNoUber))
                 {
                     ShowCloseButton = false,
                     ShowLeftButton = false,
                     ShowMiddleButton = false,
                     ShowRightButton = false
                 };
-                _mainActivity.ShowNotification(test);
+                _mainActivity.ShowNotification(errorDialog);
             }
         }
 

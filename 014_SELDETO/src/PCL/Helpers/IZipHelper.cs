@@ -8,7 +8,7 @@ namespace SELDETO.PCL.Helpers
     public interface IZipHelper
     {
         Task CreateSsxFile(string savePath,
-            SaveableSessionEvent score, List<Ssx> sxxFiles,
+            SaveableSessionEvent score, List<Ssx> ssxFiles,
             CancellationToken cancellationToken = default(CancellationToken));
     }
 }
