@@ -682,7 +682,7 @@ namespace SELDETO.Droid.Multimanikin
             }
             compressionEvent.StartToEndTime = CompressionCompletedEvent.GetTimeToStopField(e.Characteristic.Value);
             compressionEvent.CompPeakTime = compressionEvent.EndTime - compressionEvent.StartToEndTime + compressionEvent.StartToPeakTime;
-            compressionEvent.CompMeanRate = (int)CompressionCompletedEvent.GetRate(e.Characteristic.Value);
+            compressionEvent.CompMeanRate = CompressionCompletedEvent.GetRate(e.Characteristic.Value);
 
             _mainActivity.RunOnUiThread(() =>
             {

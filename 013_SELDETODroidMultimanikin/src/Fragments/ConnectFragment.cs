@@ -874,8 +874,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             };
             MasterActivity.ShowNotification(dialog);
 
-            var task = await tcs.Task;
-            return task;
+            return await tcs.Task;
         }
 
         private async Task<ProcessFirmwareUpdateStatus> CheckForFirmwareUpdate(IDevice device, UpgradeStatus upgradeStatus)
@@ -929,8 +928,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
             MasterActivity.ShowNotification(dialog);
 
-            var task = await tcs.Task;
-            return task;
+            return await tcs.Task;
         }
 
         private async Task<IDevice> StartFirmwareUpgradeAsync(IDevice device)

@@ -63,7 +63,7 @@ namespace SELDETO.Droid.Multimanikin.HorseRace
                 _sessionEvent.is15CompressionsPerCycleSupported = _androidApplication.SessionEvent.is15CompressionsPerCycleSupported;
                 _sessionEvent.Use15Compressions = _androidApplication.SessionEvent.Use15Compressions;
 
-                var eventEmitter = new Zalrevel.Droid.BLE.DroidCharacteristicEventEmitter((IDevice)_device, Bluetooth.LE.Adapter.Current);
+                var eventEmitter = new Zalrevel.Droid.BLE.DroidCharacteristicEventEmitter(_device, Bluetooth.LE.Adapter.Current);
                 if (_callbackHelper == null)
                     _callbackHelper = new SeldetoCallbackHelper(eventEmitter, _device);
                 InitializeCharacteristics();
