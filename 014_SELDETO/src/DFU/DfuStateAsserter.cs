@@ -13,7 +13,7 @@ namespace SELDETO.DFU
         public static async Task<DfuOperationMode> DfuModeActive(IDevice device)
         {
             if (device == null) return DfuOperationMode.Unknown;
-            if (device?.ManufacturerData?.OperatingMode == 2 || "DfuTarg".Equals(device.Name))
+            if (device?.ManufacturerData?.OperatingMode == ManufacturerData.DfuTargetOperatingMode || "DfuTarg".Equals(device.Name))
                 return DfuOperationMode.DfuTarget;
 
             if (SOFTDFU_DEVICE_NAME.Equals(device.Name)) return DfuOperationMode.SoftDfu;

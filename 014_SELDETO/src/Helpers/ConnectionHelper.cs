@@ -1,5 +1,6 @@
 using System;
 using Zalrevel.PCL.Bluetooth.BLE;
+using SELDETO.PCL.Common;
 
 namespace SELDETO.Helpers
 {
@@ -7,7 +8,7 @@ namespace SELDETO.Helpers
     {
         private static int SCAN_WHOLE_ROOM_THRESHOLD_TIMEOUT = 10;
 
-        public static bool AssertConnectionCriteriaForDevice(IDevice device, int secondsSinceStart, int decibelConstraint = -48)
+        public static bool AssertConnectionCriteriaForDevice(IDevice device, int secondsSinceStart, int decibelConstraint = SeldetoConstants.Connection.LowestDecibelBeforeConnectOnChest)
         {
             if ("DfuTarg".Equals(device.Name))
             {

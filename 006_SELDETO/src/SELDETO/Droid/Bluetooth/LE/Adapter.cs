@@ -252,7 +252,7 @@ namespace SELDETO.Droid.Bluetooth.LE
             // With no names, a single filter on manufacturer id 458 is used.
             if (_scanFilterNameList == null || _scanFilterNameList.Count == 0)
             {
-                scanFilters.Add(builder.SetManufacturerData(458,null).Build());
+                scanFilters.Add(builder.SetManufacturerData(ManufacturerData.ZalrevelManufacturerId,null).Build());
             }
             else
             {
