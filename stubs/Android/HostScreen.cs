@@ -33,14 +33,14 @@ namespace Android.App
         /// <summary>The app assembly, whose Resource classes and views the host uses: by default that of the Application.</summary>
         public static Assembly AppAssembly { get => appAssembly ?? Application.Context?.GetType().Assembly; set => appAssembly = value; }
 
-        /// <summary>The app's Resources folder: beside the program, else 013_SELDETODroidMultimanikin/Resources above it.</summary>
+        /// <summary>The app's Resources folder: beside the program, else SELDETO.Droid.Multimanikin/Resources above it.</summary>
         public static string ResourcesFolder
         {
             get
             {
                 if (resourcesFolder != null) return resourcesFolder;
                 for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-                    foreach (var candidate in new[] { Path.Combine(dir.FullName, "Resources"), Path.Combine(dir.FullName, "013_SELDETODroidMultimanikin", "Resources") })
+                    foreach (var candidate in new[] { Path.Combine(dir.FullName, "Resources"), Path.Combine(dir.FullName, "SELDETO.Droid.Multimanikin", "Resources") })
                         if (Directory.Exists(Path.Combine(candidate, "values")) || Directory.Exists(Path.Combine(candidate, "layout")))
                             return resourcesFolder = candidate;
                 return null;

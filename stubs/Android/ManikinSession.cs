@@ -1,6 +1,6 @@
 // Device stand-in (simulated manikin): a CPR session as the simulated manikin records and scores it. It keeps
 // the compressions and ventilations the manikin felt and answers the session service's score and statistics
-// reads in the layouts 014's SessionHelperBase and 013's ScoringHelper decode, judged against the guidelines
+// reads in the layouts SELDETO's SessionHelperBase and SELDETO.Droid.Multimanikin's ScoringHelper decode, judged against the guidelines
 // the manikin was given (the active template when the session began).
 using System;
 using System.Collections.Generic;
@@ -171,7 +171,7 @@ namespace Android.Bluetooth
         internal byte[] EpisodeDuration() => Started ? new LittleEndian().U32(start).U32(stop).U32(stop - start) : new LittleEndian().U32(0).U32(0).U32(0);
     }
 
-    // The guidelines a manikin judges by, read from a template's values in the layouts of 014's guideline classes
+    // The guidelines a manikin judges by, read from a template's values in the layouts of SELDETO's guideline classes
     // (a Little Baby takes its pre-ventilations from the BLS override flags the app writes).
     sealed class ManikinGuidelines
     {

@@ -1,7 +1,7 @@
 // Device stand-in (simulated manikins) behind the Android Bluetooth stand-in. A simulated CPR manikin
-// advertises (manufacturer id 458, in the layout 008's ManufacturerDataHelper reads), takes GATT connections,
-// exposes the services and characteristics whose UUIDs 014 declares, answers reads, takes writes and sends
-// notifications in the byte formats 014 decodes (see ManikinSession.cs for the session and its scores). What it
+// advertises (manufacturer id 458, in the layout Zalrevel.PCL's ManufacturerDataHelper reads), takes GATT connections,
+// exposes the services and characteristics whose UUIDs SELDETO declares, answers reads, takes writes and sends
+// notifications in the byte formats SELDETO decodes (see ManikinSession.cs for the session and its scores). What it
 // sends is computed from what the person at the host makes it feel (SimulatedManikins.Compress/Ventilate) and
 // from what the app writes to it (authentication key, name, guidelines, session control); nothing is canned.
 // GATT callbacks reach the app's BluetoothGattCallback in order on the manikin's own thread, as Android's
@@ -560,7 +560,7 @@ namespace Android.Bluetooth
         }
 
         // An official template: description [number, user defined, year, organization, region, age, day, month, year],
-        // then the guidelines as 014 reads them.
+        // then the guidelines as SELDETO reads them.
         static Dictionary<Guid, byte[]> OfficialTemplate(int number, byte organization, byte region) => new Dictionary<Guid, byte[]>
         {
             [Zalrevel(0x250)] = new byte[] { (byte)number, 0, 0xDF, 0x07, organization, region, 0, 1, 1, 0xDF, 0x07 },

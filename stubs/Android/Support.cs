@@ -1,4 +1,4 @@
-// Stand-in for the Android host: the old Android Support Library names that 011 and the older DFU
+// Stand-in for the Android host: the old Android Support Library names that SELDETO.Droid and the older DFU
 // binding use. Each is the AndroidX class of the same job under its Support name, so one fragment
 // manager, toolbar and drawer serve both.
 using System;
