@@ -81,7 +81,6 @@ namespace SELDETO.Race.Results
             // animation.
             _scrollTimer.Elapsed -= ScrollTimerElapsed;
             _scrollTimer.Stop();
-            _scrollTimer = null;
             base.OnDisappearing();
         }
 
@@ -161,14 +160,6 @@ namespace SELDETO.Race.Results
 
         private void StartScrollToEndTimer()
         {
-            if (_scrollTimer == null)
-            {
-                _scrollTimer = new Timer(5 * 1000)
-                {
-                    AutoReset = false
-                };
-            }
-
             _scrollTimer.Elapsed += ScrollTimerElapsed;
             _scrollTimer.Enabled = true;
         }
