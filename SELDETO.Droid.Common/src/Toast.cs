@@ -63,17 +63,17 @@ namespace SELDETO.Droid.Common
                     _timer.Dispose();
                 }
 
-            _isTimerRunning = true;
+                _isTimerRunning = true;
 
-            _timer = new Timer
-            {
-                AutoReset = false,
-                Interval = seconds * 1000
-            };
+                _timer = new Timer
+                {
+                    AutoReset = false,
+                    Interval = seconds * 1000
+                };
 
-            _timer.Elapsed += TimerExpired;
+                _timer.Elapsed += TimerExpired;
 
-            _timer.Start();
+                _timer.Start();
             }
         }
 
