@@ -1,7 +1,7 @@
-// Device stand-in (simulated manikin): a CPR session as the simulated manikin records and scores it. It keeps
-// the compressions and ventilations the manikin felt and answers the session service's score and statistics
-// reads in the layouts SELDETO's SessionHelperBase and SELDETO.Droid.Multimanikin's ScoringHelper decode, judged against the guidelines
-// the manikin was given (the active template when the session began).
+// Device stand-in (simulated manikin): a CPR session as the simulated manikin records and scores it. It keeps the
+// compressions and ventilations the manikin felt and answers the session service's score and statistics reads in
+// the layouts SELDETO's SessionHelperBase and SELDETO.Droid.Multimanikin's ScoringHelper decode, judged against the
+// guidelines the manikin was given (the active template when the session began).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
-// Device stand-in (simulated manikins) behind the Android Bluetooth stand-in. A simulated CPR manikin
-// advertises (manufacturer id 458, in the layout Zalrevel.PCL's ManufacturerDataHelper reads), takes GATT connections,
-// exposes the services and characteristics whose UUIDs SELDETO declares, answers reads, takes writes and sends
+// Device stand-in (simulated manikins) behind the Android Bluetooth stand-in. A simulated CPR manikin advertises
+// (manufacturer id 458, in the layout Zalrevel.PCL's ManufacturerDataHelper reads), takes GATT connections, exposes
+// the services and characteristics whose UUIDs SELDETO declares, answers reads, takes writes and sends
 // notifications in the byte formats SELDETO decodes (see ManikinSession.cs for the session and its scores). What it
 // sends is computed from what the person at the host makes it feel (SimulatedManikins.Compress/Ventilate) and
 // from what the app writes to it (authentication key, name, guidelines, session control); nothing is canned.

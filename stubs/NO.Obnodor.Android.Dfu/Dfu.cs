@@ -1,9 +1,9 @@
-// DFU-library stand-in for the Java DFU library (package no.obnodor.android.dfu) that Zalrevel.Xamarin.Dfu.Android and NO.Obnodor.Android bind: the
-// classes the app calls, under the C# names of its bindings (the first maps the package to Zalrevel.Xamarin.Dfu.Android,
-// the second to NO.Obnodor.Android.Dfu). Start updates the simulated manikin at the initiator's address with the image
-// SetZip names (the device stand-in takes the version from the image's name): it reports to the registered
-// progress listeners, on the UI thread, the states the library reports, and an error when the manikin goes away
-// or the phone's Bluetooth is switched off.
+// DFU-library stand-in for the Java DFU library (package no.obnodor.android.dfu) that Zalrevel.Xamarin.Dfu.Android
+// and NO.Obnodor.Android bind: the classes the app calls, under the C# names of its bindings (the first maps the
+// package to Zalrevel.Xamarin.Dfu.Android, the second to NO.Obnodor.Android.Dfu). Start updates the simulated
+// manikin at the initiator's address with the image SetZip names (the device stand-in takes the version from the
+// image's name): it reports to the registered progress listeners, on the UI thread, the states the library reports,
+// and an error when the manikin goes away or the phone's Bluetooth is switched off.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
