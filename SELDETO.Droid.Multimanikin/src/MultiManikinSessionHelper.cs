@@ -272,7 +272,7 @@ namespace SELDETO.Droid.Multimanikin
 
         internal void SetToConfigState()
         {
-            if (_deviceCollection.ConnectionState == Theme.ConnectionState.NOT_CONNECTED)
+            if (_deviceCollection.ConnectionState == Theme.ConnectionState.CONNECTED)
             {
                 _sessionHelper.Config();
             }
@@ -326,7 +326,7 @@ namespace SELDETO.Droid.Multimanikin
             {
                 _timer = new System.Timers.Timer { Interval = 1000 };
             }
-            _secondsRemainingOfSession = _mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.Infinity ? 0 : _secondsRemainingOfSession;
+            _secondsRemainingOfSession = _mainActivity.AndroidApplication.SessionEvent.SessionLength == Length.Infinity ? 0 : (int)_mainActivity.AndroidApplication.SessionEvent.SessionLength * 60;
             _timer.Elapsed += TimerElapsed;
             _timer.Start();
         }

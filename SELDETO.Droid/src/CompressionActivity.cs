@@ -206,7 +206,7 @@ namespace SELDETO.Droid
                 RightButtonText = Resources.GetString(Resource.String.shared_button_yes)
             };
 
-            dialog.LeftButtonClick += (o, b) =>
+            dialog.RightButtonClick += (o, b) =>
             {
                 RunOnUiThread(() => _sessionHelper.Abort());
                 GoHome();

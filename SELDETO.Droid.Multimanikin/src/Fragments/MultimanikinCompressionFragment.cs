@@ -867,6 +867,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
             base.OnResume();
             RegisterBluetoothChangeService();
+            Adapter.Current.DeviceDisconnected -= DeviceDisconnected;
             Adapter.Current.DeviceDisconnected += DeviceDisconnected;
         }
 

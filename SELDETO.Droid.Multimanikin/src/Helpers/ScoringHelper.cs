@@ -211,7 +211,7 @@ namespace SELDETO.Droid.Multimanikin.Helpers
         /// </summary>
         public void SetVentilationVolumeStatistics(byte[] recievedStatistics, Statistics scoreDetail)
         {
-            scoreDetail.VentilationStatistics.AverageVolume = ByteParser.Statistics.GeneralVentilation.GetNumberOfVentilations(recievedStatistics, 0);
+            scoreDetail.VentilationStatistics.AverageVolume = ByteParser.Statistics.VentilationVolume.GetAverageVolume(recievedStatistics, 0);
             scoreDetail.VentilationStatistics.StandardDeviationOnVolume = (int)ByteParser.Statistics.VentilationVolume.GetStandardDeviationOnVolume(recievedStatistics);
             scoreDetail.VentilationStatistics.PercentageAdequateVolume = ByteParser.Statistics.VentilationVolume.GetPercentAdequateVolume(recievedStatistics);
             scoreDetail.VentilationStatistics.PercentageTooLowVolume = ByteParser.Statistics.VentilationVolume.GetPercentTooLowVolume(recievedStatistics);

@@ -145,13 +145,14 @@ namespace SELDETO.Droid.Fragments
         private SaveableSessionEvent GetScore()
         {
             var sessionType = MasterActivity.AndroidApplication.SessionEvent.SessionType;
+            var device = MasterActivity.AndroidApplication.Adapter.ConnectedDevices.FirstOrDefault().Value;
 
             return new SaveableSessionEvent(MasterActivity.AndroidApplication.Guidelines)
             {
-                Type = new SeldetoDevice(MasterActivity.AndroidApplication.Adapter.ConnectedDevices.FirstOrDefault().Value).GetDeviceSessionType(sessionType),
+                Type = device == null ? sessionType : new SeldetoDevice(device).GetDeviceSessionType(sessionType),
                 ScoreDetail = MasterActivity.AndroidApplication.SessionEvent.Scoring,
-                ManikinName = MasterActivity.AndroidApplication.Adapter.ConnectedDevices.FirstOrDefault().Value.DisplayName,
-                DeviceType = MasterActivity.AndroidApplication.Adapter.ConnectedDevices.FirstOrDefault().Value.ManufacturerData.DeviceType,
+                ManikinName = device?.DisplayName ?? MasterActivity.AndroidApplication.SessionEvent.ManikinName,
+                DeviceType = device?.ManufacturerData.DeviceType ?? MasterActivity.AndroidApplication.SessionEvent.DeviceType,
                 Use5PreVents = SELDETO.PCL.Forms.Common.Settings.Settings.Use5PreVents
             };
         }

@@ -81,7 +81,7 @@ var DeviceEqualsCriteria =
                     new Func<IDevice, bool>(x => ("DfuTarg".Equals(_device.Name) ? true == x?.ManufacturerData?.IsZalrevelDevice : x.ID == _device.ID));
 
                 var scanningAdapter = _device.Adapter;
-                var firmwares = forcedSeldetoFirmwares?.Count() <= 0 ? await _dfuResolver.GetFirmwares(_device) : await new ResusciFirmwareParser().TuneFirmwareToManikin(_device, forcedSeldetoFirmwares);
+                var firmwares = (forcedSeldetoFirmwares?.Count() ?? 0) <= 0 ? await _dfuResolver.GetFirmwares(_device) : await new ResusciFirmwareParser().TuneFirmwareToManikin(_device, forcedSeldetoFirmwares);
 
                 cancellationToken.Register(() => tcs.TrySetCanceled());
                 Log.Info("dfu_upgrade.init", new Dictionary<string, string>

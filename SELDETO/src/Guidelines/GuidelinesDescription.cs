@@ -53,7 +53,7 @@ namespace SELDETO.Guidelines
         public override byte[] Serialize()
         {
             var modified = DateTime.Now;
-            return new byte[] { Convert.ToByte(Number), Convert.ToByte(IsUserDefined), BitConverter.GetBytes(2015)[0], BitConverter.GetBytes(2015)[1], Convert.ToByte(Organization), Convert.ToByte(GeographicRegion), Convert.ToByte(PatientAgeType), Convert.ToByte(modified.Day), Convert.ToByte(modified.Month), BitConverter.GetBytes(modified.Year)[0], BitConverter.GetBytes(modified.Year)[1] };
+            return new byte[] { Convert.ToByte(Number), Convert.ToByte(IsUserDefined), BitConverter.GetBytes(Year)[0], BitConverter.GetBytes(Year)[1], Convert.ToByte(Organization), Convert.ToByte(GeographicRegion), Convert.ToByte(PatientAgeType), Convert.ToByte(modified.Day), Convert.ToByte(modified.Month), BitConverter.GetBytes(modified.Year)[0], BitConverter.GetBytes(modified.Year)[1] };
         }
     }
 }

@@ -1,5 +1,7 @@
+using System.Threading.Tasks;
 using SELDETO.PCL.Common;
 using Xunit;
+using Zalrevel.PCL.Bluetooth.BLE;
 
 namespace SELDETO.Tests.Core
 {
@@ -33,6 +35,16 @@ namespace SELDETO.Tests.Core
             Assert.Equal(0xF4 * 5, ByteParser.VentilationCompletedEvent.GetVolume(value));
             Assert.Equal(0xF4 * 5, ByteParser.VentilationCompletedEvent.GetVolume(value, SeldetoConstants.Characteristic.VentilationService.VentilationCompleteEvent));
             Assert.Equal(500, ByteParser.VentilationCompletedEvent.GetVolume(value, SeldetoConstants.Characteristic.VentilationService.VentilationCompleteEvent1Ml));
+        }
+
+        [Fact]
+        public async Task ABatteryReportedInLevelsFromZeroToFifteenIsLowOnlyNearEmpty()
+        {
+            var device = await new Droid.TestManikin().ConnectAsync();
+            device.ManufacturerData = new ManufacturerData { DeviceType = BleConstants.DeviceType.KWcpr };
+
+            Assert.Equal(BleConstants.BatteryLevel.High, ByteParser.BatteryService.GetBatteryStatus(device, new byte[] { 15 }));
+            Assert.Equal(BleConstants.BatteryLevel.Low, ByteParser.BatteryService.GetBatteryStatus(device, new byte[] { 1 }));
         }
     }
 }

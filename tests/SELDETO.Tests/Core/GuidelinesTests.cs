@@ -23,6 +23,18 @@ namespace SELDETO.Tests.Core
             Assert.Equal(GeographicRegion.EU, readBack.GeographicRegion);
             Assert.Equal(PatientAgeType.Child, readBack.PatientAgeType);
             Assert.Equal(DateTime.Now.Date, readBack.Modified);
+
+            var year2020 = (GuidelinesDescription)GuidelinesDescription.Default.Deserialize(new byte[] { 3, 0, 0xE4, 0x07, 0, 0, 0, 1, 1, 0xE4, 0x07 });
+            Assert.Equal(2020, ((GuidelinesDescription)GuidelinesDescription.Default.Deserialize(year2020.Serialize())).Year);
+        }
+
+        [Fact]
+        public void DefaultCompressionDepthWrittenToTheManikinReadsTheSame()
+        {
+            var readBack = (CompressionDepthGuideline)CompressionDepthGuideline.Default.Deserialize(CompressionDepthGuideline.Default.Serialize());
+
+            Assert.Equal(CompressionDepthGuideline.Default.CompressionDepthLimitsMm.Lower, readBack.CompressionDepthLimitsMm.Lower);
+            Assert.Equal(CompressionDepthGuideline.Default.CompressionDepthLimitsMm.Upper, readBack.CompressionDepthLimitsMm.Upper);
         }
 
         [Fact]

@@ -20,6 +20,10 @@ namespace SELDETO.Tests.Core
             Assert.Equal(80, sessionHelper.ScoreDetail.VentilationScore);
             Assert.Equal(ScoreRating.High, sessionHelper.ScoreDetail.ScoreRating);
             Assert.Equal(HintOfImprovement.VentilationVolume, sessionHelper.ScoreDetail.GetHintOfImprovement());
+
+            // Score lost only for too little ventilation volume gives the same hint.
+            sessionHelper.SetScoring(new byte[] { 0x03, 85, 90, 0, 0, 0, 0, 0, 0, 0, 0, 0, 80, 7, 0, 0, 0, 0, 0, 0 });
+            Assert.Equal(HintOfImprovement.VentilationVolume, sessionHelper.ScoreDetail.GetHintOfImprovement());
         }
     }
 }

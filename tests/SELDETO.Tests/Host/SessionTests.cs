@@ -126,6 +126,25 @@ namespace SELDETO.Tests.Host
         }
 
         [Fact]
+        public void ASessionTriedAgainAfterAnEarlyEndCountsDownFromItsFullLength()
+        {
+            var host = StartSession("btnCompressionsStart", "26");
+            try
+            {
+                Compress(("26", 55));
+                host.Execute("tap rightButton");
+                Until(host, s => s.Contains("leftButton (Button) \"TryAgain\""));
+                host.Execute("tap leftButton");
+                Until(host, s => s.Contains("\"StartWhenYouAreReady\""));
+
+                SimulatedManikins.Compress("26", 55, 110, 2);
+                var screen = Until(host, s => s.Contains("remaining_sec_of_session_text_view (TextView) \"00:"));
+                Assert.True(int.Parse(Regex.Match(screen, "remaining_sec_of_session_text_view \\(TextView\\) \"00:(\\d+)\"").Groups[1].Value) >= 57, screen);
+            }
+            finally { SimulatedManikins.Off("26"); }
+        }
+
+        [Fact]
         public void BluetoothSwitchedOffEndsARunningSessionWithItsDialog()
         {
             var host = StartSession("btnVentilationStart", "25");

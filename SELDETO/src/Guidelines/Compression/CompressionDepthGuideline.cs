@@ -10,7 +10,7 @@ namespace SELDETO.Guidelines.Compression
 {
     /// <summary>
     /// Use this type to set the upper and lower limits for accepted compression depths.
-    /// Defaults are lower: 50, upper: 800.
+    /// Defaults are lower: 50, upper: 80.
     /// </summary>
     public class CompressionDepthGuideline : BaseCharacteristic
     {
@@ -64,7 +64,7 @@ namespace SELDETO.Guidelines.Compression
 
         private static Limits GetDefaultCompressionDepthLimitsMm()
         {
-            return new Limits(50, 800);
+            return new Limits(50, 80);
         }
 
         /// <summary>

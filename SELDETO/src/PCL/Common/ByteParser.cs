@@ -122,7 +122,7 @@ namespace SELDETO.PCL.Common
                 {
                     //levels reported varies between 0-15 for kwego usb
                     //we colapse this to a boolean
-                    if (batteryStatus > 15)
+                    if (batteryStatus * 100 / 15 > 10)
                         return Zalrevel.PCL.Bluetooth.BLE.BleConstants.BatteryLevel.High;
                     else
                         return Zalrevel.PCL.Bluetooth.BLE.BleConstants.BatteryLevel.Low;
@@ -560,7 +560,7 @@ namespace SELDETO.PCL.Common
             {
                 public static int GetAverageVolume(byte[] recievedStatistics, int startPosition = 0)
                 {
-                    return ByteParserHelper.GetU8(recievedStatistics, startPosition);
+                    return ByteParserHelper.GetU16(recievedStatistics, startPosition);
                 }
 
                 public static float GetStandardDeviationOnVolume(byte[] recievedStatistics)

@@ -432,7 +432,7 @@ namespace SELDETO.PCL.Helpers
 
         public void SetVentilationVolumeStatistics(byte[] recievedStatistics)
         {
-            ScoreDetail.VentilationStatistics.AverageVolume = ByteParser.Statistics.GeneralVentilation.GetNumberOfVentilations(recievedStatistics);
+            ScoreDetail.VentilationStatistics.AverageVolume = ByteParser.Statistics.VentilationVolume.GetAverageVolume(recievedStatistics);
             ScoreDetail.VentilationStatistics.StandardDeviationOnVolume = (int)ByteParser.Statistics.VentilationVolume.GetStandardDeviationOnVolume(recievedStatistics);
             ScoreDetail.VentilationStatistics.PercentageAdequateVolume = ByteParser.Statistics.VentilationVolume.GetPercentAdequateVolume(recievedStatistics);
             ScoreDetail.VentilationStatistics.PercentageTooLowVolume = ByteParser.Statistics.VentilationVolume.GetPercentTooLowVolume(recievedStatistics);

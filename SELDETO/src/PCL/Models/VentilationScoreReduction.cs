@@ -107,7 +107,7 @@ namespace SELDETO.PCL.Models
             return new Dictionary<HintOfImprovement, int>
             {
                 {HintOfImprovement.VentilationCycles, _ventilationCyclesScoreReduction},
-                {HintOfImprovement.VentilationVolume, _ventilationTooMuchVolumeScoreReduction},
+                {HintOfImprovement.VentilationVolume, _ventilationTooMuchVolumeScoreReduction + _ventilationTooLittleVolumeScoreReduction},
                 {HintOfImprovement.PreVentsTooFewScoreReduction, _preVentsTooFewScoreReduction},
                 {HintOfImprovement.PreVentsTooManyScoreReduction, _preVentsTooManyScoreReduction},
 

@@ -86,7 +86,7 @@ namespace Zalrevel.PCL.Common.EventHub.Events
             TrySetValue(input, "Percent adequate Rate", "PercentAdequateRate");
             TrySetValue(input, "Percent Compressions Too Fast", "PercentTooFastRate");
             TrySetValue(input, "Percent Compressions Too Slow", "PercentTooSlowRate");
-            TrySetValue(input, "Percent Adequate Rate", "AverageRate");
+            TrySetValue(input, "Average Compression Rate", "AverageRate");
             TrySetValue(input, "Ventilation Score", "VentilationScore");
             TrySetValue(input, "Number Of Ventilations", "NumberOfVentilations");
             TrySetValue(input, "Percentage Adequate Volume", "PercentageAdequateVolume");

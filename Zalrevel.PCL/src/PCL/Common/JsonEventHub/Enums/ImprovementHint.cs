@@ -37,7 +37,7 @@ namespace Zalrevel.PCL.Common.JsonEventHub.Enums
         [Description("VentilationRateLowScoreReduction")]
         VentilationRateLow = 13,
 
-        [Description("FlowFractionScoreReduction")]
+        [Description("VentilationTooFewPreVentsScoreReduction")]
         PreVentsTooFewScoreReduction = 14,
 
         [Description("VentilationTooManyPreVentsScoreReduction")]
