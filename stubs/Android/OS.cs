@@ -128,6 +128,10 @@ namespace Android.OS
         public Bundle() { }
         public void PutString(string key, string value) => values[key] = value;
         public string GetString(string key) => values.TryGetValue(key, out var v) ? v as string : null;
+        public void PutBoolean(string key, bool value) => values[key] = value;
+        public bool GetBoolean(string key) => values.TryGetValue(key, out var v) && (bool)v;
+        public void PutInt(string key, int value) => values[key] = value;
+        public int GetInt(string key) => values.TryGetValue(key, out var v) ? (int)v : 0;
     }
 
     public enum BuildVersionCodes { Lollipop = 21, LollipopMr1 = 22, Q = 29 }

@@ -39,6 +39,16 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         {
         }
 
+        // The score goes into the arguments as well: Android keeps them when it builds the fragment anew, by the
+        // constructor without parameters, after a rotation or a restored process.
+        protected void KeepScore(SaveableSessionEvent score)
+        {
+            Arguments = new Android.OS.Bundle();
+            Arguments.PutString("Score", score.ToJson());
+        }
+
+        protected SaveableSessionEvent KeptScore() => Newtonsoft.Json.JsonConvert.DeserializeObject<SaveableSessionEvent>(Arguments.GetString("Score"));
+
         protected void InitializeBackButton(View view)
         {
             _backButton = view.FindViewById<ImageButton>(Resource.Id.backButton);

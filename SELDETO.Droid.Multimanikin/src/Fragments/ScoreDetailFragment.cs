@@ -25,8 +25,8 @@ namespace SELDETO.Droid.Multimanikin.Fragments
     {
         const string ActionString = "ACTION - ScoreDetailActivity - ScoreDetailFragment - {0}";
         const string PageString = "PAGE: ScoreDetailActivity - ScoreDetailFragment";
-        private readonly bool _inSession;
-        private readonly SaveableSessionEvent _score;
+        private bool _inSession;
+        private SaveableSessionEvent _score;
         private TextView _totalResult;
         private TextView _totalTime;
         private TextView _percentageHandsOnTime;
@@ -75,6 +75,9 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             _score = score;
             _inSession = inSession;
             _cameFromFragment = cameFromFragment;
+            KeepScore(score);
+            Arguments.PutBoolean("InSession", inSession);
+            Arguments.PutInt("CameFromFragment", cameFromFragment);
         }
 
         public ScoreDetailFragment(SaveableSessionEvent score, bool inSession,
@@ -84,11 +87,20 @@ namespace SELDETO.Droid.Multimanikin.Fragments
             _inSession = inSession;
             _savedResultsAdapter = savedResultsAdapter;
             _cameFromFragment = cameFromFragment;
+            KeepScore(score);
+            Arguments.PutBoolean("InSession", inSession);
+            Arguments.PutInt("CameFromFragment", cameFromFragment);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
             Bundle savedInstanceState)
         {
+            if (_score == null)
+            {
+                _score = KeptScore();
+                _inSession = Arguments.GetBoolean("InSession");
+                _cameFromFragment = Arguments.GetInt("CameFromFragment");
+            }
             var view = inflater.Inflate(Resource.Layout.ScoreDetailsLayout, container, false);
 
             try

@@ -15,7 +15,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 {
     public class ScoreMoreDetailsCompsFragment : ScoreBaseFragment
     {
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private TextView _totalNumberOfCompressions;
         private TextView _compressionsFullyReleased;
         private TextView _compressionsDeepEnough;
@@ -34,12 +34,12 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         private TextView _handPositionGoodPercentage;
         private bool _isHandPositionActive;
 
-        private readonly int _averageCompressionDepthValue;
+        private int _averageCompressionDepthValue => _score.ScoreDetail.CompressionStatistics.AverageCompressionDepth;
 
         public ScoreMoreDetailsCompsFragment(SaveableSessionEvent score)
         {
             _score = score; //score = total score of the session
-            _averageCompressionDepthValue = _score.ScoreDetail.CompressionStatistics.AverageCompressionDepth;
+            KeepScore(score);
         }
 
         public ScoreMoreDetailsCompsFragment() { }
@@ -47,6 +47,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             var view = inflater.Inflate(Resource.Layout.layout_total_score_comps, container, false);
             try
             {

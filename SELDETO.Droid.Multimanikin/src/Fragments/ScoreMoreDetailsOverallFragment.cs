@@ -18,7 +18,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         private TextView _totalResult;
         private TextView _textbasedOn;
         private TextView _overallScoreText;
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private bool isTab;
         private TextView _hintOfImprovement;
         private TextView _goalText;
@@ -29,10 +29,12 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         public ScoreMoreDetailsOverallFragment(SaveableSessionEvent score)
         {
             _score = score;
+            KeepScore(score);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             _view = inflater.Inflate(Resource.Layout.layout_total_score_overall, container, false);
             MasterActivity = (BaseActionBarActivity)Activity;
             InitializeHintOfImprovementImages(_view);

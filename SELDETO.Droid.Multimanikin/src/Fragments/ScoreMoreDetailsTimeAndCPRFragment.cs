@@ -14,7 +14,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 {
     public class ScoreMoreDetailsTimeAndCPRFragment : ScoreBaseFragment
     {
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private TextView _totalTime;
         private TextView _percentageHandsOnTime;
         private TextView _averageNumberOfVentilationsPerCycle;
@@ -43,10 +43,12 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         public ScoreMoreDetailsTimeAndCPRFragment(SaveableSessionEvent score)
         {
             _score = score;
+            KeepScore(score);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             EventHubHandler.LogEvents(JsonEventDataFactory.GetUserInteractionData("CPR sets explanatory debrief Page", null, "Page Open"), EventType.ElementInteraction);
             View view;
 

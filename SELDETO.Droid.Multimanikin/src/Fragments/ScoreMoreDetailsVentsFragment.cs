@@ -15,7 +15,7 @@ namespace SELDETO.Droid.Multimanikin.Fragments
 {
     public class ScoreMoreDetailsVentsFragment : ScoreBaseFragment
     {
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private TextView _ventilationScore;
         private TextView _totalNumberOfVentilations;
         private TextView _ventOk;
@@ -31,10 +31,12 @@ namespace SELDETO.Droid.Multimanikin.Fragments
         public ScoreMoreDetailsVentsFragment(SaveableSessionEvent score)
         {
             _score = score;
+            KeepScore(score);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             var view = inflater.Inflate(Resource.Layout.layout_total_score_vents, container, false);
 
             MasterActivity = (BaseActionBarActivity)(Activity);

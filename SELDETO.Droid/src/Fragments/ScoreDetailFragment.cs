@@ -22,8 +22,8 @@ namespace SELDETO.Droid.Fragments
 
 		private const string ActionString = "ACTION - ScoreDetailActivity - ScoreDetailFragment - {0}";
 		private const string PageString = "PAGE: ScoreDetailActivity - ScoreDetailFragment";
-		private readonly bool _inSession;
-		private readonly SaveableSessionEvent _score;
+		private bool _inSession;
+		private SaveableSessionEvent _score;
 
 		// View layout
 		private TextView _manikinName;
@@ -64,6 +64,8 @@ namespace SELDETO.Droid.Fragments
 
 		#region Constructors
 
+		public ScoreDetailFragment() { }
+
 		public ScoreDetailFragment(SaveableSessionEvent score, bool inSession, int cameFromFragment = -1)
 		{
 			if(cameFromFragment == -1)
@@ -72,6 +74,9 @@ namespace SELDETO.Droid.Fragments
 			_score = score;
 			_inSession = inSession;
 			_cameFromFragment = cameFromFragment;
+			KeepScore(score);
+			Arguments.PutBoolean("InSession", inSession);
+			Arguments.PutInt("CameFromFragment", cameFromFragment);
 		}
 
 		public ScoreDetailFragment(SaveableSessionEvent score, bool inSession, SavedResultsAdapter savedResultsAdapter, int cameFromFragment = -1)
@@ -83,12 +88,21 @@ namespace SELDETO.Droid.Fragments
 			_inSession = inSession;
 			_savedResultsAdapter = savedResultsAdapter;
 			_cameFromFragment = cameFromFragment;
+			KeepScore(score);
+			Arguments.PutBoolean("InSession", inSession);
+			Arguments.PutInt("CameFromFragment", cameFromFragment);
 		}
 
 		#endregion
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			if(_score == null)
+			{
+				_score = KeptScore();
+				_inSession = Arguments.GetBoolean("InSession");
+				_cameFromFragment = Arguments.GetInt("CameFromFragment");
+			}
 			var view = inflater.Inflate(Resource.Layout.scorescreen, container, false);
 
 			#region try/catch
@@ -295,7 +309,7 @@ namespace SELDETO.Droid.Fragments
 										   {
 											   if(await MasterActivity.DeleteResult(_score))
 											   {
-												   _savedResultsAdapter.RemoveItem(_score);
+												   _savedResultsAdapter?.RemoveItem(_score);
 												   MasterActivity.ShowNotification(_deleteConfirmedDialog);
 											   }
 										   };

@@ -15,7 +15,7 @@ namespace SELDETO.Droid.Fragments
     {
         #region Fields
 
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private TextView _compressionScore;
         private TextView _totalNumberOfCompressions;
         private TextView _compressionsFullyReleased;
@@ -26,14 +26,18 @@ namespace SELDETO.Droid.Fragments
 
         #endregion
 
+        public ScoreMoreDetailsCompsFragment() { }
+
         public ScoreMoreDetailsCompsFragment(SaveableSessionEvent score)
         {
             _score = score;
+            KeepScore(score);
         }
 
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             var view = inflater.Inflate(Resource.Layout.ScoreMoreDetailsCompsFragment, container, false);
 
             try

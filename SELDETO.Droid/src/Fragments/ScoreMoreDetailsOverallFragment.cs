@@ -17,19 +17,23 @@ namespace SELDETO.Droid.Fragments
     public class ScoreMoreDetailsOverallFragment: ScoreBaseFragment
     {
         #region Fields
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private View _view;
         private TextView _totalResult;
         #endregion
 
+        public ScoreMoreDetailsOverallFragment() { }
+
         public ScoreMoreDetailsOverallFragment(SaveableSessionEvent score)
         {
             _score = score;
+            KeepScore(score);
         }
 
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             _view = inflater.Inflate(Resource.Layout.ScoreMoreDetailsOverallFragment, container, false);
             MasterActivity = (BaseActionBarActivity)Activity;
 

@@ -15,7 +15,7 @@ namespace SELDETO.Droid.Fragments
     public class ScoreMoreDetailsTimeAndCPRFragment: ScoreBaseFragment
     {
         #region Fields
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private TextView _totalTime;
         private TextView _percentageHandsOnTime;
         private TextView _averageNumberOfVentilationsPerCycle;
@@ -28,14 +28,18 @@ namespace SELDETO.Droid.Fragments
         private TextView _minimumVentilationsPerCycle;
         #endregion
         
+        public ScoreMoreDetailsTimeAndCPRFragment() { }
+
         public ScoreMoreDetailsTimeAndCPRFragment(SaveableSessionEvent score)
         {
             _score = score;
+            KeepScore(score);
         }
 
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             View view;
             if (!_score.IsSessionType30or15)
             { view = inflater.Inflate(Resource.Layout.ScoreMoreDetailsTimeAndCprFragment, container, false); }

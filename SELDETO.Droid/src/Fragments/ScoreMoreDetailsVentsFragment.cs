@@ -17,7 +17,7 @@ namespace SELDETO.Droid.Fragments
     {
         #region Fields
 
-        private readonly SaveableSessionEvent _score;
+        private SaveableSessionEvent _score;
         private TextView _ventilationScore;
         private TextView _totalNumberOfVentilations;
         private TextView _ventOk;
@@ -25,14 +25,18 @@ namespace SELDETO.Droid.Fragments
 
         #endregion
 
+        public ScoreMoreDetailsVentsFragment() { }
+
         public ScoreMoreDetailsVentsFragment(SaveableSessionEvent score)
         {
             _score = score;
+            KeepScore(score);
         }
 
         #region Overrides
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            _score ??= KeptScore();
             var view = inflater.Inflate(Resource.Layout.ScoreMoreDetailsFragment_Vent, container, false);
             MasterActivity = (BaseActionBarActivity)Activity;
 

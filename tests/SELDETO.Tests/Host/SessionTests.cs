@@ -112,6 +112,17 @@ namespace SELDETO.Tests.Host
                 Assert.Contains("resultDeviceName (TextView) \"Alice\"", screen);
                 Assert.Contains("resultDeviceName (TextView) \"LittleAnne 24\"", screen);
 
+                // The detail page built anew as Android does after a rotation (the constructor without parameters,
+                // then the arguments it kept) shows the same score, and its parts still open.
+                screen = host.Execute("tap Alice");
+                var activity = (BaseActionBarActivity)HostScreen.CurrentActivity;
+                var shown = activity.SupportFragmentManager.FindFragmentById(Resource.Id.content);
+                activity.ReplaceFragment(new SELDETO.Droid.Multimanikin.Fragments.ScoreDetailFragment { Arguments = shown.Arguments }, Resource.Id.content);
+                Assert.Equal(screen, host.Execute("wait 100"));
+                Assert.Contains("fragments: ScoreDetailFragment, ScoreMoreDetailsCompsFragment", host.Execute("tap compressionResult"));
+                host.Execute("back");
+                host.Execute("back");
+
                 host.Execute("hold Alice");
                 screen = host.Execute("tap Yes");
                 Assert.DoesNotContain("Alice", screen);
