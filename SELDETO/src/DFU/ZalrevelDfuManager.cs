@@ -790,14 +790,14 @@ return await tcs.Task;
             Log.Debug("Starting CAN update", nameof(StartCANDFUAsync));
             if (_device == null)
             {
-                OnDfuFailed.Invoke(null, new DfuErrorEvent("Device is null", _device, DfuOperationMode.Application));
+                OnDfuFailed?.Invoke(null, new DfuErrorEvent("Device is null", _device, DfuOperationMode.Application));
             }
 
             var suplementalDfuService =
                 _device.Services.FirstOrDefault(x => x.ID.Equals(SeldetoConstants.Service.DfuSupplemental));
             if (suplementalDfuService == null)
             {
-                OnDfuFailed.Invoke(null, new DfuErrorEvent("supplementalDfuService not present", _device, DfuOperationMode.Application));
+                OnDfuFailed?.Invoke(null, new DfuErrorEvent("supplementalDfuService not present", _device, DfuOperationMode.Application));
                 return;
             }
 
@@ -807,7 +807,7 @@ return await tcs.Task;
                 x.ID.Equals(SeldetoConstants.Characteristic.DfuSupplementalService.ControlResponse));
             if (supplementalDfuControlResponse == null)
             {
-                OnDfuFailed.Invoke(null, new DfuErrorEvent("supplementalDfuControlResponse not present", _device, DfuOperationMode.Application));
+                OnDfuFailed?.Invoke(null, new DfuErrorEvent("supplementalDfuControlResponse not present", _device, DfuOperationMode.Application));
                 return;
             }
 
@@ -815,7 +815,7 @@ return await tcs.Task;
                 x.ID.Equals(SeldetoConstants.Characteristic.DfuSupplementalService.DfuControl));
             if (suplementalDfuControl == null)
             {
-                OnDfuFailed.Invoke(null, new DfuErrorEvent("suplementalDfuControl not present", _device, DfuOperationMode.Application));
+                OnDfuFailed?.Invoke(null, new DfuErrorEvent("suplementalDfuControl not present", _device, DfuOperationMode.Application));
                 return;
             }
 
@@ -830,7 +830,7 @@ return await tcs.Task;
             Log.Debug("EnterDfuMode outcome: {0}", operationMode, nameof(StartCANDFUAsync));
             if (operationMode == DfuOperationMode.Application)
             {
-                OnDfuProgressChanged.Invoke(null, new DfuProgress(0, 0, 0, 0.0, 0.0, "Initiating file transfer"));
+                OnDfuProgressChanged?.Invoke(null, new DfuProgress(0, 0, 0, 0.0, 0.0, "Initiating file transfer"));
                 Log.Debug("Waiting for device to close all traffic", nameof(StartCANDFUAsync));
                 //to be reasonably sure that the device doesn't have pending comms when we start dfu.
                 await Task.Delay(TimeSpan.FromSeconds(2));
@@ -863,7 +863,7 @@ return await tcs.Task;
                             {
                                 { "source", "can_app" }
                             });
-                            OnDfuStateChanged.Invoke(null, DfuState.DfuCompleted);
+                            OnDfuStateChanged?.Invoke(null, DfuState.DfuCompleted);
                         }
                     };
 
@@ -875,7 +875,7 @@ return await tcs.Task;
             }
             else
             {
-                OnDfuFailed.Invoke(null,
+                OnDfuFailed?.Invoke(null,
                     new DfuErrorEvent("Unable to enter DFU mode", _device, DfuOperationMode.Application));
             }
         }
